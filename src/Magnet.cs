@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses only the base pickup behaviour.
+/// </summary>
+class Magnet : Pickup
+{
+    
+}
