@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void CancelModifierDelegate();
+
 /// <summary>
 /// Holds one timed power-up at a time and warns in its last second.
 /// </summary>

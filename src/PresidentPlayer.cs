@@ -89,8 +89,8 @@ public class PresidentPlayer : RunnerPlayer {
 		}
 
 		if (Application.loadedLevelName.Equals("Game")) {
-			Flurry.LogEvent("GameStarted");
-			Flurry.LogEventTimed("InGame");
+			FlurryManager.LogEvent("GameStarted");
+			FlurryManager.LogEventTimed("InGame");
 		}
 	}
 
@@ -350,7 +350,7 @@ public class PresidentPlayer : RunnerPlayer {
 			sfx = AudioManager.SoundEffect.TripleShieldJump;
 			break;
 		default:
-			sfx = Random.Range(0,2) == 0 ? AudioManager.SoundEffect.Jump : AudioManager.SoundEffect.JumpVoice;
+			sfx = Random.Range(0,2) == 0 ? AudioManager.SoundEffect.Jump1 : AudioManager.SoundEffect.Jump2;
 			break;
 		}
 		AudioManager.AudioManagerInstance.PlaySFX(sfx, 0f);
@@ -612,8 +612,8 @@ public class PresidentPlayer : RunnerPlayer {
 		if (FacebookFriends.GetChallengeResponse() != string.Empty) {
 			gameParams.Add("challenge responded", "yes");
 		}
-		Flurry.LogEventWithParameters("GameFinished", gameParams);
-		Flurry.EndTimedEvent("InGame");
+		FlurryManager.LogEventWithParameters("GameFinished", gameParams);
+		FlurryManager.EndTimedEvent("InGame");
 
 		MissionTracker.EndedGameWithDistance(Tracker.TrackerInstance.GetDistance());
 		MissionTracker.EndedGameWithVotes(Tracker.TrackerInstance.CurrentVotes);

@@ -22,7 +22,7 @@ public class RunDistanceBarefootSingleGameMission : Mission {
 		}
 		// Distance counts only with no shoe modifier and while the player is in socks. Both checks
 		// must pass.
-		if (shoeType != PlayerModifiers.Modifiers.Null) {
+		if (shoeType != PlayerModifiers.Modifiers.None) {
 			return;
 		}
 		if (PresidentPlayer.Instance.IsInSocks() == false) {

@@ -27,7 +27,7 @@ public class RunDistanceInShoeMission : Mission {
 		}
 		// For a shoe mission, distance run while in socks is rejected even when the modifier
 		// matches. A socks mission (Null) accepts it.
-		if (PresidentPlayer.Instance.IsInSocks() == true && shoeType != PlayerModifiers.Modifiers.Null) {
+		if (PresidentPlayer.Instance.IsInSocks() == true && shoeType != PlayerModifiers.Modifiers.None) {
 			return;
 		}
 		float currentDistance = PlayerPrefs.GetFloat("RunDistance" + shoeType.ToString() + missionNumber,0f);
@@ -61,13 +61,13 @@ public class RunDistanceInShoeMission : Mission {
 			shoeName = "Triple Busters";
 		}
 		if (missionFinished) {
-			if (shoeType == PlayerModifiers.Modifiers.Null) {
+			if (shoeType == PlayerModifiers.Modifiers.None) {
 				return "Run " + requiredDistance.ToString("#,#") + " miles in your socks!";
 			} else {
 				return "Run " + requiredDistance.ToString("#,#") + " miles in the " + shoeName + "!";
 			}
 		} else {
-			if (shoeType == PlayerModifiers.Modifiers.Null) {
+			if (shoeType == PlayerModifiers.Modifiers.None) {
 				// The amount left is truncated to int. "#,#" formats 0 as an empty string, so an
 				// exact finish shows no number.
 				return "Run " + requiredDistance.ToString("#,#") + " miles in your socks! " + ((int)(requiredDistance - PlayerPrefs.GetFloat("RunDistance" + shoeType.ToString() + missionNumber, 0f))).ToString("#,#") + " left!";

@@ -13,7 +13,7 @@ class StoreButton : MonoBehaviour
 	/// <summary>
 	/// Empty by default; subclasses supply the click behavior.
 	/// </summary>
-	protected virtual void ButtonClicked()
+	public virtual void ButtonClicked()
 	{
 	}
 

@@ -9,6 +9,14 @@ public class StoreNotification : MonoBehaviour
 	public GameObject m_ResultsPopupPrefab;
 	public List<string> m_Notifications = new List<string>();
 
+	public enum Direction
+	{
+		Up,
+		Down,
+		Left,
+		Right
+	}
+
     private int num = 0;
 
 	void Reset()

@@ -49,3 +49,19 @@ class Utilities : MonoBehaviour
 		obj.layer = (int)newLayer + 8;
 	}
 }
+
+/// <summary>
+/// Lets a GameObject call Utilities' layer setters as its own methods.
+/// </summary>
+internal static class UtilitiesExtensions
+{
+	public static void SetLayerRecursively(this GameObject obj, Utilities.Layers newLayer)
+	{
+		Utilities.SetLayerRecursively(obj, newLayer);
+	}
+	
+	public static void SetLayerRecursively(this GameObject obj, Utilities.Layers newLayer, bool changeHidden)
+	{
+		Utilities.SetLayerRecursively(obj, newLayer, changeHidden);
+	}
+}

@@ -11,7 +11,9 @@ class _Global : MonoBehaviour
 		DoubleVote,
 		Magnet,
 		TripleShield,
-		DoubleJump
+		DoubleJump,
+		Artistic,
+		None
 	}
 	
 	///--------------_GLOBAL FUNCTIONS---------------///
