@@ -12,7 +12,7 @@ public class EZControl : EZSprite, IUIObject
 {
     public MonoBehaviour scriptWithMethodToInvoke;
     public string methodToInvoke = "";
-    bool m_ControlEnabled = true;
+    [SerializeField] bool m_ControlEnabled = true;
     [NonSerialized] List<EZInputDelegate> m_InputDelegates;
     [NonSerialized] EZValueChangedDelegate m_ChangeDelegate;
 

@@ -49,7 +49,7 @@ public class EZSprite : MonoBehaviour
     public Vector2 lowerLeftPixel, pixelDimensions;
     public Texture2D texture;
     public Color color = new Color(1f, 1f, 1f, 1f);
-    bool m_Hidden;
+    [SerializeField] bool m_Hidden;
 
     public Color Color
     {

@@ -363,13 +363,19 @@ namespace UnityEngine
 				for (int i = 0; i < a.Length; i++) r.SetValue(CopyValue(a.GetValue(i), map), i);
 				return r;
 			}
+			if (v is IDictionary && v.GetType().IsGenericType)
+			{
+				IDictionary r = (IDictionary)Activator.CreateInstance(v.GetType());
+				foreach (DictionaryEntry e in (IDictionary)v) r[e.Key] = CopyValue(e.Value, map);
+				return r;
+			}
 			if (v is IList && v.GetType().IsGenericType)
 			{
 				IList r = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object o in (IList)v) r.Add(CopyValue(o, map));
 				return r;
 			}
-			if (v.GetType().IsSerializable && !(v is Delegate) && !(v is IDictionary)) return CopyObject(v, map, false);
+			if (v.GetType().IsSerializable && !(v is Delegate)) return CopyObject(v, map, false);
 			return v;
 		}
 
