@@ -16,18 +16,24 @@ public static class Scene
 
 	public static T Add<T>(string name, Action<T> wire = null) where T : Component
 	{
-		T c = new GameObject(name).AddComponent<T>();
-		if (wire != null) wire(c);
+		T c = null;
+		Host.Build(() => {
+			c = new GameObject(name).AddComponent<T>();
+			if (wire != null) wire(c);
+		});
 		return c;
 	}
 
 	public static T Child<T>(Component parent, string name, Action<T> wire = null) where T : Component
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		T c = go.GetComponent<T>() ?? go.AddComponent<T>();
-		if (wire != null) wire(c);
+		T c = null;
+		Host.Build(() => {
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+			c = go.GetComponent<T>() ?? go.AddComponent<T>();
+			if (wire != null) wire(c);
+		});
 		return c;
 	}
 }

@@ -34,7 +34,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects.ToList()) if (go.transform.m_Parent == null) DestroyNow(go);
 			s_Objects.Clear(); s_Components.Clear(); s_Destroys.Clear(); s_NextFrame.Clear();
 			s_Levels.Clear(); s_LevelOrder.Clear(); Exceptions.Clear();
-			s_PendingLevel = null; s_InFrame = false;
+			s_PendingLevel = null; s_InFrame = false; s_Deferring = 0;
 			Time.Reset(); Input.Reset(); Physics.Reset();
 			Application.loadedLevelName = ""; Application.loadedLevel = -1;
 			Application.OpenedURLs.Clear(); Application.QuitCalled = false;
@@ -51,6 +51,19 @@ namespace UnityEngine
 
 		/// <summary>A GameObject kept out of the scene, as a prefab: no messages until instantiated.</summary>
 		public static GameObject CreatePrefab(string name) { return new GameObject(name, true); }
+
+		/// <summary>Builds objects as a scene load does: Awake and OnEnable run once the action is done,
+		/// so fields wired in it are set before the scripts wake.</summary>
+		public static void Build(Action build)
+		{
+			s_Deferring++;
+			try { build(); }
+			finally { s_Deferring--; }
+			if (s_Deferring > 0) return;
+			foreach (Component c in s_Components.ToList())
+				if (!c.m_Awoken && !c.m_Destroyed && c.m_GameObject.InScene && c.m_GameObject.m_Active) Awaken(c);
+		}
+		static int s_Deferring;
 
 		/// <summary>Runs an action at the start of the next frame (plugins answer this way).</summary>
 		public static void NextFrame(Action action) { s_NextFrame.Add(action); }
@@ -186,13 +199,13 @@ namespace UnityEngine
 		internal static void ComponentAdded(Component c)
 		{
 			s_Components.Add(c);
-			if (c.m_GameObject.InScene && c.m_GameObject.m_Active) Awaken(c);
+			if (s_Deferring == 0 && c.m_GameObject.InScene && c.m_GameObject.m_Active) Awaken(c);
 		}
 
 		static void Awaken(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b == null) { c.OnActivate(); return; }
+			if (b == null) { c.m_Awoken = true; c.OnActivate(); return; }
 			if (b.m_Awoken) return;
 			b.m_Awoken = true;
 			Invoke(b, "Awake", null);
@@ -483,7 +496,7 @@ namespace UnityEngine
 					Time.s_LevelStart = Time.time;
 					Time.timeSinceLevelLoad = 0f;
 				}
-				Guard(build);
+				Guard(() => Build(build));
 			}
 		}
 	}

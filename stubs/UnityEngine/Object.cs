@@ -259,6 +259,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject m_GameObject;
+		internal bool m_Awoken;
 
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
@@ -374,7 +375,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 		internal readonly List<KeyValuePair<string, float>> m_Invokes = new List<KeyValuePair<string, float>>();
-		internal bool m_Awoken, m_Started;
+		internal bool m_Started;
 		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
