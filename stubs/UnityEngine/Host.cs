@@ -21,7 +21,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static string s_PendingLevel;
 		static bool s_PendingAdditive;
-		internal static bool s_InFrame;
+		internal static bool s_InFrame, s_AtEndOfFrame;
 
 		/// <summary>Frames per second of unscaled time that RunFrames and RunSeconds step at.</summary>
 		public static float FrameRate = 60f;
@@ -122,7 +122,9 @@ namespace UnityEngine
 				RunCoroutines(Coroutine.Phase.Update);
 				RunInvokes();
 				Call("LateUpdate");
+				s_AtEndOfFrame = true;
 				RunCoroutines(Coroutine.Phase.EndOfFrame);
+				s_AtEndOfFrame = false;
 				RunDestroys(false);
 				Input.EndFrame();
 			}

@@ -347,28 +347,35 @@ namespace UnityEngine
 			if (!more) { m_Done = true; return; }
 			object y = m_Routine.Current;
 			m_Frame = Time.frameCount;
+			m_FixedTime = Time.fixedTime;
 			m_Phase = Phase.Update;
 			m_Ready = null;
+			m_Chain = null;
 			if (y is WaitForSeconds)
 			{
 				float until = Time.time + ((WaitForSeconds)y).m_Seconds;
 				m_Ready = () => Time.time >= until;
 			}
-			else if (y is WaitForFixedUpdate) { m_Phase = Phase.Fixed; m_Ready = () => true; }
-			else if (y is WaitForEndOfFrame) { m_Phase = Phase.EndOfFrame; m_Ready = () => true; }
-			else if (y is Coroutine) { Coroutine c = (Coroutine)y; m_Ready = () => c.m_Done; }
+			else if (y is WaitForFixedUpdate) m_Phase = Phase.Fixed;
+			else if (y is WaitForEndOfFrame) { m_Phase = Phase.EndOfFrame; m_AtEnd = Host.s_AtEndOfFrame; }
+			else if (y is Coroutine) m_Chain = (Coroutine)y;
+			else if (y is IEnumerator) m_Chain = m_Owner.StartCoroutine((IEnumerator)y);
 			else if (y is WWW) { WWW w = (WWW)y; m_Ready = () => w.isDone; }
-			else if (y is IEnumerator) { Coroutine c = m_Owner.StartCoroutine((IEnumerator)y); m_Ready = () => c.m_Done; }
 		}
 
+		/// <summary>Null and WaitForSeconds resume on a later frame, a nested coroutine as soon as it
+		/// ends, WaitForFixedUpdate after the next fixed step, WaitForEndOfFrame at this frame's end.</summary>
 		internal bool Due(Phase phase)
 		{
 			if (m_Done || phase != m_Phase) return false;
-			if (m_Ready == null) return Time.frameCount > m_Frame;
-			if (m_Phase == Phase.Update && !(m_Ready.Target is Coroutine) && Time.frameCount == m_Frame && !IsChainWait()) return false;
-			return m_Ready();
+			if (m_Phase == Phase.Fixed) return Time.fixedTime > m_FixedTime;
+			if (m_Phase == Phase.EndOfFrame) return Time.frameCount > m_Frame || !m_AtEnd;
+			if (m_Chain != null) return m_Chain.m_Done;
+			return Time.frameCount > m_Frame && (m_Ready == null || m_Ready());
 		}
-		bool IsChainWait() { return m_Routine.Current is Coroutine || m_Routine.Current is IEnumerator; }
+		float m_FixedTime;
+		bool m_AtEnd;
+		Coroutine m_Chain;
 	}
 
 	public class MonoBehaviour : Behaviour
