@@ -150,9 +150,11 @@ namespace UnityEngine
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 	}
 
+	/// <summary>Serializable so that Instantiate gives the clone its own states of the same clips.</summary>
+	[Serializable]
 	public class AnimationState
 	{
-		internal Animation m_Owner;
+		[SerializeField] internal Animation m_Owner;
 		public AnimationClip clip;
 		public string name;
 		public bool enabled;
@@ -170,7 +172,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		readonly List<AnimationState> m_States = new List<AnimationState>();
+		List<AnimationState> m_States = new List<AnimationState>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;

@@ -38,13 +38,18 @@ namespace UnityEngine
 
 		internal bool Usable { get { return !m_Destroyed && m_Enabled && m_GameObject.m_Active && m_GameObject.InScene; } }
 		/// <summary>Moves with a CharacterController or Rigidbody on itself or above it.</summary>
-		internal bool Dynamic
+		internal bool Dynamic { get { return Body != null; } }
+		/// <summary>The nearest CharacterController or Rigidbody on itself or above it: the body it moves with.</summary>
+		internal Component Body
 		{
 			get
 			{
 				for (Transform t = transform; t != null; t = t.parent)
-					if (t.GetComponent<CharacterController>() != null || t.GetComponent<Rigidbody>() != null) return true;
-				return false;
+				{
+					Component b = (Component)t.GetComponent<CharacterController>() ?? t.GetComponent<Rigidbody>();
+					if (b != null) return b;
+				}
+				return null;
 			}
 		}
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
@@ -307,7 +312,7 @@ namespace UnityEngine
 			foreach (Collider a in moving)
 				foreach (Collider b in all)
 				{
-					if (a == b || !(a.isTrigger || b.isTrigger) || a.transform.root == b.transform.root && a.attachedRigidbody == b.attachedRigidbody) continue;
+					if (a == b || !(a.isTrigger || b.isTrigger) || a.Body == b.Body) continue;
 					if (b.Dynamic && b.GetInstanceID() < a.GetInstanceID()) continue;
 					if (Overlap(bounds[a], bounds[b])) now.Add(Pair(a, b));
 				}

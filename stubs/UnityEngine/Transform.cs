@@ -24,6 +24,7 @@ namespace UnityEngine
 			set
 			{
 				if (value == m_Parent) return;
+				bool wasInScene = m_GameObject.InScene;
 				Vector3 pos = position;
 				Quaternion rot = rotation;
 				Vector3 scale = lossyScale;
@@ -34,7 +35,8 @@ namespace UnityEngine
 				m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 				rotation = rot;
 				position = pos;
-				Host.ParentChanged(this);
+				// As in Unity, a move within the scene sends no messages; only leaving a prefab wakes.
+				if (!wasInScene) Host.ParentChanged(this);
 			}
 		}
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
