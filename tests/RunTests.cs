@@ -120,10 +120,12 @@ public class RunTests
 	[Fact]
 	public void J06_DeathInAPitOrAgainstAWallSavesTheRunAndShowsTheResults()
 	{
-		foreach (var (piece, cause) in new[] { (GameScene.Piece.Pit, "pit"), (GameScene.Piece.Wall, "cliff") })
+		// Counterfeit votes (bought) double what the run adds to the saved total.
+		foreach (var (piece, cause, factor) in new[] { (GameScene.Piece.Pit, "pit", 1), (GameScene.Piece.Wall, "cliff", 2) })
 		{
 			Scene.Reset();
 			SaveData.IncreaseTotalVotes(100);
+			if (factor == 2) SaveData.UnlockCounterfeitVotes();
 			GameScene.Load(new GameScene.Options {
 				Chunks = new[] { GameScene.Piece.Votes | piece },
 				Missions = new[] { (MissionTracker.MissionTypes.FallIntoHoles, 1, 0), (MissionTracker.MissionTypes.EndGameBetween, 20, 200), (MissionTracker.MissionTypes.CollectVotes, 1000, 0) } });
@@ -133,7 +135,7 @@ public class RunTests
 			int votes = Tracker.TrackerInstance.CurrentVotes, distance = Tracker.TrackerInstance.GetDistance();
 			Assert.True(votes >= 3 && distance > 40, votes + " votes, " + distance + " miles");
 			Assert.Equal(cause, FlurryAgent.Instance.Events.Single(e => e.Name == "GameFinished").Parameters["death"]);
-			Assert.Equal(100 + votes, SaveData.LoadTotalVotes());
+			Assert.Equal(100 + factor * votes, SaveData.LoadTotalVotes());
 			Assert.Equal(new[] { distance, votes, distance, votes, 1 }, new[] { SaveData.GetLocalBestDistance(), SaveData.GetLocalBestVotes(),
 				SaveData.GetTotalDistanceRun(), SaveData.GetTotalVotesCollected(), SaveData.GetTotalGames() });
 			Assert.True(MissionTracker.missionTracker.currentMissions[0].missionFinished && MissionTracker.missionTracker.currentMissions[1].missionFinished);
@@ -141,8 +143,8 @@ public class RunTests
 			EndGameMenu menu = EndGameMenu.endGameMenu;
 			Assert.Equal(new Vector3(0, 0, -10), menu.transform.position);
 			Assert.Equal(distance.ToString(), menu.resultsDistanceLabel.GetComponent<SpriteText>().Text);
-			Assert.Equal(votes.ToString(), menu.resultsVoteLabel.GetComponent<SpriteText>().Text);
-			Assert.Equal((100 + votes) + " total votes", menu.TotalVotesShadowText.Text);
+			Assert.Equal((factor * votes).ToString(), menu.resultsVoteLabel.GetComponent<SpriteText>().Text);
+			Assert.Equal((100 + factor * votes) + " total votes", menu.TotalVotesShadowText.Text);
 			Assert.True(menu.obamaArt.active && !menu.paulArt.active);
 			Assert.Empty(Host.Exceptions);
 		}
