@@ -360,7 +360,8 @@ namespace UnityEngine
 			else if (y is WaitForEndOfFrame) { m_Phase = Phase.EndOfFrame; m_AtEnd = Host.s_AtEndOfFrame; }
 			else if (y is Coroutine) m_Chain = (Coroutine)y;
 			else if (y is IEnumerator) m_Chain = m_Owner.StartCoroutine((IEnumerator)y);
-			else if (y is WWW) { WWW w = (WWW)y; m_Ready = () => w.isDone; }
+			// The host's frames outrun the network: a yielded WWW is waited for, so it is done on the next frame.
+			else if (y is WWW) { WWW w = (WWW)y; m_Ready = () => w.Wait(35000) || w.isDone; }
 		}
 
 		/// <summary>Null and WaitForSeconds resume on a later frame, a nested coroutine as soon as it
