@@ -311,7 +311,7 @@ namespace UnityEngine
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = CloneHierarchy(src, null, map);
 			foreach (KeyValuePair<object, object> pair in map.ToList())
-				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map, pair.Key.GetType().Namespace == "UnityEngine");
+				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			foreach (GameObject go in Hierarchy(copy))
@@ -350,11 +350,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Copies what Unity serializes: public and [SerializeField] fields (all fields of engine types).</summary>
-		static void CopyFields(object from, object to, Dictionary<object, object> map, bool allFields)
+		static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
-				bool engine = allFields || t.Namespace == "UnityEngine";
+				bool engine = t.Namespace == "UnityEngine";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;

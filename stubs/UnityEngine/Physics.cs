@@ -38,7 +38,6 @@ namespace UnityEngine
 
 		internal bool Usable { get { return !m_Destroyed && m_Enabled && m_GameObject.m_Active && m_GameObject.InScene; } }
 		/// <summary>Moves with a CharacterController or Rigidbody on itself or above it.</summary>
-		internal bool Dynamic { get { return Body != null; } }
 		/// <summary>The nearest CharacterController or Rigidbody on itself or above it: the body it moves with.</summary>
 		internal Component Body
 		{
@@ -306,14 +305,15 @@ namespace UnityEngine
 		internal static void UpdateContacts()
 		{
 			List<Collider> all = All().Where(c => c.Usable).ToList();
-			List<Collider> moving = all.Where(c => c.Dynamic).ToList();
+			Dictionary<Collider, Component> body = all.ToDictionary(c => c, c => c.Body);
+			List<Collider> moving = all.Where(c => body[c] != null).ToList();
 			Dictionary<Collider, Bounds> bounds = all.ToDictionary(c => c, c => c.bounds);
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			foreach (Collider a in moving)
 				foreach (Collider b in all)
 				{
-					if (a == b || !(a.isTrigger || b.isTrigger) || a.Body == b.Body) continue;
-					if (b.Dynamic && b.GetInstanceID() < a.GetInstanceID()) continue;
+					if (a == b || !(a.isTrigger || b.isTrigger) || body[a] == body[b]) continue;
+					if (body[b] != null && b.GetInstanceID() < a.GetInstanceID()) continue;
 					if (Overlap(bounds[a], bounds[b])) now.Add(Pair(a, b));
 				}
 			List<KeyValuePair<Collider, Collider>> entered = now.Where(p => !s_Contacts.Contains(p)).ToList();
