@@ -32,7 +32,7 @@ static class Program
 			if (jump) jumps.Dequeue();
 			while (keys && Console.KeyAvailable) jump |= Console.ReadKey(true).Key == ConsoleKey.Enter;
 			if (jump) { GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.PRESS, Vector3.zero); release = Time.time + 0.25f; }
-			if (release >= 0 && Time.time >= release) { GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.RELEASE, Vector3.zero); }
+			if (release >= 0 && Time.time >= release) { GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.RELEASE, Vector3.zero); release = -1; }
 			Host.RunFrames(1);
 			string now = GameScene.Hud.m_DistanceText.Text + "   votes " + GameScene.Hud.m_VotesText.Text;
 			if (now != hud) Console.WriteLine("{0,6:F2}s  {1}", Time.time, hud = now);
