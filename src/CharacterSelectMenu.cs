@@ -171,6 +171,13 @@ public class CharacterSelectMenu : MonoBehaviour
         }
     }
 
+    // The main menu's candidates button.
+    private void OnCandidatesClicked()
+    {
+        MainMenuObject.EnableMainMenu(false);
+        ShowMenu(true);
+    }
+
     public void FinishedAnimating()
     {
         _isAnimating = false;

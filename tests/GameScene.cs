@@ -166,7 +166,7 @@ public static class GameScene
 	}
 
 	/// <summary>The character model: animation clips named after its states, body, shoes and hat.</summary>
-	static PresidentAnimator President()
+	internal static PresidentAnimator President()
 	{
 		PresidentAnimator a = Host.CreatePrefab("President").AddComponent<PresidentAnimator>();
 		foreach (string clip in new[] { "run", "idleFall", "idleCrash", "death", "jumpUp", "jumpDown", "hangFromEagle", "shoePop", "shoeWarn" })
@@ -302,7 +302,7 @@ public static class GameScene
 		m.m_StoreNotification = n;
 	}
 
-	static GoalsBG Goals(string name, Transform parent, MonoBehaviour back, string backHandler)
+	internal static GoalsBG Goals(string name, Transform parent, MonoBehaviour back, string backHandler)
 	{
 		GoalsBG g = Add<GoalsBG>(name, parent);
 		GoalLabel[] labels = new GoalLabel[3];
@@ -323,7 +323,7 @@ public static class GameScene
 
 	// ---- small helpers ----
 
-	static GameObject Obj(string name, Transform parent, float x = 0, float y = 0, float z = 0)
+	internal static GameObject Obj(string name, Transform parent, float x = 0, float y = 0, float z = 0)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
@@ -331,12 +331,12 @@ public static class GameScene
 		return go;
 	}
 
-	static T Add<T>(string name, Transform parent, float x = 0, float y = 0, float z = 0) where T : Component
+	internal static T Add<T>(string name, Transform parent, float x = 0, float y = 0, float z = 0) where T : Component
 	{
 		return Obj(name, parent, x, y, z).AddComponent<T>();
 	}
 
-	static UIButton Button(string name, Transform parent, MonoBehaviour target, string handler)
+	internal static UIButton Button(string name, Transform parent, MonoBehaviour target, string handler)
 	{
 		UIButton b = Add<UIButton>(name, parent);
 		b.scriptWithMethodToInvoke = target;
@@ -353,12 +353,12 @@ public static class GameScene
 		return p;
 	}
 
-	static void Tween(GameObject go, string name, float y)
+	internal static void Tween(GameObject go, string name, float y)
 	{
 		iTweenEvent e = go.AddComponent<iTweenEvent>();
 		e.tweenName = name;
 		e.Values = new Dictionary<string, object> { { "y", y }, { "time", 0.5f }, { "islocal", true }, { "ignoretimescale", true } };
 	}
 
-	static Material Mat(string name) { return new Material { name = name }; }
+	internal static Material Mat(string name) { return new Material { name = name }; }
 }

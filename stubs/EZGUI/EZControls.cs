@@ -36,10 +36,11 @@ public class EZControl : EZSprite, IUIObject
     public void SetValueChangedDelegate(EZValueChangedDelegate del) { m_ChangeDelegate = del; }
     public void AddValueChangedDelegate(EZValueChangedDelegate del) { m_ChangeDelegate += del; }
 
-    // Input reaches a control that is enabled, on an active object, shown, and not blocked by UIManager.
+    // Input reaches a control that is enabled, on an active object, shown, on a layer the GUI camera
+    // hits, and not blocked by UIManager.
     public virtual bool AcceptsInput
     {
-        get { return !UIManager.instance.blockInput && enabled && gameObject.active && controlIsEnabled && !IsHidden(); }
+        get { return !UIManager.instance.blockInput && (UIManager.instance.rayMask & (1 << gameObject.layer)) != 0 && enabled && gameObject.active && controlIsEnabled && !IsHidden(); }
     }
 
     // Host side: a tap is PRESS, RELEASE, TAP; a drag is PRESS, DRAG x steps, RELEASE.

@@ -23,12 +23,15 @@ public struct POINTER_INFO
 public delegate void EZInputDelegate(ref POINTER_INFO ptr);
 public delegate void EZValueChangedDelegate(IUIObject obj);
 
-// One per scene, made on first use; while blockInput is set no control takes input.
+// One per scene, made on first use; while blockInput is set no control takes input, nor one on a
+// layer outside rayMask.
 public class UIManager : MonoBehaviour
 {
     static UIManager s_Instance;
 
     public bool blockInput;
+    // The layers the GUI camera's ray hits (a scene sets it; all by default).
+    public int rayMask = -1;
 
     public static UIManager instance
     {
