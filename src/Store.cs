@@ -438,12 +438,12 @@ internal class Store : MonoBehaviour
         if (m_CurrentStoreState == StoreState.BuyVotes)
             return;
 
-        TransitionState(StoreState.BuyVotes, m_BuyVotesButton);
+        m_BuyVotesButton.SendMessage("TabClicked");
     }
 
     public void GoToSaleItem(OnSaleItem item)
     {
-        TransitionState(item.m_ItemState, item.m_FrontButton);
+        item.m_FrontButton.SendMessage("TabClicked");
     }
 
     void BackClicked()

@@ -48,6 +48,11 @@ internal class UpgradableStoreItem : StoreItem
 	protected override void Start ()
 	{
 		base.Start();
+		m_LevelBar.DeActivateBar();
+		for(int i = 0; i < (int)m_CurrentUpgradeState; i ++)
+		{
+			m_LevelBar.ActivateBar(i);
+		}
 		// Keeps the original description, the effect name, because m_Description is rewritten per
 		// level. For example, with Duration 5 and then 7: "Increase Speed duration from 5 to 7
 		// seconds".
