@@ -204,7 +204,7 @@ internal class StoreItem : MonoBehaviour
 					temp = string.Empty;
 					line++;
 					Debug.LogWarning("Description text is too long");
-					break;
+					return;
 				}
 			}
 		}
