@@ -4,37 +4,30 @@ using System.Linq;
 using UnityEngine;
 using static GameScene;
 
-/// <summary>The host's part of the scene "MainMenu", shared by the tests: the menu with its buttons, popups
-/// and panels, the store under MainMenu.m_StoreParent (a tab per category: Tab + FrontButton +
-/// UIStateToggleBtn holding the category's item prefabs; the DescriptionScreen, the TabManager, the on-sale
-/// banner), the character select list, the Facebook menu and the missions, wired as the scene would wire
-/// them; controls are pressed by object name (Press). Art is blank. Load registers the builder as the level
-/// "MainMenu" (with the levels it loads additively, and a bare "LoadGameScene"; a test that goes on to the
-/// run registers "Game") and loads it.</summary>
+/// <summary>The host's part of the scene "MainMenu": the menu, its popups and panels, the store (a tab per
+/// category: Tab + FrontButton + UIStateToggleBtn with its item prefabs), the character select, the Facebook
+/// menu, the missions. Controls are pressed by name. A test going on to the run registers "Game".</summary>
 public static class MainMenuScene
 {
 	public class Options
 	{
-		/// <summary>Missions, three to a set, as in GameScene.Options.</summary>
 		public (MissionTracker.MissionTypes, int, int)[] Missions = new GameScene.Options().Missions;
-		/// <summary>Builds more of the scene (under the scene root "MainMenuScene") with the rest.</summary>
+		/// <summary>Builds more of the scene, under its root "MainMenuScene".</summary>
 		public Action<Transform> Extra;
 	}
 
-	/// <summary>Item costs by category, in list order (the ids are the indices).</summary>
+	// Item costs by category in list order (ids are the indices); BuyVotes: double votes (id 0), then bundles.
 	public static readonly int[] CharacterCosts = { 0, 5000, 10000, 15000, 20000, 25000, 30000, 100000 };
 	public static readonly int[] HatCosts = { 1000, 2000, 3000, 40000 };
 	public static readonly int[] ShoeUpgradeCosts = { 1000, 2000, 4000, 8000 };
 	public static readonly int[] ConsumableCosts = { 500, 500, 500, 500, 1000, 2500, 1500 };
-	/// <summary>The BuyVotes tab: double votes (id 0) and the vote bundles (ids 1 to 5) with their votes.</summary>
 	public static readonly int[] BundleVotes = { 0, 10000, 25000, 60000, 150000, 400000 };
-	/// <summary>The OnSale tab's item: the hat of this id at half price.</summary>
+	/// <summary>The OnSale tab's item: this hat at half price.</summary>
 	public const int SaleHat = 3;
 	public static readonly string[] CharacterNames = { "Obama", "Gingrich", "Paul", "Romney", "Santorum", "Zombie Washington", "Franken Lincoln", "Hillary Clinton" };
 
 	public static CharacterSelectMenu CharacterSelect;
 
-	/// <summary>Points the score server at this machine, resets the billing plugins, then loads "MainMenu".</summary>
 	public static void Load(Options options = null)
 	{
 		WebDB.sendScoreURL = "http://127.0.0.1:9/";
@@ -48,8 +41,7 @@ public static class MainMenuScene
 		Host.LoadLevel("MainMenu");
 	}
 
-	/// <summary>The scene "DoNotDestroy" (loaded once a process, so built here when missing): the audio
-	/// manager and the Facebook helper, its URLs on this machine.</summary>
+	/// <summary>The scene "DoNotDestroy" (loaded once a process, so built here when missing).</summary>
 	static void Persistent()
 	{
 		if (!AudioManager.AudioManagerInstance)
@@ -57,9 +49,7 @@ public static class MainMenuScene
 			AudioManager a = Add<AudioManager>("AudioManager", null);
 			a.MusicSource = a.gameObject.AddComponent<AudioSource>();
 			a.SoundEffectSource = a.gameObject.AddComponent<AudioSource>();
-			a.MusicSource.playOnAwake = a.SoundEffectSource.playOnAwake = false;
-			a.MenuMusic = new MusicLoop { Clip = new AudioClip("menu", 60f), Loop = true, LoopStart = 5f, LoopEnd = 55f };
-			a.GameMusic = new MusicLoop { Clip = new AudioClip("game", 60f), Loop = true, LoopStart = 5f, LoopEnd = 55f };
+			a.MenuMusic = a.GameMusic = new MusicLoop { Clip = new AudioClip("music", 60f) };
 			foreach (var f in typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioClip))) f.SetValue(a, new AudioClip(f.Name, 0.5f));
 		}
 		if (!FacebookHelper.Instance)
@@ -89,25 +79,19 @@ public static class MainMenuScene
 		}
 
 		MainMenu m = Add<MainMenu>("MainMenu", root);
-		m.m_Logo = Obj("Logo", m.transform, 0, 100);
-		m.m_MenuBG = Add<SimpleSprite>("MenuBG", m.transform).gameObject;
 		m.MainMenuButtonsToDisable.AddRange(Buttons(m.transform, m, "Play:OnPlayButtonPressed Store:OnStoreButtonPressed Options:OptionsClicked " +
 			"Stats:StatsClicked Popout:PopoutMenuClicked Missions:OnMissionsButtonPressed Facebook:OnFacebookButtonPressed"));
-		m.m_RateThisBackground = Add<SimpleSprite>("RateThisBackground", m.transform).gameObject;
 		m.m_RateThisButton = Button("RateThis", m.transform, m, "OnRateThisClicked").gameObject;
-		m.m_Transparent = Add<UIButton>("Transparent", m.transform, 0, 0, -50).gameObject;
 		m.optionsMenu = Obj("OptionsMenu", root, 0, 800);
-		m.m_MusicBtn = Control<UIStateToggleBtn>("Music", m.optionsMenu.transform, m, "ToggleMusic");
-		m.m_SFXBtn = Control<UIStateToggleBtn>("SFX", m.optionsMenu.transform, m, "ToggleSFX");
+		m.m_MusicBtn = Wire(Add<UIStateToggleBtn>("Music", m.optionsMenu.transform), m, "ToggleMusic");
+		m.m_SFXBtn = Wire(Add<UIStateToggleBtn>("SFX", m.optionsMenu.transform), m, "ToggleSFX");
 		Buttons(m.optionsMenu.transform, m, "ReDownloadTransactions:RetransferPurchaseClicked FacebookLogout:OnFacebookLogoutPressed");
 		m.popoutMenu = Obj("PopoutMenu", root, -240, 0);
 		Buttons(m.popoutMenu.transform, m, "Help:HelpClicked News:OnNewsButtonPressed Elected:OnElectedButtonPressed Credits:OnCreditsButtonPressed");
 		m.MainMenuButtonsToDisable.AddRange(new[] { m.optionsMenu, m.popoutMenu });
 
 		m.StatsMenu = Add<UIButton>("StatsMenu", root, 275, 0);
-		StatsMenu stats = m.StatsMenu.gameObject.AddComponent<StatsMenu>();
-		SpriteText[] st = Texts(m.StatsMenu.transform, "BestDistance", "BestVotes", "TotalDistance", "TotalVotes", "TotalGames");
-		(stats.BestDistanceText, stats.BestVotesText, stats.TotalDistanceText, stats.TotalVotesText, stats.TotalGamesPlayed) = (st[0], st[1], st[2], st[3], st[4]);
+		Fill(m.StatsMenu.gameObject.AddComponent<StatsMenu>());
 		Button("StatsBack", m.StatsMenu.transform, m, "StatsBackButtonPressed");
 		m.StatsMenu.gameObject.SetActiveRecursively(false);
 		m.GoalsMenu = Goals("GoalsMenu", root, m, "GoalsBackButtonPressed");
@@ -120,15 +104,10 @@ public static class MainMenuScene
 			pane.isFinalPane = i == 1;
 			Button("HelpNext" + i, pane.transform, pane, "OnPress");
 		}
-		LoadingScreen loading = Add<LoadingScreen>("LoadingScreen", root);
-		loading.m_Text = Add<SpriteText>("Tip", loading.transform);
-		loading.m_PotentialTips = new List<string> { "Tip one", "Tip two" };
-		m.m_LoadingScreen = loading.gameObject;
+		m.m_LoadingScreen = Fill(Add<LoadingScreen>("LoadingScreen", root)).gameObject;
+		m.m_LoadingScreen.GetComponent<LoadingScreen>().m_PotentialTips = new List<string> { "Tip one", "Tip two" };
 
-		// Credits: the group of lines that scrolls, and the drag area over it.
-		CreditsGroup group = Add<CreditsGroup>("CreditsGroup", root);
-		SpriteText[] ct = Texts(group.transform, "Headers", "Names", "Website");
-		(group.headers, group.names, group.website) = (ct[0], ct[1], ct[2]);
+		CreditsGroup group = Fill(Add<CreditsGroup>("CreditsGroup", root));
 		group.credits = Add<Credits>("Credits", group.transform);
 		group.credits.CreditsGroup = Obj("Lines", group.credits.transform).transform;
 		group.credits.Height = 1200;
@@ -144,19 +123,19 @@ public static class MainMenuScene
 		m.m_StatusPopup_NoButtons_Prefab = Popup("StatusPopup", null);
 		m.m_FacebookPopup = Popup("FacebookPopup", true);
 
-		// The Facebook lobby's lean part: its lists, loading icon, and logged-in name and icon.
 		FacebookMenu f = m.m_FacebookMenu = Add<FacebookMenu>("FacebookMenu", root);
 		f.m_ScrollList = Add<UIScrollList>("RaceList", f.transform);
 		f.m_HighScoreList = Add<UIScrollList>("HighScoreList", f.transform);
 		f.m_LoadingIcon = Obj("LoadingIcon", f.transform);
-		SpriteText[] ft = Texts(f.transform, "LoggedInName", "LoggedInNameShadow");
-		(f.m_LoggedInText, f.m_LoggedInTextShadow) = (ft[0], ft[1]);
+		f.m_LoggedInText = Add<SpriteText>("LoggedInName", f.transform);
+		f.m_LoggedInTextShadow = Add<SpriteText>("LoggedInNameShadow", f.transform);
 		f.m_LoggedInIcon = Add<SimpleSprite>("LoggedInIcon", f.transform);
 		Buttons(f.transform, f, "FacebookBack:BackClicked FacebookStore:StoreClicked");
 
 		m.m_StoreParent = Obj("StoreParent", root);
 		BuildStore(m.m_StoreParent.transform);
 		CharacterSelect = BuildCharacterSelect(root, m);
+		Fill(m);
 		if (o.Extra != null) o.Extra(root);
 	}
 
@@ -164,17 +143,10 @@ public static class MainMenuScene
 	{
 		Store s = Add<Store>("Store", parent);
 		Transform t = s.transform;
-		s.m_Banner = Obj("Banner", t, 0, 300);
-		SpriteText[] texts = Texts(s.m_Banner.transform, "BannerText", "BannerShadowText", "VoteText", "VoteTextShadow");
-		(s.m_BannerText, s.m_BannerShadowText, s.m_VoteText, s.m_VoteTextShadow) = (texts[0], texts[1], texts[2], texts[3]);
-		s.m_BannerIcon = Add<SimpleSprite>("BannerIcon", s.m_Banner.transform);
-		s.m_BannerIcon.gameObject.AddComponent<MeshFilter>();
+		s.m_ScrollList = Add<UIScrollList>("StoreList", t, -100, 100);
+		Fill(s).m_BannerIcon.gameObject.AddComponent<MeshFilter>();
 		s.m_BannerIcons = Enum.GetNames(typeof(Store.StoreState)).Select((n, i) => new Texture2D(64 + i, 32) { name = n }).ToList();
 		s.m_VotesButton = Button("Votes", t, s, "GoToBuyVotes");
-		s.m_ScrollListBackground = Add<UIButton>("ScrollListBackground", t);
-		s.m_ScrollList = Add<UIScrollList>("StoreList", t, -100, 100);
-		s.m_ItemHighlight = Obj("ItemHighlight", t, 0, 1000);
-		s.m_TopLine = Obj("TopLine", t);
 		s.m_BackButton = Button("StoreBack", t, s, "BackClicked").gameObject;
 		Button("StorePlay", t, s, "PlayClicked");
 		s.m_BrownShoesMaterial = Mat("BrownShoes");
@@ -184,16 +156,9 @@ public static class MainMenuScene
 		d.m_CharacterPrefabs = CharacterNames.Select(n => President()).ToArray();
 		d.m_BuyButton = Button("Buy", d.transform, s, "PurchaseClicked").gameObject;
 		d.m_EquipButton = Button("Equip", d.transform, s, "EquipClicked").gameObject;
-		texts = Texts(d.transform, "Cost", "Desc1", "Desc2", "Desc3");
-		(d.m_CostText, d.m_DescText1, d.m_DescText2, d.m_DescText3) = (texts[0], texts[1], texts[2], texts[3]);
-		d.m_ShoeLevelBar = Bar(d.transform);
-		d.m_Requesting = Obj("Requesting", d.transform);
-		d.m_PopularityIncreased = Obj("PopularityIncreased", d.transform);
-		d.m_ConfirmPurchaseScreen = Obj("ConfirmPurchaseScreen", d.transform, 0, 0, -60);
+		d.m_ShoeLevelBar = Bar(Fill(d).transform);
 		Buttons(d.m_ConfirmPurchaseScreen.transform, d, "ConfirmPurchaseOK:ConfirmPurchaseOKClicked");
-		d.m_NotEnoughVotesScreen = Obj("NotEnoughVotesScreen", d.transform, 0, 0, -60);
 		Buttons(d.m_NotEnoughVotesScreen.transform, d, "NotEnoughVotesBuy:NotEnoughVotesBuyClicked NotEnoughVotesCancel:NotEnoughVotesCancelClicked");
-		d.m_FirstTimeBlockedScreen = Obj("FirstTimeBlockedScreen", d.transform, 0, 0, -60);
 		Buttons(d.m_FirstTimeBlockedScreen.transform, d, "FirstTimeBlockedOK:FirstTimeBlockedOKClicked");
 
 		string[] shoes = { "Double Vote", "Magnet", "Triple Shield", "Double Jump" };
@@ -226,21 +191,13 @@ public static class MainMenuScene
 		}
 	}
 
-	/// <summary>A list item prefab: the container a tap selects it through, its icons and texts.</summary>
 	static T Item<T>(string name, int id, int cost, SaveData.EquipType equip, string description) where T : StoreItem
 	{
 		GameObject go = Host.CreatePrefab("Item " + name);
 		T item = go.AddComponent<T>();
 		Wire(go.AddComponent<UIListItemContainer>(), item, "ItemClicked");
 		item.m_ItemName = name; item.m_ID = id; item.m_Cost = cost; item.m_EquipType = equip; item.m_Description = description;
-		item.m_NotPurchasedIcon = Add<UIButton>("NotPurchased", go.transform);
-		item.m_PurchasedIcon = Add<UIButton>("Purchased", go.transform);
-		SpriteText[] texts = Texts(go.transform, "Name", "Cost");
-		(item.m_NameText, item.m_CostText) = (texts[0], texts[1]);
-		item.m_VoteIcon = Obj("VoteIcon", go.transform);
-		item.m_NewIcon = Obj("NewIcon", go.transform);
-		item.m_EquipIcon = Obj("EquipIcon", go.transform);
-		return item;
+		return Fill(item);
 	}
 
 	static StoreItem Monetary(int votes, int id)
@@ -250,15 +207,12 @@ public static class MainMenuScene
 		return item;
 	}
 
-	/// <summary>A shoe's upgrade item (id = ShoeID), with its shoe prefab: the game scene's durations by level.</summary>
+	/// <summary>A shoe's upgrade item (id = ShoeID) with a shoe of the game scene's durations.</summary>
 	static StoreItem Upgrade(string effect, int id)
 	{
 		UpgradableStoreItem u = Item<UpgradableStoreItem>(effect + " Shoes", id, 0, SaveData.EquipType.None, effect);
-		u.m_ShoeType = (_Global.ShoeTypes)id;
-		u.m_ShoePrefab = Host.CreatePrefab(effect + " Shoe").AddComponent<Shoe>();
-		u.m_ShoePrefab.Duration = new[] { 10f, 12f, 14f, 16f, 18f, 20f };
-		u.m_ShoePrefab.ShoeID = id;
-		u.m_ShoePrefab.SwapMaterial = Mat(effect);
+		Shoe shoe = u.m_ShoePrefab = Host.CreatePrefab(effect + " Shoe").AddComponent<Shoe>();
+		(shoe.Duration, shoe.ShoeID, shoe.SwapMaterial) = (new[] { 10f, 12f, 14f, 16f, 18f, 20f }, id, Mat(effect));
 		u.m_UpgradeCosts = ShoeUpgradeCosts.ToArray();
 		u.m_LevelBar = Bar(u.transform);
 		return u;
@@ -276,6 +230,7 @@ public static class MainMenuScene
 		CharacterSelectMenu c = Add<CharacterSelectMenu>("CharacterSelect", root);
 		c.MainMenuObject = m;
 		c.CharacterSelectBackground = Add<UIButton>("CharacterSelectBackground", c.transform, 0, -400);
+		Fill(c);
 		c.CharacterSelectList = Add<UIScrollList>("CharacterSelectList", c.transform, 0, -400);
 		c.CharacterSelectList.orientation = UIScrollList.ORIENTATION.HORIZONTAL;
 		c.CharacterSelectList.prefabItems = CharacterNames.Select(n => {
@@ -285,48 +240,41 @@ public static class MainMenuScene
 			Add<UIListButton>("Bust - Not Purchased", go.transform);
 			return go;
 		}).ToArray();
-		c.Lights = new List<GameObject> { Obj("Light0", c.transform), Obj("Light1", c.transform) };
-		foreach (GameObject go in c.Lights.Append(c.CharacterSelectBackground.gameObject).Append(c.CharacterSelectList.gameObject))
-		{
-			bool light = c.Lights.Contains(go);
-			foreach (var (name, v) in new[] { (light ? "LightOn" : "MoveUp", light ? 1 : 0), (light ? "LightOff" : "MoveDown", light ? 0 : -400) })
+		c.Lights = new List<GameObject>();
+		foreach (GameObject go in new[] { c.CharacterSelectBackground.gameObject, c.CharacterSelectList.gameObject })
+			foreach (var (name, y) in new[] { ("MoveUp", 0), ("MoveDown", -400) })
 			{
 				iTweenEvent e = go.AddComponent<iTweenEvent>();
 				e.tweenName = name;
-				e.type = light ? iTweenEvent.TweenType.FadeTo : iTweenEvent.TweenType.MoveTo;
-				e.Values = new Dictionary<string, object> { { light ? "alpha" : "y", v }, { "time", 0.5f }, { "islocal", true } };
+				e.Values = new Dictionary<string, object> { { "y", y }, { "time", 0.5f }, { "islocal", true } };
 			}
-		}
-		c.CharacterDescriptionText = Add<SpriteText>("CharacterDescription", c.transform);
 		c.m_PlayButton = Button("CharacterPlay", c.transform, c, "PlayPressed").gameObject;
 		Buttons(c.transform, c, "BuyMoreCandidates:BuyMoreCandidatesPressed CharacterSelectBack:OnBackClicked");
-		// The main menu's button that opens it.
 		m.MainMenuButtonsToDisable.AddRange(Buttons(m.transform, c, "Candidates:OnCandidatesClicked"));
 		return c;
 	}
 
 	// ---- small helpers ----
 
-	/// <summary>A popup prefab: its text and its Yes and No buttons (yesNo true), OK button (false) or none.</summary>
 	static PopUp Popup(string name, bool? yesNo)
 	{
-		PopUp p = Host.CreatePrefab(name).AddComponent<PopUp>();
-		p.m_MainText = Add<SpriteText>("Text", p.transform);
+		PopUp p = Fill(Host.CreatePrefab(name).AddComponent<PopUp>());
 		Buttons(p.transform, p, yesNo == true ? "Yes:YesClicked No:NoClicked" : yesNo == false ? "OK:OkClicked" : "");
 		return p;
 	}
 
-	static SpriteText[] Texts(Transform parent, params string[] names) { return names.Select(n => Add<SpriteText>(n, parent)).ToArray(); }
+	/// <summary>Gives each empty object, sprite, text and button field a child named after the field.</summary>
+	static T Fill<T>(T c) where T : Component
+	{
+		foreach (var f in c.GetType().GetFields().Where(f => f.GetValue(c) == null))
+			if (f.FieldType == typeof(GameObject)) f.SetValue(c, Obj(f.Name, c.transform));
+			else if (new[] { typeof(SpriteText), typeof(SimpleSprite), typeof(UIButton) }.Contains(f.FieldType)) f.SetValue(c, Obj(f.Name, c.transform).AddComponent(f.FieldType));
+		return c;
+	}
 
-	/// <summary>Buttons from "Name:Handler Name:Handler", wired to the target.</summary>
 	static List<GameObject> Buttons(Transform parent, MonoBehaviour target, string spec)
 	{
 		return spec.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(b => Button(b.Split(':')[0], parent, target, b.Split(':')[1]).gameObject).ToList();
-	}
-
-	static T Control<T>(string name, Transform parent, MonoBehaviour target, string handler) where T : EZControl
-	{
-		return Wire(Add<T>(name, parent), target, handler);
 	}
 
 	static T Wire<T>(T control, MonoBehaviour target, string handler) where T : EZControl
@@ -336,14 +284,13 @@ public static class MainMenuScene
 		return control;
 	}
 
-	/// <summary>The active control of that name (the last made, where a popup was made more than once).</summary>
+	/// <summary>The active control of that name (the last made).</summary>
 	public static EZControl Control(string name)
 	{
 		return UnityEngine.Object.FindObjectsOfType<EZControl>().LastOrDefault(c => c.name == name);
 	}
 
-	/// <summary>Taps the named control as a finger does (nothing happens where the GUI camera can't hit
-	/// it); false if there was no such active control or it took no input.</summary>
+	/// <summary>Taps the named control; false if none is active or the GUI camera can't hit it.</summary>
 	public static bool Press(string name)
 	{
 		EZControl c = Control(name);
@@ -352,6 +299,5 @@ public static class MainMenuScene
 		return true;
 	}
 
-	/// <summary>The active object of that name.</summary>
 	public static GameObject Find(string name) { return GameObject.Find(name); }
 }

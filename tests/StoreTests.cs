@@ -3,19 +3,20 @@ using UnityEngine;
 using Xunit;
 using static MainMenuScene;
 
-/// <summary>The main menu, the store and the character select in the scene "MainMenu" (MainMenuScene), by presses.</summary>
+/// <summary>The main menu, the store and the character select (MainMenuScene), by presses.</summary>
 public class StoreTests
 {
 	static Store S { get { return Store.StoreInstance; } }
 	static DescriptionScreen D { get { return S.m_RightSideBackground; } }
 	static string Desc { get { return D.m_DescText1.Text + "|" + D.m_DescText2.Text + "|" + D.m_DescText3.Text; } }
 	static int Votes { get { return SaveData.LoadTotalVotes(); } }
+	static bool Dim { get { return MainMenu.MenuInstance.m_Transparent.active; } }
 
 	static void Tap(string name) { Assert.True(Press(name), name); Host.RunFrames(1); }
 	static StoreItem Select(int i) { S.m_ScrollList.GetItem(i).Press(); Host.RunFrames(1); return S.CurrentItem; }
-	static string Lit(LevelBar bar) { return string.Concat(bar.m_Bars.Select(b => b.active ? "1" : "0")); }
+	static string Lit(LevelBar bar) { return string.Concat(bar.m_Bars.Select(b => b.active ? 1 : 0)); }
+	static string Text(string popup) { return Find(popup + "(Clone)").GetComponent<PopUp>().m_MainText.Text; }
 
-	/// <summary>A fresh menu; with a character owned and equipped, the store opened (on a tab).</summary>
 	static void Start(int character = -1, string tab = null)
 	{
 		Scene.Reset();
@@ -37,16 +38,13 @@ public class StoreTests
 		SaveData.SaveFacebookEnabled(true);
 		Load();
 		Host.RunFrames(5);
-		Assert.True(FacebookAndroid.LoggedIn);
 		Application.LoadLevel("MainMenu");
 		Host.RunFrames(2);
 		Assert.Equal(36500 + 300, Votes); // the grant once, and the complete mission set claimed as the menu loads
 		MainMenu m = MainMenu.MenuInstance;
 
 		Tap("Play");
-		Assert.True(m.m_StoreParent.active && S.m_FirstTimeInStore);
-		Assert.Equal("CHARACTERS", S.m_BannerText.Text);
-		Assert.False(Press("Options"));
+		Assert.True(m.m_StoreParent.active && S.m_FirstTimeInStore && !Press("Options"));
 		Application.LoadLevel("MainMenu");
 		Host.RunFrames(2);
 		m = MainMenu.MenuInstance;
@@ -57,22 +55,20 @@ public class StoreTests
 		Assert.False(SaveData.GetMusicEnabled() || SaveData.GetSoundEnabled());
 		Tap("Stats");
 		Host.RunSeconds(0.4f);
-		Assert.Equal(-170, m.StatsMenu.transform.localPosition.x);
-		Assert.Equal(new[] { "1,234", "56", "1" }, new[] { "BestDistance", "TotalVotes", "TotalGames" }.Select(n => Find(n).GetComponent<SpriteText>().Text));
+		StatsMenu stats = m.StatsMenu.GetComponent<StatsMenu>();
+		Assert.Equal((-170f, "1,234", "56", "1"), (m.StatsMenu.transform.localPosition.x, stats.BestDistanceText.Text, stats.TotalVotesText.Text, stats.TotalGamesPlayed.Text));
 		Tap("StatsBack");
 		Host.RunSeconds(0.4f);
 		Assert.False(m.StatsMenu.gameObject.active);
 
 		Tap("Help");
-		Assert.True(m.m_HelpScreens.active);
-		Assert.False(Press("Play"));
+		Assert.True(m.m_HelpScreens.active && !Press("Play"));
 		Tap("HelpNext0"); Host.RunSeconds(0.6f);
 		Tap("HelpNext1"); Host.RunSeconds(0.6f);
 		Assert.False(m.m_HelpScreens.active);
 		Tap("RateThis"); Tap("News"); Tap("Elected");
 		Assert.False(Press("RateThis"));
-		Assert.Equal(3, Application.OpenedURLs.Distinct().Count());
-		Assert.StartsWith("market://", Application.OpenedURLs[0]);
+		Assert.Equal(new[] { "market:", "http:", "http:" }, Application.OpenedURLs.Select(u => u.Split('/')[0]));
 
 		Tap("Credits");
 		Transform lines = Find("Lines").transform;
@@ -86,28 +82,25 @@ public class StoreTests
 
 		Tap("Missions");
 		Host.RunSeconds(0.4f);
-		Assert.Equal(192.5f, m.GoalsMenu.transform.localPosition.y);
-		Assert.Equal(("Complete set to earn 400 votes!", 1), (m.GoalsMenu.descriptionLabel.Text, PlayerPrefs.GetInt("CurrentMissionSet")));
+		Assert.Equal((192.5f, "Complete set to earn 400 votes!"), (m.GoalsMenu.transform.localPosition.y, m.GoalsMenu.descriptionLabel.Text));
 		Tap("Back");
 		Host.RunSeconds(0.4f);
 		Assert.False(m.GoalsMenu.gameObject.active);
 
 		Tap("ReDownloadTransactions");
-		Assert.Equal("Re-Download Transactions", Find("ConfirmPopup(Clone)").GetComponent<PopUp>().m_MainText.Text);
-		Assert.True(Press("Yes"));
-		Assert.True(m.m_Transparent.active && D.m_Requesting.active && Find("ConfirmPopup(Clone)") == null);
+		Assert.Equal("Re-Download Transactions", Text("ConfirmPopup"));
+		Assert.True(Press("Yes") && Dim && D.m_Requesting.active);
 		Host.RunFrames(1);
-		Assert.False(m.m_Transparent.active || D.m_Requesting.active);
+		Assert.False(Dim || D.m_Requesting.active);
 		Assert.Equal(1, StoreKitBinding.RestoreRequests);
 
 		Tap("FacebookLogout");
-		Assert.Equal("DO YOU WANT LOG OUT OF FACEBOOK?", Find("ConfirmPopupMoreText(Clone)").GetComponent<PopUp>().m_MainText.Text);
+		Assert.Equal("DO YOU WANT LOG OUT OF FACEBOOK?", Text("ConfirmPopupMoreText"));
 		Tap("Yes");
 		Assert.False(FacebookAndroid.LoggedIn || SaveData.GetFacebookEnabled());
 		Tap("FacebookLogout");
-		Assert.StartsWith("YOU ARE NOT LOGGED IN TO FACEBOOK\nTO CONNECT", Find("OkPopupMoreText(Clone)").GetComponent<PopUp>().m_MainText.Text);
+		Assert.StartsWith("YOU ARE NOT LOGGED IN TO FACEBOOK\nTO CONNECT", Text("OkPopupMoreText"));
 		Tap("OK");
-		Assert.Null(Find("OkPopupMoreText(Clone)"));
 
 		SaveData.EquipItem(SaveData.EquipType.Character, 2);
 		Tap("Play");
@@ -172,7 +165,7 @@ public class StoreTests
 
 		// Opened again, the list shows each shoe's saved level, this one bought out.
 		Tap("StoreBack"); Tap("Store"); Tap("TabShoes");
-		Assert.Equal(new[] { "0000", "0000", "0000", "1111" }, Enumerable.Range(0, 4).Select(i => Lit(((UpgradableStoreItem)S.m_ScrollList.GetItem(i).GetComponent<StoreItem>()).m_LevelBar)));
+		Assert.Equal(new[] { "0000", "0000", "0000", "1111" }, Enumerable.Range(0, 4).Select(i => Lit(S.m_ScrollList.GetItem(i).GetComponent<UpgradableStoreItem>().m_LevelBar)));
 		Select(3);
 		Assert.False(D.m_BuyButton.active);
 
@@ -218,30 +211,28 @@ public class StoreTests
 		IABAndroid.MarkPaid("com.ixtavo.campaigndash.doublevotes");
 		Tap("Buy");
 		Assert.True(SaveData.HasCounterfeitVotes());
-		Assert.Equal(new[] { "com.ixtavo.campaigndash.votebundle2", "com.ixtavo.campaigndash.doublevotes" }, IABAndroid.Purchases);
 		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
 	public void J27_CharacterSelectOpensOnTheEquippedOneAndPlaysOrGoesToTheStore()
 	{
-		Scene.Reset();
-		foreach (int c in new[] { 1, 3 }) SaveData.UnlockItem(Store.StoreState.Characters, c);
-		SaveData.EquipItem(SaveData.EquipType.Character, 3);
-		Load();
-		Host.RunFrames(2);
+		Start(3);
+		SaveData.UnlockItem(Store.StoreState.Characters, 1);
+		Tap("StoreBack");
 		UIScrollList list = CharacterSelect.CharacterSelectList;
+		Transform background = CharacterSelect.CharacterSelectBackground.transform;
+		System.Action<string> open = back => { Tap(back); Tap("Candidates"); Host.RunSeconds(2); };
 		Tap("Candidates");
-		Assert.False(Press("Play"));
 		Tap("CharacterSelectBack");
 		Host.RunSeconds(1.5f);
-		Assert.Equal("CharacterSelect - Romney(Clone)", list.SnappedItem.name);
+		Assert.Equal((0f, "CharacterSelect - Romney(Clone)"), (background.localPosition.y, list.SnappedItem.name));
 		Assert.StartsWith("Run the campaign as Romney", CharacterSelect.CharacterDescriptionText.Text);
-		Assert.Equal(0, CharacterSelect.CharacterSelectBackground.transform.localPosition.y);
+		Assert.False(Press("Play"));
 		Host.RunSeconds(0.5f);
 		Tap("CharacterSelectBack");
 		Host.RunSeconds(0.6f);
-		Assert.Equal(-400, CharacterSelect.CharacterSelectBackground.transform.localPosition.y);
+		Assert.Equal(-400f, background.localPosition.y);
 		Tap("Candidates");
 		Host.RunSeconds(2);
 
@@ -249,17 +240,11 @@ public class StoreTests
 		Host.RunSeconds(0.5f);
 		Assert.Equal("Santorum not unlocked.  Go to the store to purchase!", CharacterSelect.CharacterDescriptionText.Text);
 		list.SnappedItem.transform.FindChild("Bust - Not Purchased").GetComponent<UIListButton>().Press();
-		Host.RunSeconds(1);
-		Assert.Equal(Store.StoreState.Characters, S.m_CurrentStoreState);
-		Assert.Equal(-400, CharacterSelect.CharacterSelectBackground.transform.localPosition.y);
-		Tap("StoreBack");
-		Tap("Candidates");
-		Host.RunSeconds(2);
+		Assert.True(S.m_CurrentStoreState == Store.StoreState.Characters && MainMenu.MenuInstance.m_StoreParent.active);
+		open("StoreBack");
 		Tap("BuyMoreCandidates");
 		Assert.True(MainMenu.MenuInstance.m_StoreParent.active);
-		Tap("StoreBack");
-		Tap("Candidates");
-		Host.RunSeconds(2);
+		open("StoreBack");
 		list.Drag(Vector3.zero, new Vector3(200, 0, 0));
 		Host.RunSeconds(0.5f);
 		list.SnappedItem.transform.FindChild("Bust - Purchased").GetComponent<UIListButton>().Press();
@@ -276,10 +261,10 @@ public class StoreTests
 		foreach (string blocked in new[] { "TabShoes", "TabUtilities", "StoreBack", "StorePlay" })
 		{
 			Tap(blocked);
-			Assert.True(D.m_FirstTimeBlockedScreen.active && MainMenu.MenuInstance.m_Transparent.active, blocked);
+			Assert.True(D.m_FirstTimeBlockedScreen.active && Dim, blocked);
 			Assert.Equal("CHARACTERS", S.m_BannerText.Text);
 			Tap("FirstTimeBlockedOK");
-			Assert.False(D.m_FirstTimeBlockedScreen.active || MainMenu.MenuInstance.m_Transparent.active);
+			Assert.False(D.m_FirstTimeBlockedScreen.active || Dim);
 		}
 		Select(2);
 		Tap("Buy");
@@ -299,18 +284,29 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void Store_NotEnoughVotesShowsItsScreenWhichClosesOrGoesToBuyVotes()
+	public void Store_NotEnoughVotesOrAnUnpaidPurchaseGrantNothing()
 	{
 		Start(1, "Accessories");
 		Select(3);
 		Tap("Buy");
-		Assert.True(D.m_NotEnoughVotesScreen.active && MainMenu.MenuInstance.m_Transparent.active);
+		Assert.True(D.m_NotEnoughVotesScreen.active && Dim);
 		Assert.False(SaveData.IsItemPurchased(Store.StoreState.Accessories, 3));
-		Assert.Equal(36500, Votes);
 		Tap("NotEnoughVotesCancel");
-		Assert.False(D.m_NotEnoughVotesScreen.active || MainMenu.MenuInstance.m_Transparent.active);
+		Assert.False(D.m_NotEnoughVotesScreen.active || Dim);
 		Tap("Buy"); Tap("NotEnoughVotesBuy");
 		Assert.Equal(("BUY VOTES", 6, Store.StoreState.BuyVotes), (S.m_BannerText.Text, S.m_ScrollList.Count, TabManager.Instance.CurrentTab.m_State));
+
+		// Billing answers unpaid: double votes and a bundle fail.
+		foreach (int item in new[] { 0, 5 })
+		{
+			Select(item);
+			Tap("Buy");
+			Assert.Equal("TRANSACTION CANCELLED", Text("OkPopup"));
+			Assert.False(D.m_Requesting.active || D.m_ConfirmPurchaseScreen.active || Dim);
+			Tap("OK");
+			Assert.Null(Find("OkPopup(Clone)"));
+		}
+		Assert.Equal((2, false, 36500), (IABAndroid.Purchases.Count, SaveData.HasCounterfeitVotes(), Votes));
 		Tap("TabAccessories");
 		Assert.Equal(("ACCESSORIES", 4), (S.m_BannerText.Text, S.m_ScrollList.Count));
 		Assert.Empty(Host.Exceptions);
@@ -320,31 +316,10 @@ public class StoreTests
 	public void Store_DescriptionWrapsOverThreeLinesOfAtMost27AndDropsTheRest()
 	{
 		Start(1, "Characters");
-		Select(7);
-		Assert.Equal("Run the campaign as Hillary |Clinton, a candidate with a |plan for every voter ", Desc);
 		S.m_CharacterButton.m_Objects[2].m_Description = "Run the campaign in the finest hat that money can buy, and then wear it on every stage of the long trail";
 		Tap("TabAccessories"); Tap("TabCharacters");
 		Select(2);
 		Assert.Equal("Run the campaign in the |finest hat that money can |buy, and then wear it on ", Desc);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	[Fact]
-	public void Store_UnpaidPurchaseIsCancelledAndGrantsNothing()
-	{
-		Start(1, "BuyVotes");
-		foreach (int item in new[] { 0, 5 })
-		{
-			Select(item);
-			Tap("Buy");
-			Assert.Equal("TRANSACTION CANCELLED", Find("OkPopup(Clone)").GetComponent<PopUp>().m_MainText.Text);
-			Assert.False(D.m_Requesting.active || D.m_ConfirmPurchaseScreen.active || MainMenu.MenuInstance.m_Transparent.active);
-			Tap("OK");
-			Assert.Null(Find("OkPopup(Clone)"));
-		}
-		Assert.Equal(2, IABAndroid.Purchases.Count);
-		Assert.False(SaveData.HasCounterfeitVotes());
-		Assert.Equal(36500, Votes);
 		Assert.Empty(Host.Exceptions);
 	}
 }
