@@ -11,6 +11,7 @@ public static class Scene
 	{
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
+		MainMenu.LoadStore = MainMenu.LoadLobby = MainMenu.LoadBuyVotes = false; // set for the next menu load
 		Debug.ToConsole = false;
 	}
 
