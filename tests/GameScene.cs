@@ -35,7 +35,7 @@ public static class GameScene
 	/// seen, a character equipped), then loads the level "Game".</summary>
 	public static void Load(Options options = null)
 	{
-		WebDB.sendScoreURL = "http://127.0.0.1:9/";
+		WebDB.sendScoreURL = ScoreServer.Local.Url("send_score");
 		FlurryAgent.Reset();
 		SaveData.SaveTutorialShown();
 		if (SaveData.GetEquipItem(SaveData.EquipType.Character) < 0) SaveData.EquipItem(SaveData.EquipType.Character, 0);

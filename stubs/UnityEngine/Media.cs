@@ -456,6 +456,9 @@ namespace UnityEngine
 
 		async Task Fetch(string address)
 		{
+			// No network but loopback here: another host is answered with an error, not connected to.
+			Uri u;
+			if (!Uri.TryCreate(address, UriKind.Absolute, out u) || !u.IsLoopback) { m_Error = "Couldn't resolve host: no network but loopback"; return; }
 			try
 			{
 				using (HttpResponseMessage r = await s_Client.GetAsync(address).ConfigureAwait(false))
