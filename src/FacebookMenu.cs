@@ -253,12 +253,13 @@ public class FacebookMenu : MonoBehaviour
             haveRanked = true;
         }
 
-        // Goes through all the friends to populate the lists		        
-        for (int i = 0; i < FacebookFriends.GetFriendCount(); i++)
+        // Goes through all the friends to populate the lists, and one step past the last, which
+        // reads as unscored, so my row still comes last below every friend's score.
+        for (int i = 0; i <= FacebookFriends.GetFriendCount(); i++)
         {
             // Friends are read in score order, so my row is inserted before the first friend with
             // a lower score; this assumes a descending order.
-            int score = FacebookFriends.GetFriendScoreSortedScore(i);
+            int score = i < FacebookFriends.GetFriendCount() ? FacebookFriends.GetFriendScoreSortedScore(i) : -1;
 
             // Create my high score. Which will the best of the ones you've made so far.
             if (!haveRanked && myHighScore > score)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,5 +23,102 @@ public class FacebookTests
 		Assert.Equal(new[] { 1, Tracker.TrackerInstance.GetDistance() }, new[] { me.Runs, me.BestDistance });
 		Assert.Empty(ScoreServer.Local.Challenges);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	const string Me = "1", Bob = "2", Cat = "3", Dan = "4";
+
+	/// <summary>A fresh start with the player (Mia) on Facebook and three friends: Bob and Cat play, Dan
+	/// has no game.</summary>
+	static ScoreServer Start()
+	{
+		Scene.Reset();
+		FacebookScene.Reset();
+		FacebookAndroid.SetUser(Me, "Mia Moss", "mia@example.org", "en_US");
+		FacebookAndroid.AddFriend(Bob, "Bob Brown");
+		FacebookAndroid.AddFriend(Cat, "Cat Cole");
+		FacebookAndroid.AddFriend(Dan, "Dan Dee");
+		ScoreServer s = ScoreServer.Local;
+		s.RecordRun(Bob, 500, 40, null, null);
+		s.RecordRun(Cat, 1500, 90, null, null);
+		return s;
+	}
+
+	/// <summary>The lobby of a player with Facebook on, opened once the login is through, as the main
+	/// menu opens it; runs until its lists are made.</summary>
+	static FacebookMenu OpenLobby()
+	{
+		SaveData.SaveFacebookEnabled(true);
+		FacebookMenu lobby = null;
+		Host.Build(() => {
+			Camera cam = new GameObject("Camera").AddComponent<Camera>();
+			cam.tag = "MainCamera"; cam.orthographic = true; cam.orthographicSize = 300;
+			FacebookScene.Helper(null);
+			lobby = FacebookScene.Lobby(null);
+		});
+		Assert.True(Host.RunUntil(() => SaveData.GetFacebookName() != "", 2));
+		FacebookHelper.RefreshLists();
+		lobby.Activate();
+		Assert.True(Host.RunUntil(() => !lobby.m_LoadingIcon.active, 5));
+		return lobby;
+	}
+
+	static T Row<T>(UIScrollList list, int i) where T : Component { return list.GetItem(i).GetComponent<T>(); }
+
+	static string Rows(UIScrollList list)
+	{
+		return string.Join(" | ", Enumerable.Range(0, list.Count).Select(i => {
+			FriendButton f = Row<FriendButton>(list, i);
+			CurrentRaceButton r = f as CurrentRaceButton;
+			return f.m_FriendName.Text + " " + (r != null ? r.m_StatusBannerText.Text + " " + r.m_Score.Text : ((HighScoreButton)f).m_Score.Text);
+		}));
+	}
+
+	[Fact]
+	public void TheServersRowsAreReadIntoFriendsScoresAndChallenges()
+	{
+		ScoreServer s = Start();
+		s.RecordRun(Me, 800, 50, null, null);
+		int received = s.RecordRun(Bob, 300, 20, Me, null).Id;
+		int sent = s.RecordRun(Me, 600, 25, Cat, null).Id;
+		int answered = s.RecordRun(Me, 700, 35, Bob, null).Id;
+		s.RecordRun(Bob, 650, 30, null, answered.ToString());
+		int forfeited = s.RecordRun(Me, 750, 45, Cat, null).Id;
+		s.Forfeit(Cat, forfeited.ToString());
+		int cleared = s.RecordRun(Me, 100, 5, Bob, null).Id;
+		s.RecordRun(Bob, 50, 5, null, cleared.ToString());
+		s.ClearFinished(Me, cleared.ToString());
+		s.RecordRun(Cat, 10, 1, Bob, null);
+		OpenLobby();
+
+		Assert.Equal(new[] { "Bob Brown 650", "Cat Cole 1500", "Dan Dee -1" },
+			Enumerable.Range(0, FacebookFriends.GetFriendCount()).Select(i => FacebookFriends.GetFriendName(i) + " " + FacebookFriends.GetFriendScore(i)));
+		Assert.Equal(800, FacebookFriends.m_MyHighScore);
+		Func<FacebookFriends.FBChallenge, string> text = c => string.Join(",", c.ChallengeID, c.ChallengerFBID, c.AgainstFBID, c.ChallengerDistance, c.ChallengerVotes, c.AgainstDistance, c.AgainstVotes);
+		Assert.Equal(new[] { received + ",2,1,300,20,0,0" }, FacebookFriends.receivedChallenges.Select(text));
+		Assert.Equal(new[] { sent + ",1,3,600,25,0,0" }, FacebookFriends.sentChallenges.Select(text));
+		Assert.Equal(new[] { answered + ",1,2,700,35,650,30", forfeited + ",1,3,750,45,-1,-1" }, FacebookFriends.respondedChallenges.Select(text));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheHighScoresListFriendsWhoPlayInScoreOrderWithThePlayersOwnRow()
+	{
+		// The player's best: first, between, tied (after the friend), last, last with every friend
+		// scored, none.
+		foreach (var (mine, danPlays, rows) in new[] {
+			(2000, false, "* Me * 2,000 | Cat C. 1,500 | Bob B. 500"),
+			(800, false, "Cat C. 1,500 | * Me * 800 | Bob B. 500"),
+			(500, false, "Cat C. 1,500 | Bob B. 500 | * Me * 500"),
+			(100, false, "Cat C. 1,500 | Bob B. 500 | * Me * 100"),
+			(100, true, "Cat C. 1,500 | Bob B. 500 | Dan D. 200 | * Me * 100"),
+			(-1, false, "Cat C. 1,500 | Bob B. 500") })
+		{
+			ScoreServer s = Start();
+			if (mine >= 0) s.RecordRun(Me, mine, 10, null, null);
+			if (danPlays) s.RecordRun(Dan, 200, 10, null, null);
+			FacebookMenu lobby = OpenLobby();
+			Assert.Equal(rows, Rows(lobby.m_HighScoreList));
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }

@@ -300,6 +300,25 @@ public static class GameScene
 		n.m_StoreButton = Button("Store", n.transform, m, "StoreClicked").gameObject;
 		n.m_Notifications = Enumerable.Range(1, 10).Select(i => "Store tip " + i).ToList();
 		m.m_StoreNotification = n;
+		n.m_ResultsPopupPrefab = ResultsPopup(Host.CreatePrefab("ResultsPopup")).gameObject;
+	}
+
+	/// <summary>The results panel of a friend race on the object given (the store notice's prefab here,
+	/// a panel parked above the screen in the lobby): its banner, both distances, the votes won, and
+	/// the input blocker, Brag and Challenge again buttons.</summary>
+	public static ResultsPopup ResultsPopup(GameObject root)
+	{
+		ResultsPopup r = root.AddComponent<ResultsPopup>();
+		Transform t = root.transform;
+		Button("InputBlocker", t, r, "InputBlockerClicked");
+		r.m_BragButton = Button("Brag", t, r, "BragClicked").gameObject;
+		Button("ChallengeAgain", t, r, "ChallengeAgainClicked");
+		r.m_WinVotesText = Add<SpriteText>("WinVotes", t);
+		r.m_YourScoreText = Add<SpriteText>("YourScore", t);
+		r.m_FriendScoreText = Add<SpriteText>("FriendScore", t);
+		r.m_Banner = Add<UIButton>("Banner", t);
+		r.m_BannerText = Add<SpriteText>("BannerText", r.m_Banner.transform);
+		return r;
 	}
 
 	static GoalsBG Goals(string name, Transform parent, MonoBehaviour back, string backHandler)
