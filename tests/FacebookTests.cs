@@ -121,4 +121,42 @@ public class FacebookTests
 			Assert.Empty(Host.Exceptions);
 		}
 	}
+
+	static UIButton Button(Component root, string name) { return root.GetComponentsInChildren<UIButton>(true).First(b => b.name == name); }
+
+	[Fact]
+	public void ARaceIsWonOnlyPastTheFriendsDistanceAndAForfeitPaysNothing()
+	{
+		ScoreServer s = Start();
+		// Mia ran 700 in each; Bob answered 650, then 900; Cat answered 700, then forfeited.
+		string[] ids = new[] { Bob, Cat, Bob, Cat }.Select(f => s.RecordRun(Me, 700, 35, f, null).Id.ToString()).ToArray();
+		s.RecordRun(Bob, 650, 30, null, ids[0]);
+		s.RecordRun(Cat, 700, 60, null, ids[1]);
+		s.RecordRun(Bob, 900, 80, null, ids[2]);
+		s.Forfeit(Cat, ids[3]);
+		FacebookMenu lobby = OpenLobby();
+		Assert.Equal("Bob B. YOU WON  | Cat C. YOU LOST  | Bob B. YOU LOST  | Cat C. YOU WON ", Rows(lobby.m_ScrollList));
+
+		ResultsPopup results = lobby.m_ResultsPopup;
+		int total = SaveData.LoadTotalVotes();
+		foreach (var (banner, friend, paid) in new[] { ("YOU WON", "650", 30), ("YOU LOST", "700", 0), ("YOU LOST", "900", 0), ("FORFEITED", "---", 0) })
+		{
+			string id = Row<CurrentRaceButton>(lobby.m_ScrollList, 0).m_ChallengeID;
+			Row<CurrentRaceButton>(lobby.m_ScrollList, 0).m_RaceButton.Press();
+			Host.RunSeconds(0.3f);
+			Assert.Equal(0, results.transform.localPosition.y, 2);
+			Assert.Equal(new[] { banner, "700", friend }, new[] { results.m_BannerText.Text, results.m_YourScoreText.Text, results.m_FriendScoreText.Text });
+			Assert.Equal(paid > 0, results.m_BragButton.active && results.m_WinVotesText.gameObject.active);
+			Assert.Equal(total += paid, SaveData.LoadTotalVotes());
+			if (paid > 0) Assert.Equal("YOU WIN " + paid, results.m_WinVotesText.Text);
+
+			Button(results, "InputBlocker").Press();
+			Host.RunSeconds(0.3f);
+			Assert.Equal(1500, results.transform.localPosition.y, 2);
+			Assert.True(ScoreServer.Local.Challenges.Single(c => c.Id.ToString() == id).Cleared);
+		}
+		Assert.Equal(0, lobby.m_ScrollList.Count);
+		Assert.Empty(FacebookFriends.respondedChallenges);
+		Assert.Empty(Host.Exceptions);
+	}
 }
