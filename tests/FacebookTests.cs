@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -13,11 +14,12 @@ public class FacebookTests
 	public void J06_TheFinishedRunReachesTheScoreServer()
 	{
 		Scene.Reset();
-		ScoreServer.ResetLocal();
 		SaveData.SetFacebookInfo("100", "Ann Lee");
 		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit } });
 		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
-		Assert.True(Host.RunUntil(() => ScoreServer.Local.GetPlayer("100") != null, 5));
+		Host.RunSeconds(1.5f);
+		// Nothing in this scene waits on the request: the network is waited for in real time.
+		Assert.True(SpinWait.SpinUntil(() => ScoreServer.Local.GetPlayer("100") != null, 5000));
 
 		ScoreServer.Player me = ScoreServer.Local.GetPlayer("100");
 		Assert.Equal(new[] { 1, Tracker.TrackerInstance.GetDistance() }, new[] { me.Runs, me.BestDistance });
@@ -27,39 +29,39 @@ public class FacebookTests
 
 	const string Me = "1", Bob = "2", Cat = "3", Dan = "4";
 
-	/// <summary>A fresh start with the player (Mia) on Facebook and three friends: Bob and Cat play, Dan
-	/// has no game.</summary>
+	/// <summary>A fresh start, with Bob and Cat on the score server.</summary>
 	static ScoreServer Start()
 	{
 		Scene.Reset();
-		FacebookScene.Reset();
-		FacebookAndroid.SetUser(Me, "Mia Moss", "mia@example.org", "en_US");
-		FacebookAndroid.AddFriend(Bob, "Bob Brown");
-		FacebookAndroid.AddFriend(Cat, "Cat Cole");
-		FacebookAndroid.AddFriend(Dan, "Dan Dee");
 		ScoreServer s = ScoreServer.Local;
 		s.RecordRun(Bob, 500, 40, null, null);
 		s.RecordRun(Cat, 1500, 90, null, null);
 		return s;
 	}
 
-	/// <summary>The lobby of a player with Facebook on, opened once the login is through, as the main
-	/// menu opens it; runs until its lists are made.</summary>
-	static FacebookMenu OpenLobby()
+	/// <summary>The main menu of a player with a character, who signs in to Facebook as Mia, with three
+	/// friends: Bob and Cat play, Dan has no game. Facebook is on when enabled says so.</summary>
+	static void MainMenuWithFacebook(bool enabled, GameScene.Options game = null)
 	{
-		SaveData.SaveFacebookEnabled(true);
-		FacebookMenu lobby = null;
-		Host.Build(() => {
-			Camera cam = new GameObject("Camera").AddComponent<Camera>();
-			cam.tag = "MainCamera"; cam.orthographic = true; cam.orthographicSize = 300;
-			FacebookScene.Helper(null);
-			lobby = FacebookScene.Lobby(null);
-		});
+		SaveData.EquipItem(SaveData.EquipType.Character, 0);
+		SaveData.SaveTutorialShown();
+		SaveData.SaveFacebookEnabled(enabled);
+		MainMenuScene.Load();
+		Host.RegisterLevel("Game", () => GameScene.Build(game ?? new GameScene.Options()));
+		FacebookAndroid.SetUser(Me, "Mia Moss", "mia@example.org", "en_US");
+		FacebookAndroid.AddFriend(Bob, "Bob Brown");
+		FacebookAndroid.AddFriend(Cat, "Cat Cole");
+		FacebookAndroid.AddFriend(Dan, "Dan Dee");
+	}
+
+	/// <summary>The lobby, opened from the main menu once Facebook is signed in; runs until its lists are made.</summary>
+	static FacebookMenu OpenLobby(GameScene.Options game = null)
+	{
+		MainMenuWithFacebook(true, game);
 		Assert.True(Host.RunUntil(() => SaveData.GetFacebookName() != "", 2));
-		FacebookHelper.RefreshLists();
-		lobby.Activate();
-		Assert.True(Host.RunUntil(() => !lobby.m_LoadingIcon.active, 5));
-		return lobby;
+		Assert.True(MainMenuScene.Press("Facebook"));
+		Assert.True(Host.RunUntil(() => !FacebookMenu.Instance.m_LoadingIcon.active, 5));
+		return FacebookMenu.Instance;
 	}
 
 	static T Row<T>(UIScrollList list, int i) where T : Component { return list.GetItem(i).GetComponent<T>(); }

@@ -37,7 +37,7 @@ public static class MainMenuScene
 	/// <summary>Points the score server at this machine, resets the plugins, then loads "MainMenu".</summary>
 	public static void Load(Options options = null)
 	{
-		WebDB.sendScoreURL = "http://127.0.0.1:9/";
+		WebDB.sendScoreURL = ScoreServer.Local.Url("send_score");
 		FlurryAgent.Reset();
 		IABAndroid.Reset();
 		StoreKitBinding.Reset();
@@ -50,7 +50,7 @@ public static class MainMenuScene
 	}
 
 	/// <summary>What the scene "DoNotDestroy" holds (loaded once a process, so built here when missing):
-	/// the audio manager and the Facebook helper, its URLs on this machine.</summary>
+	/// the audio manager and the Facebook helper, its URLs on the score server stand-in (ScoreServer).</summary>
 	static void Persistent()
 	{
 		if (!AudioManager.AudioManagerInstance)
@@ -67,8 +67,11 @@ public static class MainMenuScene
 		if (!FacebookHelper.Instance)
 		{
 			FacebookHelper fb = Add<FacebookHelper>("FacebookHelper", null);
-			foreach (var f in typeof(FacebookHelper).GetFields().Where(f => f.Name.EndsWith("URL")))
-				f.SetValue(fb, "http://127.0.0.1:9/" + f.Name + "?");
+			ScoreServer server = ScoreServer.Local;
+			fb.logFBURL = server.Url("fb_connect"); fb.friendScoresURL = server.Url("friend_scores");
+			fb.sentChallengesURL = server.Url("challenges_sent"); fb.receivedChallengesURL = server.Url("challenges_received");
+			fb.respondedChallengesURL = server.Url("challenges_responded");
+			fb.clearFinishedChallengeURL = server.Url("clear_finished_challenge"); fb.forfeitChallengeURL = server.Url("forfeit_challenge");
 		}
 	}
 
@@ -176,7 +179,8 @@ public static class MainMenuScene
 		}
 	}
 
-	/// <summary>The Facebook lobby's lean part: its lists, loading icon and logged-in name and icon.</summary>
+	/// <summary>The Facebook lobby: its race and high-score lists and their row prefabs, loading icon,
+	/// logged-in name and icon, buttons, the friend picker (ChallengePopup) and the results panel.</summary>
 	static FacebookMenu BuildFacebookMenu(Transform root)
 	{
 		FacebookMenu f = Add<FacebookMenu>("FacebookMenu", root);
@@ -188,6 +192,56 @@ public static class MainMenuScene
 		f.m_LoggedInIcon = Add<SimpleSprite>("LoggedInIcon", f.transform);
 		Button("FacebookBack", f.transform, f, "BackClicked");
 		Button("FacebookStore", f.transform, f, "StoreClicked");
+		f.m_CurrentRaceHeader = Obj("RaceHeader", f.transform);
+		Button("ChallengeFriends", f.transform, f, "ChallengeFriendsClicked");
+		Button("InviteFriends", f.transform, f, "InviteFriendsClicked");
+		f.m_CurrentRacePrefab = RaceRow();
+		HighScoreButton score = Row<HighScoreButton>("HighScoreRow");
+		score.m_Score = Add<SpriteText>("Score", score.transform);
+		f.m_HighScorePrefab = score.gameObject;
+
+		// The friend picker and the results panel, parked above the screen.
+		ChallengePopup c = Add<ChallengePopup>("ChallengePopup", f.transform, 0, 1500);
+		c.m_InputBlocker = Button("ChallengeInputBlocker", c.transform, c, "InputBlockerClicked").gameObject;
+		c.m_ScrollList = Add<UIScrollList>("FriendList", c.transform);
+		c.m_Title = Add<SpriteText>("Title", c.transform);
+		ChallengerButton friend = Row<ChallengerButton>("FriendRow");
+		friend.m_ChallengeText = Add<SpriteText>("ChallengeText", friend.transform);
+		friend.m_BackgroundSprite = Add<SimpleSprite>("Background", friend.transform);
+		c.m_FriendButtonPrefab = friend.gameObject;
+		f.m_ChallengePopup = c;
+		f.m_ResultsPopup = ResultsPopup(Obj("ResultsPopup", f.transform, 0, 1500));
+		return f;
+	}
+
+	/// <summary>A race row: the race button (Clicked), the forfeit button, the status banner, texts.</summary>
+	static GameObject RaceRow()
+	{
+		CurrentRaceButton r = Row<CurrentRaceButton>("RaceRow");
+		Transform t = r.transform;
+		r.m_RaceButton = Button("RaceButton", t, r, "Clicked");
+		r.m_RaceButtonText = Add<SpriteText>("RaceText", t);
+		r.m_RaceButtonBackground = Add<UIStateToggleBtn>("RaceBackground", t);
+		r.m_ForfeitButton = Button("ForfeitButton", t, r, "ForfeitClicked");
+		r.m_ForfeitText = Add<SpriteText>("ForfeitText", t);
+		r.m_StatusBanner = Add<UIButton>("StatusBanner", t);
+		r.m_StatusBannerText = Add<SpriteText>("StatusText", t);
+		r.m_Score = Add<SpriteText>("Score", t);
+		r.m_ScoreShadow = Add<SpriteText>("ScoreShadow", t);
+		return r.gameObject;
+	}
+
+	/// <summary>A lobby list row prefab: its list button (a tap calls Clicked, but on race rows, whose
+	/// race button does), friend name and icon.</summary>
+	static T Row<T>(string name) where T : FriendButton
+	{
+		GameObject go = Host.CreatePrefab(name);
+		go.AddComponent<UIListItemContainer>();
+		T f = go.AddComponent<T>();
+		UIListButton b = go.AddComponent<UIListButton>();
+		if (!(f is CurrentRaceButton)) { b.scriptWithMethodToInvoke = f; b.methodToInvoke = "Clicked"; }
+		f.m_FriendName = Add<SpriteText>("Name", go.transform);
+		f.m_FriendIcon = Add<SimpleSprite>("Icon", go.transform);
 		return f;
 	}
 

@@ -11,6 +11,7 @@ public static class Scene
 	{
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
+		FacebookState.Reset();
 		Debug.ToConsole = false;
 	}
 
