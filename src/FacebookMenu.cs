@@ -319,9 +319,13 @@ public class FacebookMenu : MonoBehaviour
 			child.gameObject.SetActiveRecursively(true);
         
        string name = SaveData.GetFacebookName();
-        // The logged-in name is shortened in the same way as friends' names.
-        m_LoggedInText.Text = m_LoggedInTextShadow.Text = name.Substring(0, name.IndexOf(' ') + 2) + ".";
-        FacebookHelper.GetFacebookIcon(m_LoggedInIcon, SaveData.GetFacebookID());
+        // The logged-in name is shortened in the same way as friends' names. On the first
+        // connect the login is still under way and no name is saved yet, so none is shown.
+        if (name != string.Empty)
+        {
+            m_LoggedInText.Text = m_LoggedInTextShadow.Text = name.Substring(0, name.IndexOf(' ') + 2) + ".";
+            FacebookHelper.GetFacebookIcon(m_LoggedInIcon, SaveData.GetFacebookID());
+        }
         
     }
     #endregion

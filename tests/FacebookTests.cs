@@ -71,7 +71,8 @@ public class FacebookTests
 		return string.Join(" | ", Enumerable.Range(0, list.Count).Select(i => {
 			FriendButton f = Row<FriendButton>(list, i);
 			CurrentRaceButton r = f as CurrentRaceButton;
-			return f.m_FriendName.Text + " " + (r != null ? r.m_StatusBannerText.Text + " " + r.m_Score.Text : ((HighScoreButton)f).m_Score.Text);
+			ChallengerButton c = f as ChallengerButton;
+			return f.m_FriendName.Text + " " + (r != null ? r.m_StatusBannerText.Text + " " + r.m_Score.Text : c != null ? c.m_ChallengeText.Text : ((HighScoreButton)f).m_Score.Text);
 		}));
 	}
 
@@ -159,6 +160,152 @@ public class FacebookTests
 		}
 		Assert.Equal(0, lobby.m_ScrollList.Count);
 		Assert.Empty(FacebookFriends.respondedChallenges);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void J28_ConnectingFromTheMainMenuFillsTheLobbyAndLoggingOutClearsIt()
+	{
+		ScoreServer s = Start();
+		s.RecordRun(Me, 800, 50, null, null);
+		s.RecordRun(Bob, 300, 20, Me, null);
+		s.RecordRun(Me, 600, 25, Cat, null);
+		s.RecordRun(Bob, 400, 30, null, s.RecordRun(Me, 700, 35, Bob, null).Id.ToString());
+		s.RecordRun(Cat, 900, 60, null, s.RecordRun(Me, 750, 45, Cat, null).Id.ToString());
+		MainMenuWithFacebook(false);
+		Assert.True(MainMenuScene.Press("Facebook"));
+		Assert.False(FacebookAndroid.LoggedIn);
+		Assert.True(MainMenuScene.Press("Yes"));
+		FacebookMenu lobby = FacebookMenu.Instance;
+		Assert.True(Host.RunUntil(() => !lobby.m_LoadingIcon.active, 5));
+
+		Assert.True(SaveData.GetFacebookEnabled());
+		Assert.Equal(new[] { Me, "Mia Moss" }, new[] { SaveData.GetFacebookID(), SaveData.GetFacebookName() });
+		ScoreServer.Player me = s.GetPlayer(Me);
+		Assert.Equal(new[] { "Mia Moss", "mia@example.org", "en_US" }, new[] { me.Name, me.Email, me.Country });
+		Assert.Equal("Bob B. CHALLENGED 300 | Cat C. PENDING 600 | Bob B. YOU WON  | Cat C. YOU LOST ", Rows(lobby.m_ScrollList));
+		Assert.Equal("Cat C. 1,500 | * Me * 800 | Bob B. 500", Rows(lobby.m_HighScoreList));
+		Assert.True(lobby.m_ScrollList.gameObject.active && lobby.m_HighScoreList.gameObject.active);
+
+		// Log out from the options menu: the lists are emptied and the lobby closes.
+		Assert.True(MainMenuScene.Press("Options"));
+		Assert.True(MainMenuScene.Press("FacebookLogout"));
+		Assert.True(MainMenuScene.Press("Yes"));
+		Host.RunFrames(2);
+		Assert.False(FacebookAndroid.LoggedIn || SaveData.GetFacebookEnabled());
+		Assert.Equal("", SaveData.GetFacebookID() + SaveData.GetFacebookName());
+		Assert.Equal(0, FacebookFriends.GetFriendCount());
+		Assert.False(lobby.m_ScrollList.gameObject.active || lobby.m_HighScoreList.gameObject.active);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	/// <summary>Runs on pit chunks, with missions out of reach, in a Game scene reached from the menu.</summary>
+	static readonly GameScene.Options Pits = new GameScene.Options {
+		Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit },
+		Missions = new[] { (MissionTracker.MissionTypes.JumpMission, 100, 0), (MissionTracker.MissionTypes.CollectVotes, 1000, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) } };
+
+	/// <summary>Runs the game scene's run to its end, the results shown.</summary>
+	static void RunToTheEnd()
+	{
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Game" && Player.IsDead, 30));
+		Host.RunSeconds(4f);
+	}
+
+	[Fact]
+	public void J29_ChallengeAFriendWhoPlaysAndInviteOneWithoutTheGame()
+	{
+		ScoreServer s = Start();
+		FacebookMenu lobby = OpenLobby(Pits);
+		UIScrollList friends = lobby.m_ChallengePopup.m_ScrollList;
+		Assert.True(MainMenuScene.Press("InviteFriends"));
+		Host.RunSeconds(0.5f);
+		Assert.Equal("Bob B. PLAY | Cat C. PLAY | Dan D. Invite", Rows(friends));
+		Row<UIListButton>(friends, 2).Press();
+		Host.RunFrames(2);
+		Assert.Equal(new[] { "feed", Dan }, new[] { FacebookAndroid.Dialogs.Single().Type, FacebookAndroid.Dialogs.Single().Parameters["to"] });
+		Assert.Contains(FlurryAgent.Instance.Events, e => e.Name == "Facebook Invite Success");
+
+		Assert.True(MainMenuScene.Press("ChallengeFriends"));
+		Host.RunSeconds(0.5f);
+		Assert.Equal("Bob B. PLAY | Cat C. PLAY", Rows(friends));
+		Row<UIListButton>(friends, 0).Press();
+		RunToTheEnd();
+		Assert.Equal("A challenge has been sent to Bob Brown", EndGameMenu.endGameMenu.m_StoreNotification.m_SpriteText.Text);
+		Assert.True(EndGameMenu.endGameMenu.m_LobbyButton.active && !EndGameMenu.endGameMenu.m_PlayButton.active);
+		ScoreServer.Challenge c = s.Challenges.Single();
+		Assert.Equal(new[] { Me, Bob }, new[] { c.Challenger, c.Against });
+		Assert.Equal(new[] { Tracker.TrackerInstance.GetDistance(), Tracker.TrackerInstance.CurrentVotes }, new[] { c.Distance, c.Votes });
+		Assert.False(c.Answered || FacebookFriends.IsChallengeActive);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void J29_AnswerARaceWinItsVotesBragAndChallengeAgain()
+	{
+		ScoreServer s = Start();
+		s.RecordRun(Bob, 10, 20, Me, null);
+		FacebookMenu lobby = OpenLobby(Pits);
+		int total = SaveData.LoadTotalVotes();
+		Assert.Equal("Bob B. CHALLENGED 10", Rows(lobby.m_ScrollList));
+		Row<CurrentRaceButton>(lobby.m_ScrollList, 0).m_RaceButton.Press();
+		RunToTheEnd();
+
+		int distance = Tracker.TrackerInstance.GetDistance();
+		ResultsPopup results = UnityEngine.Object.FindObjectOfType<ResultsPopup>();
+		Assert.Equal(0, results.transform.localPosition.y, 2);
+		Assert.Equal(new[] { "YOU WON", distance.ToString("#,#"), "10", "YOU WIN 20" },
+			new[] { results.m_BannerText.Text, results.m_YourScoreText.Text, results.m_FriendScoreText.Text, results.m_WinVotesText.Text });
+		Assert.Equal(total + Tracker.TrackerInstance.CurrentVotes + 20, SaveData.LoadTotalVotes());
+		ScoreServer.Challenge c = s.Challenges.Single();
+		Assert.True(c.Answered && c.AgainstDistance == distance && c.AgainstVotes == Tracker.TrackerInstance.CurrentVotes);
+
+		Assert.True(MainMenuScene.Press("Brag"));
+		Assert.True(MainMenuScene.Press("Yes"));
+		Host.RunFrames(2);
+		FacebookAndroid.GraphRequest post = FacebookAndroid.Requests.Last();
+		Assert.Equal("me/feed", post.Path);
+		Assert.StartsWith("I just beat Bob Brown in ", post.Parameters["message"]);
+		Assert.Equal("FACEBOOK BRAG WAS SUCCESSFUL.\n", results.GetComponentInChildren<PopUp>().m_MainText.Text);
+		Assert.True(MainMenuScene.Press("OK"));
+
+		Assert.True(MainMenuScene.Press("ChallengeAgain"));
+		Assert.Equal(Bob, FacebookFriends.GetChallengee());
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Game" && !results, 2));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void J29_ForfeitARaceAndClearAFinishedOneToChallengeAgain()
+	{
+		ScoreServer s = Start();
+		string received = s.RecordRun(Bob, 300, 20, Me, null).Id.ToString();
+		string finished = s.RecordRun(Me, 700, 35, Cat, null).Id.ToString();
+		s.RecordRun(Cat, 650, 30, null, finished);
+		FacebookMenu lobby = OpenLobby(Pits);
+		UIScrollList races = lobby.m_ScrollList;
+		Assert.Equal("Bob B. CHALLENGED 300 | Cat C. YOU WON ", Rows(races));
+
+		// Forfeit asks first: No keeps the race, Yes gives it up on the server.
+		foreach (string answer in new[] { "No", "Yes" })
+		{
+			Row<CurrentRaceButton>(races, 0).m_ForfeitButton.Press();
+			Assert.Equal("Really forfeit?", UnityEngine.Object.FindObjectOfType<PopUp>().m_MainText.Text);
+			Assert.True(MainMenuScene.Press(answer));
+		}
+		Host.RunFrames(2);
+		Assert.Equal("Cat C. YOU WON ", Rows(races));
+		Assert.True(s.Challenges.Single(c => c.Id.ToString() == received).Forfeited);
+		Assert.False(UnityEngine.Object.FindObjectOfType<PopUp>());
+
+		// The finished race shows its results; Challenge again clears it and races Cat anew.
+		Row<CurrentRaceButton>(races, 0).m_RaceButton.Press();
+		Host.RunSeconds(0.3f);
+		ResultsPopup results = lobby.m_ResultsPopup;
+		Assert.Equal(new[] { "YOU WON", "700", "650" }, new[] { results.m_BannerText.Text, results.m_YourScoreText.Text, results.m_FriendScoreText.Text });
+		Assert.True(MainMenuScene.Press("ChallengeAgain"));
+		Assert.Equal(Cat, FacebookFriends.GetChallengee());
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Game", 2));
+		Assert.True(s.Challenges.Single(c => c.Id.ToString() == finished).Cleared);
 		Assert.Empty(Host.Exceptions);
 	}
 }
