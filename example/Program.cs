@@ -47,6 +47,10 @@ static class Program
 		Console.WriteLine("Cause of death:   " + (end != null ? end.Parameters["death"] : "none, still running"));
 		Console.WriteLine("Saved vote total: " + SaveData.LoadTotalVotes());
 		Console.WriteLine("Best distance:    " + SaveData.GetLocalBestDistance());
+		// The run went to the score server stand-in on this machine (under the player's Facebook ID, none here).
+		System.Threading.SpinWait.SpinUntil(() => ScoreServer.Local.GetPlayer(SaveData.GetFacebookID()) != null, end != null ? 2000 : 0);
+		ScoreServer.Player sent = ScoreServer.Local.GetPlayer(SaveData.GetFacebookID());
+		Console.WriteLine("Score server:     " + (sent != null ? "best distance " + sent.BestDistance + " miles" : "no score received"));
 		foreach (Mission m in MissionTracker.missionTracker.currentMissions)
 			Console.WriteLine("Mission:          " + m.GetDescription() + (m.missionFinished ? "  (complete)" : ""));
 		foreach (string e in Host.Exceptions.Select(x => x.GetType().Name + ": " + x.Message).Distinct()) Console.WriteLine("Script error: " + e);
