@@ -52,6 +52,7 @@ public class FacebookTests
 		FacebookAndroid.AddFriend(Bob, "Bob Brown");
 		FacebookAndroid.AddFriend(Cat, "Cat Cole");
 		FacebookAndroid.AddFriend(Dan, "Dan Dee");
+		Host.RunFrames(1);
 	}
 
 	/// <summary>The lobby, opened from the main menu once Facebook is signed in; runs until its lists are made.</summary>
