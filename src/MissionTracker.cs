@@ -426,6 +426,7 @@ public class MissionTracker : MonoBehaviour {
 		}
 		missionTracker.spawningPopup = true;
 		missionTracker.missionPopup.SetActiveRecursively(true);
+		missionTracker.popupIcon.missionIndex = currentMissionNumber;
 		missionTracker.popupIcon.UpdateIcon();
 		missionTracker.missionPopup.GetComponent<GoalPopup>().label.Text = missionTracker.currentMissions[currentMissionNumber].GetDescription();
 		// The popup slides in to local y -115 over 0.5 s. After a 2 s delay it slides back to 77
