@@ -593,7 +593,6 @@ public class EndGameMenu : MonoBehaviour {
     public static void Activate(float totalDelay)
     {
         // Runs on every call, including repeats, before the HasBeenActivated check.
-        PresidentPlayer.Instance.StartCoroutine(PresidentPlayer.Instance.SendWebStuff());
         UpdateVotes();
 
         if (HasBeenActivated)
@@ -602,6 +601,8 @@ public class EndGameMenu : MonoBehaviour {
 		}
 		
 		HasBeenActivated = true;
+        // The finished run is reported once, not again when goals' Back or Replay comes back here.
+        PresidentPlayer.Instance.StartCoroutine(PresidentPlayer.Instance.SendWebStuff());
         endGameMenu.transform.position = new Vector3(0.0f, 0.0f, -10.0f);
         endGameMenu.gameObject.SetActiveRecursively(true);
 		endGameMenu.twitterButton.Hide(false);

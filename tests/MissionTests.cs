@@ -74,11 +74,12 @@ public class MissionTests
 	public void J18_TheRunCompletesMissionsWithPopupsAndTheGoalsPanelPaysEachSet()
 	{
 		Scene.Reset();
+		SaveData.EquipItem(SaveData.EquipType.Hat, 3);
 		GameScene.Load(new GameScene.Options {
 			Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit },
 			Missions = new[] {
 				(MissionTracker.MissionTypes.CollectVotes, 3, 0), (MissionTracker.MissionTypes.JumpMission, 1, 0), (MissionTracker.MissionTypes.FallIntoHoles, 1, 0),
-				(MissionTracker.MissionTypes.RunMilesInSingleGame, 20, 0), (MissionTracker.MissionTypes.CollectVotesOneGame, 3, 0), (MissionTracker.MissionTypes.FallIntoHoles, 1, 0) } });
+				(MissionTracker.MissionTypes.RunMilesInSingleGame, 20, 0), (MissionTracker.MissionTypes.PurchaseAccessory, 0, 0), (MissionTracker.MissionTypes.FallIntoHoles, 1, 0) } });
 		Host.RunFrames(1);
 		Mission[] set0 = MissionTracker.missionTracker.currentMissions;
 		// The leap out of the limo is a jump; the third vote completes its mission while that popup shows.
@@ -98,14 +99,15 @@ public class MissionTests
 		Assert.Equal(runVotes, SaveData.LoadTotalVotes());
 		Goals.backButton.GetComponent<UIButton>().Press();
 		Assert.Equal(runVotes + 300, SaveData.LoadTotalVotes());
-		Assert.Equal(new[] { "Run 20 miles in one game!", "Collect 3 votes in one game!", "Fall in 1 holes! 1 left!", "Complete set to earn 400 votes!" }, GoalTexts());
+		Assert.Equal(new[] { "Run 20 miles in one game!", "Run wearing a hat!", "Fall in 1 holes! 1 left!", "Complete set to earn 400 votes!" }, GoalTexts());
 		Assert.Equal(new Vector2(0, 63), IconPixel(Goals.icon1));
 		Goals.backButton.GetComponent<UIButton>().Press();
 		Host.RunSeconds(1.5f);
 		Assert.Equal((runVotes + 300) + " total votes", EndGameMenu.endGameMenu.TotalVotesShadowText.Text);
 
-		// A second run completes the last set: paid, and nothing is left.
+		// A second run, with the hat on, completes the last set: paid, and nothing is left.
 		EndGameMenu.endGameMenu.m_PlayButton.GetComponent<UIButton>().Press();
+		PopupShows("Run wearing a hat!");
 		PopupShows("Run 20 miles in one game!");
 		PopupShows("Fall in 1 holes!");
 		Host.RunSeconds(6);

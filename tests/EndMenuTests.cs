@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The end-of-run menu (scene "Game"): goals, replay, the ways back to the menu, and bragging.</summary>
+public class EndMenuTests
+{
+	static EndGameMenu Menu { get { return EndGameMenu.endGameMenu; } }
+	static UIButton Button(string name) { return Menu.GetComponentsInChildren<UIButton>(true).First(b => b.name == name); }
+
+	/// <summary>The menu scenes a run leads back to; the main menu keeps the popups that the end menu
+	/// borrows (the run is reached through it).</summary>
+	static void MenuScenes()
+	{
+		Host.RegisterLevel("LoadMainMenuScene", () => Scene.Add<LoadMainMenuScene>("LoadMainMenuScene"));
+		Host.RegisterLevel("MainMenu", () => Scene.Add<MainMenu>("MainMenu", m => {
+			m.m_Transparent = new GameObject("Transparent"); m.m_HelpScreens = new GameObject("Help"); m.m_LoadingScreen = new GameObject("Loading");
+			m.m_RateThisButton = new GameObject("Rate"); m.m_RateThisBackground = new GameObject("RateBG"); m.m_StoreParent = new GameObject("Store");
+			m.m_MusicBtn = new GameObject("Music").AddComponent<UIStateToggleBtn>(); m.m_SFXBtn = new GameObject("SFX").AddComponent<UIStateToggleBtn>();
+			m.m_ConfirmPopup_MoreText_Prefab = Popup("Confirm", "Yes", "No");
+			m.m_OkPopup_MoreText_Prefab = Popup("Ok", "Ok");
+			m.m_StatusPopup_NoButtons_Prefab = Popup("Status");
+		}));
+	}
+
+	static PopUp Popup(string name, params string[] buttons)
+	{
+		PopUp p = Host.CreatePrefab(name).AddComponent<PopUp>();
+		p.m_MainText = new GameObject("Text").AddComponent<SpriteText>();
+		p.m_MainText.transform.parent = p.transform;
+		foreach (string b in buttons)
+		{
+			UIButton button = new GameObject(b).AddComponent<UIButton>();
+			button.transform.parent = p.transform;
+			button.scriptWithMethodToInvoke = p; button.methodToInvoke = b + "Clicked";
+		}
+		return p;
+	}
+
+	/// <summary>From the main menu into a run that ends in the first pit; runs until the results are in place.</summary>
+	static void EndOfRun()
+	{
+		MenuScenes();
+		Host.LoadLevel("MainMenu");
+		Host.RunFrames(1);
+		GameScene.Load(new GameScene.Options {
+			Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit },
+			Missions = new[] { (MissionTracker.MissionTypes.CollectVotes, 1000, 0), (MissionTracker.MissionTypes.JumpMission, 1000, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) } });
+		Host.RunFrames(1);
+		Assert.True(Host.RunUntil(() => EndGameMenu.HasBeenActivated, 20));
+		Host.RunSeconds(4.5f);
+	}
+
+	static PopUp Shown(string text)
+	{
+		Host.RunFrames(2);
+		PopUp p = UnityEngine.Object.FindObjectOfType<PopUp>();
+		Assert.Equal(text, p ? p.m_MainText.Text : null);
+		return p;
+	}
+
+	static void Click(PopUp p, string button) { p.GetComponentsInChildren<UIButton>().Single(b => b.name == button).Press(); }
+
+	static void ResetSocial()
+	{
+		FacebookAndroid.Reset(); TwitterAndroid.Reset();
+		FacebookAndroid.SetUser("100", "Ann", "ann@example.org", "en_US"); TwitterAndroid.SetUser("ann");
+	}
+
+	[Fact]
+	public void J19_GoalsReplayAndTheWaysBackToTheMenu()
+	{
+		Scene.Reset();
+		EndOfRun();
+		Assert.True(Menu.m_PlayButton.active && !Menu.m_LobbyButton.active);
+		Button("GoalsClicked").Press();
+		Host.RunSeconds(0.5f);
+		Assert.Equal(220f, Menu.GoalsMenu.transform.position.y, 1);
+		Assert.Equal("Complete set to earn 300 votes!", Menu.GoalsMenu.GetComponent<GoalsBG>().descriptionLabel.Text);
+		Assert.Equal((int)Utilities.Layers.GUIClickThrough + 8, Menu.ResultsMenu.layer);
+		SaveData.IncreaseTotalVotes(1000);
+		Button("Back").Press();
+		Host.RunSeconds(0.5f);
+		Assert.Equal(636.741f, Menu.GoalsMenu.transform.localPosition.y, 1);
+		Assert.Equal((int)Utilities.Layers.GUI + 8, Menu.ResultsMenu.layer);
+		Assert.Equal(SaveData.LoadTotalVotes().ToString("#,#") + " total votes", Menu.TotalVotesShadowText.Text);
+
+		// Replay: a new run from the limo, the results put away; the finished run was reported once.
+		Button("Replay").Press();
+		Assert.False(Menu.ResultsMenu.active);
+		Assert.Equal(0, global::Tracker.TrackerInstance.CurrentVotes);
+		Assert.True(Host.RunUntil(() => PresidentPlayer.Instance.enabled && PresidentPlayer.Instance.transform.position.x > 10, 10));
+		Assert.Equal(1, FlurryAgent.Instance.Count("GameFinished"));
+
+		// Main menu, Store, Double votes, and Lobby after a challenge: the loading scene, then the menu, told what to open.
+		foreach (var (button, store, buyVotes, lobby) in new[] { ("MainMenuClicked", false, false, false), ("StoreClicked", true, false, false),
+			("DoubleVotes", true, true, false), ("Lobby", false, false, true) })
+		{
+			Scene.Reset();
+			MainMenu.LoadStore = MainMenu.LoadBuyVotes = MainMenu.LoadLobby = false;
+			if (lobby) { FacebookFriends.Initialize(); FacebookFriends.AddFriendEntry("200", "Bob"); FacebookFriends.RegisterIntentToChallenge("200"); }
+			EndOfRun();
+			Assert.Equal(!lobby, Menu.m_PlayButton.active);
+			Assert.Equal(lobby, Menu.m_LobbyButton.active);
+			// What the menu then opens is the main menu's part (its scene is built elsewhere): a bare one here.
+			Host.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
+			Button(button).Press();
+			Assert.Equal("LoadMainMenuScene", Application.loadedLevelName);
+			Host.RunFrames(3);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal(new[] { store, buyVotes, lobby }, new[] { MainMenu.LoadStore, MainMenu.LoadBuyVotes, MainMenu.LoadLobby });
+		}
+		MainMenu.LoadStore = MainMenu.LoadBuyVotes = MainMenu.LoadLobby = false;
+		Assert.Empty(Host.Exceptions);
+	}
+}
