@@ -524,9 +524,7 @@ public class EndGameMenu : MonoBehaviour {
 	{
 		Destroy(popMessage.gameObject);
 		popMessage = null;
-		// This passes the login callbacks, not TweetSuccess, TweetSuccessAndroid and TweetFailed
-		// as the Facebook path does.
-		SocialManager.TwitterPostComplete(TweetNow, TweetNowAndroid, TwitterLoginFailed);
+		SocialManager.TwitterPostComplete(TweetSuccess, TweetSuccessAndroid, TweetFailed);
 		
 		// Same daily cap as Facebook, kept under separate keys, so each network can pay two
 		// bonuses per day.
@@ -576,7 +574,7 @@ public class EndGameMenu : MonoBehaviour {
 		FlurryManager.LogEventWithParameters("Twitter Fail", parameters );
 
 		Debug.Log("Twitter Error: "  + failReason);
-		SocialManager.TwitterPostComplete(TweetNow, TweetNowAndroid, TwitterLoginFailed);
+		SocialManager.TwitterPostComplete(TweetSuccess, TweetSuccessAndroid, TweetFailed);
         popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 		popMessage.Initialize("TWITTER POST FAILED.\nPLEASE TRY AGAIN LATER.");
 		popMessage.transform.parent = endGameMenu.transform;

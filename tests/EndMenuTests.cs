@@ -52,12 +52,11 @@ public class EndMenuTests
 		Host.RunSeconds(4.5f);
 	}
 
-	static PopUp Shown(string text)
+	/// <summary>The popup shown once the plugins have answered (a frame each), or null.</summary>
+	static PopUp Current()
 	{
-		Host.RunFrames(2);
-		PopUp p = UnityEngine.Object.FindObjectOfType<PopUp>();
-		Assert.Equal(text, p ? p.m_MainText.Text : null);
-		return p;
+		Host.RunFrames(3);
+		return UnityEngine.Object.FindObjectOfType<PopUp>();
 	}
 
 	static void Click(PopUp p, string button) { p.GetComponentsInChildren<UIButton>().Single(b => b.name == button).Press(); }
@@ -112,6 +111,84 @@ public class EndMenuTests
 			Assert.Equal(new[] { store, buyVotes, lobby }, new[] { MainMenu.LoadStore, MainMenu.LoadBuyVotes, MainMenu.LoadLobby });
 		}
 		MainMenu.LoadStore = MainMenu.LoadBuyVotes = MainMenu.LoadLobby = false;
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static void Replay()
+	{
+		Button("Replay").Press();
+		Host.RunFrames(1);
+		Assert.True(Host.RunUntil(() => EndGameMenu.HasBeenActivated, 20));
+		Host.RunSeconds(4.5f);
+	}
+
+	const string Ask = " POSTING EARNS 500 VOTES (MAX 2x DAILY)", Paid = " POST WAS SUCCESSFUL.\n500 VOTES EARNED!";
+
+	/// <summary>Presses a brag button and Yes; gives what the result popup says, then presses its OK.</summary>
+	static string Brag(string network)
+	{
+		Button(network).Press();
+		PopUp confirm = Current();
+		Assert.Equal("DO YOU WANT TO BRAG ON " + network.ToUpper() + "?\n" + Ask.Trim(), confirm.m_MainText.Text);
+		Click(confirm, "Yes");
+		Assert.True(Button(network).IsHidden());
+		PopUp result = Current();
+		if (!result) return null;
+		Click(result, "Ok");
+		return result.m_MainText.Text;
+	}
+
+	[Fact]
+	public void J20_BragOnFacebookAndTwitterLogsInPostsTheRunAndPays()
+	{
+		Scene.Reset();
+		ResetSocial();
+		EndOfRun();
+		int total = SaveData.LoadTotalVotes();
+		string figures = "I just ran " + global::Tracker.TrackerInstance.GetDistance().ToString("#,#") + " miles and collected "
+			+ global::Tracker.TrackerInstance.CurrentVotes.ToString("#,#") + " votes in Presidents Run.";
+		Assert.Equal("FACEBOOK" + Paid, Brag("Facebook"));
+		Assert.True(FacebookAndroid.LoggedIn);
+		Assert.Equal(figures, FacebookAndroid.Requests.Single(r => r.Path == "me/feed").Parameters["message"]);
+		Assert.Equal(total + 500, SaveData.LoadTotalVotes());
+		Assert.Equal((total + 500).ToString("#,#") + " total votes", Menu.TotalVotesShadowText.Text);
+		Assert.Equal("TWITTER" + Paid, Brag("Twitter"));
+		Assert.True(TwitterAndroid.LoggedIn);
+		Assert.Equal(figures + "  http://www.game-site.example", TwitterAndroid.Posts.Single());
+		Assert.Equal(total + 1000, SaveData.LoadTotalVotes());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void BragPaysTwiceADayPerNetworkAndAFailureSaysSoAndFreesTheButtons()
+	{
+		Scene.Reset();
+		ResetSocial();
+		// Two posts yesterday count for nothing today.
+		PlayerPrefs.SetString("LastFB", DateTime.Now.AddDays(-1).ToString("MM_dd_yyyy")); PlayerPrefs.SetInt("FBTimes", 2);
+		PlayerPrefs.SetString("LastTweet", DateTime.Now.AddDays(-1).ToString("MM_dd_yyyy")); PlayerPrefs.SetInt("TweetTimes", 2);
+		EndOfRun();
+		for (int run = 1; run <= 3; run++)
+		{
+			if (run > 1) Replay();
+			int total = SaveData.LoadTotalVotes();
+			string paid = run < 3 ? Paid : " POST WAS SUCCESSFUL.\nMAX VOTES AWARDED ALREADY!";
+			Assert.Equal("FACEBOOK" + paid, Brag("Facebook"));
+			Assert.Equal("TWITTER" + paid, Brag("Twitter"));
+			Assert.Equal(total + (run < 3 ? 1000 : 0), SaveData.LoadTotalVotes());
+		}
+		Assert.Equal(3, FacebookAndroid.Requests.Count);
+		Assert.Equal(3, TwitterAndroid.Posts.Count);
+
+		// A failed login says so in the log and frees the other button; a failed post says so in a popup.
+		Replay();
+		int before = SaveData.LoadTotalVotes();
+		TwitterAndroid.LoggedIn = false; TwitterAndroid.LoginFails = true; FacebookAndroid.GraphRequestsFail = true;
+		Assert.Null(Brag("Twitter"));
+		Assert.Equal("login failed", FlurryAgent.Instance.Events.Last(e => e.Name == "Twitter Login Fail").Parameters["Reason"]);
+		Assert.Equal("FACEBOOK POST FAILED.\nPLEASE TRY AGAIN LATER.", Brag("Facebook"));
+		Assert.Equal(3, TwitterAndroid.Posts.Count);
+		Assert.Equal(before, SaveData.LoadTotalVotes());
 		Assert.Empty(Host.Exceptions);
 	}
 }
