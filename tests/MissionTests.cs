@@ -207,4 +207,22 @@ public class MissionTests
 		}
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void ObstacleHitsWithShoesThenSocksThenAFaceSlideReachTheirMissions()
+	{
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options {
+			Chunks = new[] { GameScene.Piece.Obstacle },
+			Missions = new[] { (MissionTracker.MissionTypes.SurviveObstacles, 1, 0), (MissionTracker.MissionTypes.CoverMilesInBareFeet, 10, 0), (MissionTracker.MissionTypes.FaceSlideDistance, 1, 0) } });
+		Host.RunFrames(1);
+		Mission[] m = MissionTracker.missionTracker.currentMissions;
+		Assert.True(Host.RunUntil(() => m[0].missionFinished, 12));
+		Assert.True(PresidentPlayer.Instance.IsInSocks() && !m[1].missionFinished);
+		Assert.True(Host.RunUntil(() => m[1].missionFinished, 3));
+		Assert.False(PresidentPlayer.Instance.IsDead || m[2].missionFinished);
+		Assert.True(Host.RunUntil(() => m[2].missionFinished, 5));
+		Assert.True(PresidentPlayer.Instance.IsDead);
+		Assert.Empty(Host.Exceptions);
+	}
 }
