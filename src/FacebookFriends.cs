@@ -3,8 +3,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Static friend and challenge store. Initialize must run first, since ClearFriendList and the
-/// getters use the lists without checking.
+/// Static friend and challenge store. Initialize must run first, since the getters use the lists
+/// without checking.
 /// </summary>
 public class FacebookFriends : MonoBehaviour 
 {
@@ -99,6 +99,10 @@ public class FacebookFriends : MonoBehaviour
 	
 	public static void ClearFriendList()
 	{
+		// Nothing to clear before the first friend list was read (a login that has not succeeded).
+		if(!initialized)
+			return;
+		
 		friends.Clear();
 		friendsByScore.Clear();
 	}

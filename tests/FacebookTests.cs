@@ -39,9 +39,10 @@ public class FacebookTests
 		return s;
 	}
 
-	/// <summary>The main menu of a player with a character, who signs in to Facebook as Mia, with three
-	/// friends: Bob and Cat play, Dan has no game. Facebook is on when enabled says so.</summary>
-	static void MainMenuWithFacebook(bool enabled, GameScene.Options game = null)
+	/// <summary>The main menu of a player with a character, who signs in to Facebook as Mia (unless the
+	/// login fails), with three friends: Bob and Cat play, Dan has no game. Facebook is on when enabled
+	/// says so.</summary>
+	static void MainMenuWithFacebook(bool enabled, GameScene.Options game = null, bool loginFails = false)
 	{
 		SaveData.EquipItem(SaveData.EquipType.Character, 0);
 		SaveData.SaveTutorialShown();
@@ -52,6 +53,7 @@ public class FacebookTests
 		FacebookAndroid.AddFriend(Bob, "Bob Brown");
 		FacebookAndroid.AddFriend(Cat, "Cat Cole");
 		FacebookAndroid.AddFriend(Dan, "Dan Dee");
+		FacebookAndroid.LoginFails = loginFails;
 		Host.RunFrames(1);
 	}
 
@@ -307,6 +309,22 @@ public class FacebookTests
 		Assert.Equal(Cat, FacebookFriends.GetChallengee());
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Game", 2));
 		Assert.True(s.Challenges.Single(c => c.Id.ToString() == finished).Cleared);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void WithFacebookOnButSignedOutTheFacebookButtonSignsInAnew()
+	{
+		Start();
+		MainMenuWithFacebook(true, null, true);
+		Host.RunFrames(2);
+		Assert.False(FacebookAndroid.LoggedIn);
+
+		FacebookAndroid.LoginFails = false;
+		Assert.True(MainMenuScene.Press("Facebook"));
+		Assert.True(Host.RunUntil(() => !FacebookMenu.Instance.m_LoadingIcon.active && FacebookMenu.Instance.m_HighScoreList.Count > 0, 5));
+		Assert.Equal("Cat C. 1,500 | Bob B. 500", Rows(FacebookMenu.Instance.m_HighScoreList));
+		Assert.True(FacebookMenu.Instance.m_ScrollList.gameObject.active);
 		Assert.Empty(Host.Exceptions);
 	}
 }
