@@ -64,6 +64,9 @@ public class FacebookMenu : MonoBehaviour
     {
         // Instance is set in Awake, so other objects can use it in their Start.
         m_Instance = this;
+        // Deactivate everything here, before any Start: the main menu's Start may open the lobby
+        // at once (MainMenu.LoadLobby), which the lobby's own Start must not close again.
+        Deactivate();
     }
 
     /// <summary>
@@ -86,9 +89,6 @@ public class FacebookMenu : MonoBehaviour
         m_ScrollList.gameObject.transform.localPosition = new Vector3(m_ScrollList.gameObject.transform.localPosition.x,
                                                                         -(Camera.mainCamera.orthographicSize + 37.5f),
                                                                         m_ScrollList.gameObject.transform.localPosition.z);
-        // Deactivate everything
-        Deactivate();
-
 
     }
     #endregion

@@ -9,40 +9,11 @@ public class EndMenuTests
 	static EndGameMenu Menu { get { return EndGameMenu.endGameMenu; } }
 	static UIButton Button(string name) { return Menu.GetComponentsInChildren<UIButton>(true).First(b => b.name == name); }
 
-	/// <summary>The menu scenes a run leads back to; the main menu keeps the popups that the end menu
-	/// borrows (the run is reached through it).</summary>
-	static void MenuScenes()
-	{
-		Host.RegisterLevel("LoadMainMenuScene", () => Scene.Add<LoadMainMenuScene>("LoadMainMenuScene"));
-		Host.RegisterLevel("MainMenu", () => Scene.Add<MainMenu>("MainMenu", m => {
-			m.m_Transparent = new GameObject("Transparent"); m.m_HelpScreens = new GameObject("Help"); m.m_LoadingScreen = new GameObject("Loading");
-			m.m_RateThisButton = new GameObject("Rate"); m.m_RateThisBackground = new GameObject("RateBG"); m.m_StoreParent = new GameObject("Store");
-			m.m_MusicBtn = new GameObject("Music").AddComponent<UIStateToggleBtn>(); m.m_SFXBtn = new GameObject("SFX").AddComponent<UIStateToggleBtn>();
-			m.m_ConfirmPopup_MoreText_Prefab = Popup("Confirm", "Yes", "No");
-			m.m_OkPopup_MoreText_Prefab = Popup("Ok", "Ok");
-			m.m_StatusPopup_NoButtons_Prefab = Popup("Status");
-		}));
-	}
-
-	static PopUp Popup(string name, params string[] buttons)
-	{
-		PopUp p = Host.CreatePrefab(name).AddComponent<PopUp>();
-		p.m_MainText = new GameObject("Text").AddComponent<SpriteText>();
-		p.m_MainText.transform.parent = p.transform;
-		foreach (string b in buttons)
-		{
-			UIButton button = new GameObject(b).AddComponent<UIButton>();
-			button.transform.parent = p.transform;
-			button.scriptWithMethodToInvoke = p; button.methodToInvoke = b + "Clicked";
-		}
-		return p;
-	}
-
 	/// <summary>From the main menu into a run that ends in the first pit; runs until the results are in place.</summary>
 	static void EndOfRun()
 	{
-		MenuScenes();
-		Host.LoadLevel("MainMenu");
+		MainMenuScene.Load();
+		Host.RegisterLevel("LoadMainMenuScene", () => Scene.Add<LoadMainMenuScene>("LoadMainMenuScene"));
 		Host.RunFrames(1);
 		GameScene.Load(new GameScene.Options {
 			Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit },
@@ -92,25 +63,23 @@ public class EndMenuTests
 		Assert.True(Host.RunUntil(() => PresidentPlayer.Instance.enabled && PresidentPlayer.Instance.transform.position.x > 10, 10));
 		Assert.Equal(1, FlurryAgent.Instance.Count("GameFinished"));
 
-		// Main menu, Store, Double votes, and Lobby after a challenge: the loading scene, then the menu, told what to open.
-		foreach (var (button, store, buyVotes, lobby) in new[] { ("MainMenuClicked", false, false, false), ("StoreClicked", true, false, false),
-			("DoubleVotes", true, true, false), ("Lobby", false, false, true) })
+		// Main menu, Store, Double votes, and Lobby after a challenge: the loading scene, then the menu opens that.
+		SaveData.SetFacebookInfo("100", "Ann Smith");
+		foreach (var (button, tab, lobby) in new[] { ("MainMenuClicked", (Store.StoreState?)null, false), ("StoreClicked", Store.StoreState.Characters, false),
+			("DoubleVotes", Store.StoreState.BuyVotes, false), ("Lobby", null, true) })
 		{
-			Scene.Reset();
-			MainMenu.LoadStore = MainMenu.LoadBuyVotes = MainMenu.LoadLobby = false;
-			if (lobby) { FacebookFriends.Initialize(); FacebookFriends.AddFriendEntry("200", "Bob"); FacebookFriends.RegisterIntentToChallenge("200"); }
+			if (lobby) { FacebookAndroid.LoggedIn = true; FacebookFriends.Initialize(); FacebookFriends.AddFriendEntry("200", "Bob"); FacebookFriends.RegisterIntentToChallenge("200"); }
 			EndOfRun();
 			Assert.Equal(!lobby, Menu.m_PlayButton.active);
 			Assert.Equal(lobby, Menu.m_LobbyButton.active);
-			// What the menu then opens is the main menu's part (its scene is built elsewhere): a bare one here.
-			Host.RegisterLevel("MainMenu", () => new GameObject("MainMenu"));
 			Button(button).Press();
 			Assert.Equal("LoadMainMenuScene", Application.loadedLevelName);
 			Host.RunFrames(3);
 			Assert.Equal("MainMenu", Application.loadedLevelName);
-			Assert.Equal(new[] { store, buyVotes, lobby }, new[] { MainMenu.LoadStore, MainMenu.LoadBuyVotes, MainMenu.LoadLobby });
+			Assert.Equal(tab != null, MainMenu.MenuInstance.m_StoreParent.active);
+			if (tab != null) Assert.Equal(tab, Store.StoreInstance.m_CurrentStoreState);
+			Assert.Equal(lobby, MainMenu.MenuInstance.m_FacebookMenu.m_ScrollList.gameObject.active);
 		}
-		MainMenu.LoadStore = MainMenu.LoadBuyVotes = MainMenu.LoadLobby = false;
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -134,7 +103,7 @@ public class EndMenuTests
 		Assert.True(Button(network).IsHidden());
 		PopUp result = Current();
 		if (!result) return null;
-		Click(result, "Ok");
+		Click(result, "OK");
 		return result.m_MainText.Text;
 	}
 
