@@ -64,6 +64,9 @@ public class FacebookMenu : MonoBehaviour
     {
         // Instance is set in Awake, so other objects can use it in their Start.
         m_Instance = this;
+        // Deactivate everything here, before any Start: the main menu's Start may open the lobby
+        // at once (MainMenu.LoadLobby), which the lobby's own Start must not close again.
+        Deactivate();
     }
 
     /// <summary>
@@ -86,9 +89,6 @@ public class FacebookMenu : MonoBehaviour
         m_ScrollList.gameObject.transform.localPosition = new Vector3(m_ScrollList.gameObject.transform.localPosition.x,
                                                                         -(Camera.mainCamera.orthographicSize + 37.5f),
                                                                         m_ScrollList.gameObject.transform.localPosition.z);
-        // Deactivate everything
-        Deactivate();
-
 
     }
     #endregion
@@ -253,12 +253,13 @@ public class FacebookMenu : MonoBehaviour
             haveRanked = true;
         }
 
-        // Goes through all the friends to populate the lists		        
-        for (int i = 0; i < FacebookFriends.GetFriendCount(); i++)
+        // Goes through all the friends to populate the lists, and one step past the last, which
+        // reads as unscored, so my row still comes last below every friend's score.
+        for (int i = 0; i <= FacebookFriends.GetFriendCount(); i++)
         {
             // Friends are read in score order, so my row is inserted before the first friend with
             // a lower score; this assumes a descending order.
-            int score = FacebookFriends.GetFriendScoreSortedScore(i);
+            int score = i < FacebookFriends.GetFriendCount() ? FacebookFriends.GetFriendScoreSortedScore(i) : -1;
 
             // Create my high score. Which will the best of the ones you've made so far.
             if (!haveRanked && myHighScore > score)
@@ -318,9 +319,13 @@ public class FacebookMenu : MonoBehaviour
 			child.gameObject.SetActiveRecursively(true);
         
        string name = SaveData.GetFacebookName();
-        // The logged-in name is shortened in the same way as friends' names.
-        m_LoggedInText.Text = m_LoggedInTextShadow.Text = name.Substring(0, name.IndexOf(' ') + 2) + ".";
-        FacebookHelper.GetFacebookIcon(m_LoggedInIcon, SaveData.GetFacebookID());
+        // The logged-in name is shortened in the same way as friends' names. On the first
+        // connect the login is still under way and no name is saved yet, so none is shown.
+        if (name != string.Empty)
+        {
+            m_LoggedInText.Text = m_LoggedInTextShadow.Text = name.Substring(0, name.IndexOf(' ') + 2) + ".";
+            FacebookHelper.GetFacebookIcon(m_LoggedInIcon, SaveData.GetFacebookID());
+        }
         
     }
     #endregion

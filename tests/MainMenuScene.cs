@@ -30,7 +30,7 @@ public static class MainMenuScene
 
 	public static void Load(Options options = null)
 	{
-		WebDB.sendScoreURL = "http://127.0.0.1:9/";
+		WebDB.sendScoreURL = ScoreServer.Local.Url("send_score");
 		FlurryAgent.Reset();
 		IABAndroid.Reset();
 		StoreKitBinding.Reset();
@@ -41,7 +41,8 @@ public static class MainMenuScene
 		Host.LoadLevel("MainMenu");
 	}
 
-	/// <summary>The scene "DoNotDestroy" (loaded once a process, so built here when missing).</summary>
+	/// <summary>The scene "DoNotDestroy" (loaded once a process, so built here when missing): the audio
+	/// manager and the Facebook helper, its URLs on the score server stand-in (ScoreServer).</summary>
 	static void Persistent()
 	{
 		if (!AudioManager.AudioManagerInstance)
@@ -55,7 +56,11 @@ public static class MainMenuScene
 		if (!FacebookHelper.Instance)
 		{
 			FacebookHelper fb = Add<FacebookHelper>("FacebookHelper", null);
-			foreach (var f in typeof(FacebookHelper).GetFields().Where(f => f.Name.EndsWith("URL"))) f.SetValue(fb, "http://127.0.0.1:9/" + f.Name + "?");
+			ScoreServer server = ScoreServer.Local;
+			fb.logFBURL = server.Url("fb_connect"); fb.friendScoresURL = server.Url("friend_scores");
+			fb.sentChallengesURL = server.Url("challenges_sent"); fb.receivedChallengesURL = server.Url("challenges_received");
+			fb.respondedChallengesURL = server.Url("challenges_responded");
+			fb.clearFinishedChallengeURL = server.Url("clear_finished_challenge"); fb.forfeitChallengeURL = server.Url("forfeit_challenge");
 		}
 	}
 
@@ -131,12 +136,56 @@ public static class MainMenuScene
 		f.m_LoggedInTextShadow = Add<SpriteText>("LoggedInNameShadow", f.transform);
 		f.m_LoggedInIcon = Add<SimpleSprite>("LoggedInIcon", f.transform);
 		Buttons(f.transform, f, "FacebookBack:BackClicked FacebookStore:StoreClicked");
+		BuildLobby(f);
 
 		m.m_StoreParent = Obj("StoreParent", root);
 		BuildStore(m.m_StoreParent.transform);
 		CharacterSelect = BuildCharacterSelect(root, m);
 		Fill(m);
 		if (o.Extra != null) o.Extra(root);
+	}
+
+	/// <summary>The rest of the Facebook lobby: the race header, the Challenge and Invite buttons, the
+	/// row prefabs, the friend picker (ChallengePopup) and the results panel, parked above the screen.</summary>
+	static void BuildLobby(FacebookMenu f)
+	{
+		f.m_CurrentRaceHeader = Obj("RaceHeader", f.transform);
+		Buttons(f.transform, f, "ChallengeFriends:ChallengeFriendsClicked InviteFriends:InviteFriendsClicked");
+		CurrentRaceButton r = Row<CurrentRaceButton>("RaceRow");
+		r.m_RaceButton = Button("RaceButton", r.transform, r, "Clicked");
+		r.m_ForfeitButton = Button("ForfeitButton", r.transform, r, "ForfeitClicked");
+		r.m_StatusBanner = Add<UIButton>("StatusBanner", r.transform);
+		r.m_RaceButtonBackground = Add<UIStateToggleBtn>("RaceBackground", r.transform);
+		SpriteText[] rt = Texts(r.transform, "RaceText", "ForfeitText", "StatusText", "Score", "ScoreShadow");
+		(r.m_RaceButtonText, r.m_ForfeitText, r.m_StatusBannerText, r.m_Score, r.m_ScoreShadow) = (rt[0], rt[1], rt[2], rt[3], rt[4]);
+		f.m_CurrentRacePrefab = r.gameObject;
+		HighScoreButton score = Row<HighScoreButton>("HighScoreRow");
+		score.m_Score = Add<SpriteText>("Score", score.transform);
+		f.m_HighScorePrefab = score.gameObject;
+
+		ChallengePopup c = f.m_ChallengePopup = Add<ChallengePopup>("ChallengePopup", f.transform, 0, 1500);
+		c.m_InputBlocker = Button("ChallengeInputBlocker", c.transform, c, "InputBlockerClicked").gameObject;
+		c.m_ScrollList = Add<UIScrollList>("FriendList", c.transform);
+		c.m_Title = Add<SpriteText>("Title", c.transform);
+		ChallengerButton friend = Row<ChallengerButton>("FriendRow");
+		friend.m_ChallengeText = Add<SpriteText>("ChallengeText", friend.transform);
+		friend.m_BackgroundSprite = Add<SimpleSprite>("Background", friend.transform);
+		c.m_FriendButtonPrefab = friend.gameObject;
+		f.m_ResultsPopup = ResultsPopup(Obj("ResultsPopup", f.transform, 0, 1500));
+	}
+
+	/// <summary>A lobby list row prefab: its list button (a tap calls Clicked, but on race rows, whose
+	/// race button does), friend name and icon.</summary>
+	static T Row<T>(string name) where T : FriendButton
+	{
+		GameObject go = Host.CreatePrefab(name);
+		go.AddComponent<UIListItemContainer>();
+		T f = go.AddComponent<T>();
+		UIListButton b = go.AddComponent<UIListButton>();
+		if (!(f is CurrentRaceButton)) { b.scriptWithMethodToInvoke = f; b.methodToInvoke = "Clicked"; }
+		f.m_FriendName = Add<SpriteText>("Name", go.transform);
+		f.m_FriendIcon = Add<SimpleSprite>("Icon", go.transform);
+		return f;
 	}
 
 	static void BuildStore(Transform parent)
@@ -262,6 +311,8 @@ public static class MainMenuScene
 		Buttons(p.transform, p, yesNo == true ? "Yes:YesClicked No:NoClicked" : yesNo == false ? "OK:OkClicked" : "");
 		return p;
 	}
+
+	static SpriteText[] Texts(Transform parent, params string[] names) { return names.Select(n => Add<SpriteText>(n, parent)).ToArray(); }
 
 	/// <summary>Gives each empty object, sprite, text and button field a child named after the field.</summary>
 	static T Fill<T>(T c) where T : Component

@@ -12,6 +12,7 @@ public static class Scene
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		MainMenu.LoadStore = MainMenu.LoadLobby = MainMenu.LoadBuyVotes = false; // set for the next menu load
+		FacebookState.Reset();
 		Debug.ToConsole = false;
 	}
 

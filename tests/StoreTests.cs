@@ -33,7 +33,6 @@ public class StoreTests
 		Scene.Reset();
 		SaveData.LocalStatUpdate(1234, 56);
 		for (int i = 0; i < 3; i++) PlayerPrefs.SetInt("MissionComplete" + i, 1);
-		FacebookAndroid.Reset();
 		FacebookAndroid.SetUser("1001", "Sam Tester", "sam@example.com", "en_US");
 		SaveData.SaveFacebookEnabled(true);
 		Load();
