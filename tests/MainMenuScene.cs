@@ -86,7 +86,7 @@ public static class MainMenuScene
 		MainMenu m = Add<MainMenu>("MainMenu", root);
 		m.MainMenuButtonsToDisable.AddRange(Buttons(m.transform, m, "Play:OnPlayButtonPressed Store:OnStoreButtonPressed Options:OptionsClicked " +
 			"Stats:StatsClicked Popout:PopoutMenuClicked Missions:OnMissionsButtonPressed Facebook:OnFacebookButtonPressed"));
-		m.m_RateThisButton = Button("RateThis", m.transform, m, "OnRateThisClicked").gameObject;
+		m.MainMenuButtonsToDisable.Add(m.m_RateThisButton = Button("RateThis", m.transform, m, "OnRateThisClicked").gameObject);
 		m.optionsMenu = Obj("OptionsMenu", root, 0, 800);
 		m.m_MusicBtn = Wire(Add<UIStateToggleBtn>("Music", m.optionsMenu.transform), m, "ToggleMusic");
 		m.m_SFXBtn = Wire(Add<UIStateToggleBtn>("SFX", m.optionsMenu.transform), m, "ToggleSFX");
