@@ -17,6 +17,9 @@ public class StoreTests
 	static string Lit(LevelBar bar) { return string.Concat(bar.m_Bars.Select(b => b.active ? 1 : 0)); }
 	static string Text(string popup) { return Find(popup + "(Clone)").GetComponent<PopUp>().m_MainText.Text; }
 
+	/// <summary>Buy is pressed unpaid (cancelled); the test marks the product the game asked for paid and buys again.</summary>
+	static void BuyPaid() { Tap("Buy"); Tap("OK"); IABAndroid.MarkPaid(IABAndroid.Purchases.Last()); Tap("Buy"); }
+
 	static void Start(int character = -1, string tab = null)
 	{
 		Scene.Reset();
@@ -201,14 +204,12 @@ public class StoreTests
 	{
 		Start(1, "BuyVotes");
 		Select(2);
-		IABAndroid.MarkPaid("com.ixtavo.campaigndash.votebundle2");
-		Tap("Buy");
+		BuyPaid();
 		Assert.Equal((36500 + 25000, "61,500"), (Votes, S.m_VoteText.Text));
 		Assert.True(D.m_ConfirmPurchaseScreen.active && D.m_PopularityIncreased.active && !D.m_Requesting.active);
 		Tap("ConfirmPurchaseOK");
 		Select(0);
-		IABAndroid.MarkPaid("com.ixtavo.campaigndash.doublevotes");
-		Tap("Buy");
+		BuyPaid();
 		Assert.True(SaveData.HasCounterfeitVotes());
 		Assert.Empty(Host.Exceptions);
 	}
