@@ -79,6 +79,57 @@ public class RunFlowTests
 		eagles.EaglePrefab = Host.CreatePrefab("EagleAttack");
 	}
 
+	/// <summary>The audio object as the scenes hold it: music with loop points, blank clips for every effect.</summary>
+	static void AudioObject(float minRepeatTime)
+	{
+		AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
+		audio.MusicSource = audio.gameObject.AddComponent<AudioSource>();
+		audio.SoundEffectSource = audio.gameObject.AddComponent<AudioSource>();
+		audio.MusicSource.playOnAwake = audio.SoundEffectSource.playOnAwake = false;
+		audio.MenuMusic = new MusicLoop { Clip = new AudioClip("menu", 60f), Loop = true, LoopStart = 5f, LoopEnd = 55f };
+		audio.GameMusic = new MusicLoop { Clip = new AudioClip("game", 60f), Loop = true, LoopStart = 5f, LoopEnd = 55f };
+		foreach (System.Reflection.FieldInfo f in typeof(AudioManager).GetFields())
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(audio, new AudioClip(f.Name, 0.5f));
+		audio.MinRepeatTime = minRepeatTime;
+	}
+
+	/// <summary>A lean level "MainMenu": the audio object, a camera, and the MainMenu with what its Awake and
+	/// Start touch (blank panels, the music and sound toggles) and its confirm popup prefab (Yes, No).</summary>
+	static void RegisterMenu(Action<Transform> extra = null)
+	{
+		Host.RegisterLevel("DoNotDestroy", () => { });
+		Host.RegisterLevel("MainMenuBackground", () => { });
+		Host.RegisterLevel("LoadMainMenuScene", () => new GameObject("Loading"));
+		Host.RegisterLevel("MainMenu", () => {
+			AudioObject(0.5f);
+			Add<Camera>("Camera", null, 0, 0).tag = "MainCamera";
+			MainMenu menu = Add<MainMenu>("MainMenu", null);
+			Transform t = menu.transform;
+			menu.m_Transparent = Obj("Transparent", t); menu.m_HelpScreens = Obj("Help", t); menu.m_LoadingScreen = Obj("Loading", t);
+			menu.m_RateThisButton = Obj("Rate", t); menu.m_RateThisBackground = Obj("RateBG", t);
+			menu.m_Logo = Obj("Logo", t); menu.m_MenuBG = Obj("MenuBG", t); menu.m_StoreParent = Obj("Store", t);
+			menu.m_MusicBtn = Add<UIStateToggleBtn>("Music", t); menu.m_MusicBtn.scriptWithMethodToInvoke = menu; menu.m_MusicBtn.methodToInvoke = "ToggleMusic";
+			menu.m_SFXBtn = Add<UIStateToggleBtn>("SFX", t); menu.m_SFXBtn.scriptWithMethodToInvoke = menu; menu.m_SFXBtn.methodToInvoke = "ToggleSFX";
+			PopUp popup = Host.CreatePrefab("ConfirmPopup").AddComponent<PopUp>();
+			popup.m_MainText = Add<SpriteText>("Text", popup.transform);
+			foreach (string h in new[] { "YesClicked", "NoClicked" })
+			{
+				UIButton b = Add<UIButton>(h.Replace("Clicked", ""), popup.transform);
+				b.scriptWithMethodToInvoke = popup; b.methodToInvoke = h;
+			}
+			menu.m_ConfirmPopupPrefab = popup;
+			if (extra != null) extra(t);
+		});
+	}
+
+	static void PressKey(KeyCode key)
+	{
+		Input.PressKey(key);
+		Host.RunFrames(1);
+		Input.ReleaseKey(key);
+		Host.RunFrames(1);
+	}
+
 	static int Count(string name) { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 
 	[Fact]
@@ -212,6 +263,139 @@ public class RunFlowTests
 		Host.RunSeconds(0.7f);
 		Assert.False(s_Popup.gameObject.active);
 		Assert.Equal(400f, s_Popup.transform.localPosition.y, 2);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void J13_FireworksGoOffEveryIntervalWithSoundsButSilentlyInTheMainMenu()
+	{
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = RunExtras });
+		UntilRunning();
+		List<string> sounds = SoundsDuring(() => Assert.True(Host.RunUntil(() => Audio.SoundEffectSource.OneShots.Any(c => c.name == "FireworksSound"), 5)));
+		Assert.Equal(20, Tracker.TrackerInstance.GetDistance());
+		Assert.True(s_Fireworks.Particles.isPlaying);
+		sounds.AddRange(SoundsDuring(() => Assert.True(Host.RunUntil(() => Tracker.TrackerInstance.GetDistance() >= 41, 5))));
+		sounds.AddRange(SoundsDuring(() => Host.RunSeconds(5)));
+		int shows = Tracker.TrackerInstance.GetDistance() / 20;
+		Assert.Equal(shows, sounds.Count(n => n == "FireworksSound"));
+		Assert.InRange(sounds.Count(n => n == "FireworksLaunchSound"), 12, 12 * shows);
+		Assert.InRange(sounds.Count(n => n == "FireworksBurstSound"), 12, 12 * shows);
+
+		// In the main menu's background the fireworks are silent.
+		RegisterMenu(menu => {
+			FireworksTrigger f = Add<FireworksTrigger>("MenuFireworks", menu);
+			f.Interval = 10;
+			f.Particles = Particles("Particles", f.transform);
+			f.gameObject.AddComponent<ConstantMove>().Velocity = new Vector3(20, 0, 0);
+		});
+		Application.LoadLevel("MainMenu");
+		Host.RunFrames(1);
+		FireworksTrigger menuFireworks = UnityEngine.Object.FindObjectOfType<FireworksTrigger>();
+		Assert.DoesNotContain("FireworksSound", SoundsDuring(() => Host.RunSeconds(5))); // the run's late bursts may still sound
+		sounds = SoundsDuring(() => Assert.True(Host.RunUntil(() => menuFireworks.Particles.isPlaying, 1)));
+		sounds.AddRange(SoundsDuring(() => Host.RunSeconds(3)));
+		Assert.DoesNotContain(sounds, n => n.StartsWith("Fireworks"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void J14_EscapeAsksToLeaveTheRunOrToQuitInTheMainMenu()
+	{
+		Scene.Reset();
+		RegisterMenu();
+		Host.LoadLevel("MainMenu");
+		Host.RunSeconds(1);
+		GameScene.Load();
+		UntilRunning();
+
+		PressKey(KeyCode.Escape);
+		PopUp popup = UnityEngine.Object.FindObjectOfType<PopUp>();
+		Assert.Equal("Return to Main Menu?", popup.m_MainText.Text);
+		Assert.Equal(Camera.main.transform, popup.transform.parent);
+		Assert.Equal(0f, Time.timeScale);
+		float x = Player.transform.position.x;
+		Host.RunSeconds(0.5f);
+		Assert.Equal(x, Player.transform.position.x);
+		popup.transform.Find("No").GetComponent<UIButton>().Press();
+		Host.RunSeconds(0.5f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(popup);
+		Assert.True(Player.transform.position.x > x);
+
+		PressKey(KeyCode.Escape);
+		popup = UnityEngine.Object.FindObjectOfType<PopUp>();
+		popup.transform.Find("Yes").GetComponent<UIButton>().Press();
+		Host.RunFrames(1);
+		Assert.Equal("LoadMainMenuScene", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
+
+		Application.LoadLevel("MainMenu");
+		Host.RunSeconds(1);
+		PressKey(KeyCode.Escape);
+		popup = UnityEngine.Object.FindObjectOfType<PopUp>();
+		Assert.Equal("Exit Game?", popup.m_MainText.Text);
+		popup.transform.Find("No").GetComponent<UIButton>().Press();
+		Host.RunFrames(1);
+		Assert.False(popup || Application.QuitCalled);
+		PressKey(KeyCode.Escape);
+		UnityEngine.Object.FindObjectOfType<PopUp>().transform.Find("Yes").GetComponent<UIButton>().Press();
+		Assert.True(Application.QuitCalled);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void J15_MusicPerSceneLoopsAndDucksEffectsThrottleAndTogglesAreSaved()
+	{
+		// The game's music, ducked from the fatal bump until the player stops.
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Obstacle } });
+		Host.RunFrames(1);
+		Assert.True(Audio.MusicSource.isPlaying && Audio.MusicSource.clip.name == "game");
+		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
+		Assert.Equal(0.25f, Audio.MusicSource.volume);
+		Assert.True(Player.enabled);
+		Assert.True(Host.RunUntil(() => !Player.enabled, 5));
+		Host.RunFrames(1);
+		Assert.Equal(1f, Audio.MusicSource.volume);
+
+		// The menu's music loops between its points; a click within MinRepeatTime (0.5 s) of the last is not heard.
+		Scene.Reset();
+		RegisterMenu();
+		Host.LoadLevel("MainMenu");
+		Host.RunSeconds(0.6f);
+		Assert.True(Audio.MusicSource.isPlaying && Audio.MusicSource.clip.name == "menu");
+		Host.RunSeconds(55);
+		Assert.True(Audio.MusicSource.isPlaying);
+		Assert.InRange(Audio.MusicSource.time, 5f, 6f);
+		MainMenu menu = MainMenu.MenuInstance;
+		List<string> clicks = SoundsDuring(() => {
+			menu.m_MusicBtn.Press();
+			Host.RunFrames(1);
+			Assert.False(Audio.MusicSource.isPlaying);
+			menu.m_MusicBtn.Press();
+			Host.RunSeconds(0.6f);
+			Assert.True(Audio.MusicSource.isPlaying);
+			menu.m_MusicBtn.Press();
+			Host.RunSeconds(0.6f);
+			menu.m_SFXBtn.Press();
+			Host.RunSeconds(0.6f);
+			menu.m_SFXBtn.Press();
+			menu.m_SFXBtn.Press();
+		});
+		Assert.Equal(new[] { "MenuClickSound", "MenuClickSound", "MenuClickSound" }, clicks);
+		Assert.False(SaveData.GetMusicEnabled() || SaveData.GetSoundEnabled());
+
+		// The next AudioManager reads both back: no music, no effects, the toggles shown off.
+		Host.Reset();
+		RegisterMenu();
+		Host.LoadLevel("MainMenu");
+		Host.RunSeconds(1);
+		Assert.False(Audio.MusicSource.isPlaying);
+		Assert.Equal(new[] { 1, 1 }, new[] { MainMenu.MenuInstance.m_MusicBtn.StateNum, MainMenu.MenuInstance.m_SFXBtn.StateNum });
+		GameScene.Load();
+		Assert.Empty(SoundsDuring(() => UntilRunning()));
+		Assert.False(Audio.MusicSource.isPlaying);
 		Assert.Empty(Host.Exceptions);
 	}
 }
