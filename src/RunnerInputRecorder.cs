@@ -83,6 +83,7 @@ public class RunnerInputRecorder : MonoBehaviour
 				// One event per tick at most; events must be in tick order with distinct ticks.
 				if(_currentTick == RecordedEvents[_playbackIndex].Tick)
 				{
+					_runnerPlayer.OverrideInput = true;
 					_runnerPlayer.PlaybackJumpPressed = RecordedEvents[_playbackIndex].JumpPressed;
 					_playbackIndex++;
 				}

@@ -398,4 +398,63 @@ public class RunFlowTests
 		Assert.False(Audio.MusicSource.isPlaying);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	/// <summary>Runs frames, noting at which fixed step since the level's load the player's jump changed.</summary>
+	static List<(int, bool)> JumpChanges(float seconds, float loadedAt, List<(int, bool)> changes = null, Action<int> perFrame = null)
+	{
+		changes = changes ?? new List<(int, bool)>();
+		bool last = changes.Count > 0 && changes.Last().Item2;
+		for (int frame = 0; frame < seconds * 60; frame++)
+		{
+			if (perFrame != null) perFrame(frame);
+			Host.RunFrames(1);
+			if (Player.IsJumpPressed != last)
+				changes.Add((Mathf.RoundToInt((Time.fixedTime - loadedAt) / Time.fixedDeltaTime), last = Player.IsJumpPressed));
+		}
+		return changes;
+	}
+
+	static RunnerInputRecorder WithRecorder(Transform level) { return level.GetComponentInChildren<PresidentPlayer>().gameObject.AddComponent<RunnerInputRecorder>(); }
+
+	[Fact]
+	public void J16_RKeyReplaysTheRecordedJumpsAtTheSameTicksWithTheSameSeed()
+	{
+		Scene.Reset();
+		RunnerInputRecorder.RecordedEvents = null;
+		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = l => WithRecorder(l) });
+		float loadedAt = Time.fixedTime;
+		int seed = UnityEngine.Random.seed;
+		List<string> sounds = null;
+		List<(int, bool)> recorded = null;
+		sounds = SoundsDuring(() => recorded = JumpChanges(8, loadedAt, null, frame => {
+			if (frame == 300 || frame == 400) GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.PRESS, Vector3.zero);
+			if (frame == 310 || frame == 440) GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.RELEASE, Vector3.zero);
+		}));
+		Assert.Equal(6, recorded.Count);
+		Assert.Equal(recorded.Select(c => c.Item2), new[] { true, false, true, false, true, false });
+		Assert.Equal(seed, RunnerInputRecorder.RecordedSeed);
+		float x = Player.transform.position.x;
+
+		PresidentPlayer first = Player;
+		Input.PressKey(KeyCode.R);
+		Assert.True(Host.RunUntil(() => !first, 0.1f));
+		Input.ReleaseKey(KeyCode.R);
+		loadedAt = Time.fixedTime;
+		Assert.Equal(seed, UnityEngine.Random.seed);
+		List<(int, bool)> replayed = null;
+		List<string> replayedSounds = SoundsDuring(() => replayed = JumpChanges(8, loadedAt));
+		Assert.Equal(recorded, replayed);
+		Assert.Equal(sounds.Where(n => n.StartsWith("Jump")), replayedSounds.Where(n => n.StartsWith("Jump")));
+		Assert.Equal(x, Player.transform.position.x, 1);
+
+		// A saved recording wins over the one in memory: its jumps (after the limo's own) and its seed.
+		RunnerInputSave save = ScriptableObject.CreateInstance<RunnerInputSave>();
+		save.Seed = 12345;
+		save.InputEvents = new List<InputEventClass> { new InputEventClass(299, true), new InputEventClass(349, false) };
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = level => WithRecorder(level).SaveFile = save });
+		Assert.Equal(12345, UnityEngine.Random.seed);
+		Assert.Equal(recorded.Take(2).Concat(new[] { (300, true), (350, false) }), JumpChanges(8, Time.fixedTime));
+		Assert.Empty(Host.Exceptions);
+	}
 }
