@@ -457,4 +457,199 @@ public class RunFlowTests
 		Assert.Equal(recorded.Take(2).Concat(new[] { (300, true), (350, false) }), JumpChanges(8, Time.fixedTime));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	/// <summary>FriendScoreSetup under the level, with its marker prefab: a root whose child is the marker
+	/// (a renderer, a name text, a line), which grows from 15 units away to full size at 5.</summary>
+	static void WithFriendMarkers(Transform level)
+	{
+		GameObject prefab = Host.CreatePrefab("ScoreMarker");
+		FriendScoreMarker marker = Add<FriendScoreMarker>("Marker", prefab.transform);
+		marker.gameObject.AddComponent<MeshRenderer>();
+		marker.NameText = new[] { Add<SpriteText>("Name", marker.transform) };
+		marker.Line = Obj("Line", marker.transform);
+		marker.ShowDistance = 10; marker.FullSizeDistance = 5;
+		Add<FriendScoreSetup>("FriendScores", level).ScoreMarker = prefab;
+	}
+
+	static void Friends(params (string id, string name, int score)[] friends)
+	{
+		FacebookFriends.Initialize();
+		FacebookFriends.ChallengeComplete();
+		FacebookFriends.ResponseComplete();
+		foreach (var f in friends) FacebookFriends.AddFriendEntry(f.id, f.name);
+		foreach (var f in friends) if (f.score >= 0) FacebookFriends.SetFriendScoreByID(f.id, f.score);
+	}
+
+	[Fact]
+	public void J12_FriendMarkersAppearAndGrowNearTheirScoresAndOnlyTheChallengersInAChallenge()
+	{
+		Scene.Reset();
+		Friends(("1", "Zoe", 60), ("2", "Al", 90), ("3", "Bo", -1));
+		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = WithFriendMarkers });
+		UntilRunning();
+		FriendScoreMarker[] markers = UnityEngine.Object.FindObjectsOfType<FriendScoreMarker>().OrderBy(m => m.Score).ToArray();
+		Assert.Equal(new[] { "Zoe 60", "Al 90" }, markers.Select(m => m.NameText[0].Text + " " + m.Score));
+		Assert.True(markers.All(m => !m.renderer.enabled && !m.NameText[0].gameObject.active));
+
+		float zoe = Tracker.TrackerInstance.StartX + 60;
+		Assert.True(Host.RunUntil(() => markers[0].renderer.enabled, 10));
+		Assert.InRange(zoe - Player.transform.position.x, 14, 15);
+		Assert.True(markers[0].NameText[0].gameObject.active && !markers[1].renderer.enabled);
+		Assert.InRange(markers[0].transform.localScale.x, 0, 0.2f);
+		Assert.True(Host.RunUntil(() => Player.transform.position.x > zoe - 10, 2));
+		Assert.InRange(markers[0].transform.localScale.x, 0.45f, 0.6f);
+		Assert.True(Host.RunUntil(() => Player.transform.position.x > zoe - 5, 2));
+		Host.RunFrames(1);
+		Assert.Equal(1f, markers[0].transform.localScale.x);
+		Assert.False(markers[0].Line.active);
+		Assert.True(Host.RunUntil(() => markers[0].Line.active, 2));
+		Assert.Equal(zoe, markers[0].transform.parent.position.x);
+
+		// Answering a challenge: the challenger's marker only, at the challenge's distance.
+		Scene.Reset();
+		Friends(("1", "Zoe", 60), ("2", "Al", 90));
+		FacebookFriends.AddReceivedChallenge("c7", "2", "me", 45, 12);
+		FacebookFriends.RespondingToChallenge("c7");
+		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = WithFriendMarkers });
+		Host.RunFrames(2);
+		FacebookFriends.ResponseComplete();
+		Assert.Equal(new[] { "Al 45" }, UnityEngine.Object.FindObjectsOfType<FriendScoreMarker>().Select(m => m.NameText[0].Text + " " + m.Score));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	/// <summary>The scene behaviours, set up above the run (y 100 and up) unless they need the player.</summary>
+	static void WithBehaviours(Transform level)
+	{
+		PresidentPlayer player = level.GetComponentInChildren<PresidentPlayer>();
+		// A mover runs right through three triggers into a wall.
+		ObstacleMover mover = Add<ObstacleMover>("Mover", level, 0, 100);
+		mover.gameObject.AddComponent<CharacterController>();
+		mover.Velocity = new Vector3(5, 0, 0);
+		BoxCollider Trigger(string name, float x, float y)
+		{
+			BoxCollider b = Add<BoxCollider>(name, level, x, y);
+			b.isTrigger = true; b.size = new Vector3(0.5f, 3, 4);
+			return b;
+		}
+		Trigger("Untouched", 2, 100).gameObject.AddComponent<DestroyOnTouch>();
+		Trigger("Touched", 25, 1).gameObject.AddComponent<DestroyOnTouch>();
+		Animation flag = Add<Animation>("Flag", level, 0, 150);
+		flag.AddClip(new AnimationClip("wave", 5f), "wave");
+		flag.playAutomatically = false;
+		Trigger("AnimationTrigger", 4, 100).gameObject.AddComponent<TriggerAnimation>().animationToTrigger = flag;
+		TriggerEffect effect = Trigger("EffectTrigger", 6, 100).gameObject.AddComponent<TriggerEffect>();
+		effect.Effect = Particles("Effect", effect.transform);
+		effect.Effect.duration = 5;
+		effect.Sound = AudioManager.SoundEffect.Cheering;
+		Add<BoxCollider>("Wall", level, 10, 100).size = new Vector3(1, 4, 4);
+
+		Add<ConstantMove>("Cloud", level, 0, 110).Velocity = new Vector3(2, 1, 0);
+		AnimatedUVs uvs = Add<AnimatedUVs>("River", level, 0, 115);
+		uvs.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "Water" };
+		uvs.uvAnimationRate = new Vector2(0.5f, 0.25f);
+		Add<RotateToward>("Pointer", level, 0, 120).target = Obj("Target", level, 0, 125).transform;
+		Rigidbody Body(string name, float x)
+		{
+			Rigidbody r = Add<Rigidbody>(name, level, x, 130);
+			r.useGravity = false;
+			return r;
+		}
+		Body("Balloon", 50).gameObject.AddComponent<Drifter>();
+		foreach (string name in new[] { "Barrel", "Prop" })
+		{
+			Rolling rolling = Body(name, name == "Barrel" ? 100 : 110).gameObject.AddComponent<Rolling>();
+			rolling.moveForce = 10; rolling.gravity = 5;
+			rolling.gameObject.AddComponent<Prop>().activeProp = name == "Barrel";
+		}
+		Body("NearCrate", 200); Body("FarCrate", 220);
+		ExplotionAtMouseclick explosion = Add<ExplotionAtMouseclick>("Explosion", level);
+		explosion.force = 100; explosion.radius = 5;
+
+		ScoreCounter score = Add<ScoreCounter>("Score", level);
+		score.guitext = score.gameObject.AddComponent<GUIText>();
+		score.guitext.material = new Material { name = "Font" };
+		score.hero = player.gameObject;
+		RageSpline spline = Add<RageSpline>("Spline", level, 0, 140);
+		foreach (float x in new[] { 0f, 1f, 2f }) spline.AddPoint(new Vector3(x, 0, 0));
+		spline.gameObject.AddComponent<Shake>().shakeSize = new Vector2(0.2f, 0.4f);
+		Ticker ticker = Add<Ticker>("Ticker", level, 0, 160);
+		ticker.m_Text1 = Add<SpriteText>("Text", ticker.transform);
+		ticker.m_Message = "Vote early"; ticker.m_Speed = 600;
+
+		// The character model's run clip sends its step events to PassEventsToPlayer.
+		PresidentAnimator model = player.PresidentPrefabs[0];
+		model.gameObject.AddComponent<PassEventsToPlayer>();
+		model.animation["run"].clip.AddEvent(new AnimationEvent { functionName = "PlayStepSoundA", time = 0.1f });
+		model.animation["run"].clip.AddEvent(new AnimationEvent { functionName = "PlaySetpSoundB", time = 0.35f });
+	}
+
+	static Transform Named(string name) { return GameObject.Find(name).transform; }
+
+	[Fact]
+	public void J17_SceneBehavioursDoWhatTheirCodeSays()
+	{
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = WithBehaviours });
+		Ticker ticker = UnityEngine.Object.FindObjectOfType<Ticker>();
+		Assert.Equal("VOTE EARLY", ticker.m_Text1.Text);
+		Assert.Equal(800f, ticker.m_Text1.transform.localPosition.x);
+		RageSpline spline = UnityEngine.Object.FindObjectOfType<RageSpline>();
+		Host.RunFrames(1);
+		Assert.Equal("Score: 0", UnityEngine.Object.FindObjectOfType<ScoreCounter>().guitext.text);
+		Assert.Equal(1, spline.refreshCount);
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.InRange(spline.GetPosition(i).x - i, -0.1f, 0.1f);
+			Assert.InRange(spline.GetPosition(i).y, -0.2f, 0.2f);
+		}
+		Host.RunSeconds(0.5f);
+		Assert.Equal(800f - 300f, ticker.m_Text1.transform.localPosition.x, 0);
+		Host.RunSeconds(0.5f);
+
+		Assert.True(Vector3.Distance(new Vector3(2, 111, 0), Named("Cloud").position) < 1e-3f); // 50 fixed steps
+		Assert.True(Vector2.Distance(new Vector2(0.5f, 0.25f) * Time.time, Named("River").renderer.materials[0].GetTextureOffset("_MainTex")) < 1e-3f);
+		Assert.True(Vector3.Angle(Vector3.up, Named("Pointer").rotation * Vector3.left) < 0.1f);
+		Named("Target").position = new Vector3(5, 115, 0);
+		Host.RunFrames(2);
+		Assert.True(Vector3.Angle(Named("Pointer").rotation * Vector3.left, new Vector3(1, -1, 0)) < 0.1f);
+		Assert.InRange(ticker.m_Text1.transform.localPosition.x, 0f, 800f);
+
+		Rigidbody balloon = Named("Balloon").rigidbody;
+		Assert.True(balloon.velocity != Vector3.zero && Mathf.Abs(balloon.velocity.x) <= 5 && Mathf.Abs(balloon.velocity.y) <= 5 && balloon.velocity.z == 0);
+		Assert.True(balloon.angularVelocity.x == 0 && balloon.angularVelocity.y == 0 && Mathf.Abs(balloon.angularVelocity.z) <= 2.5f);
+		Rigidbody barrel = Named("Barrel").rigidbody, prop = Named("Prop").rigidbody;
+		Assert.True(barrel.velocity.y < 0 && barrel.angularVelocity.z > 0);
+		Assert.True(prop.velocity == Vector3.zero && prop.angularVelocity == Vector3.zero);
+
+		// The mover: through the triggers (the one destroyed on touch stays: only the player destroys it), into the wall.
+		Host.RunSeconds(1);
+		Assert.True(GameObject.Find("Untouched") && Named("Flag").animation.IsPlaying("wave"));
+		Assert.True(UnityEngine.Object.FindObjectOfType<TriggerEffect>().Effect.isPlaying);
+		Assert.Contains(Audio.SoundEffectSource.OneShots, c => c.name == "CheeringSound");
+		float stop = Named("Mover").position.x;
+		Host.RunSeconds(0.5f);
+		Assert.Equal(stop, Named("Mover").position.x);
+		Assert.InRange(stop, 8.5f, 9.5f);
+
+		// A click pushes the bodies near its point away, not those farther than the radius.
+		Vector3 click = new Vector3(400, 240, 0);
+		Vector3 at = Camera.main.ScreenToWorldPoint(new Vector3(400, 240, 1));
+		Named("NearCrate").position = at + new Vector3(2, 0, 0);
+		Named("FarCrate").position = at + new Vector3(0, 8, 0);
+		Input.mousePosition = click;
+		Input.PressMouseButton(0);
+		Host.RunFrames(1);
+		Input.ReleaseMouseButton(0);
+		Assert.True(Named("NearCrate").rigidbody.velocity.x > 0 && Named("FarCrate").rigidbody.velocity == Vector3.zero);
+
+		// In the run: the player's steps sound, the score counts past 10, the player destroys what it touches.
+		List<string> sounds = SoundsDuring(() => UntilRunning());
+		sounds.AddRange(SoundsDuring(() => Host.RunSeconds(1)));
+		Assert.Contains("RunStep1Sound", sounds);
+		Assert.Contains("RunStep2Sound", sounds);
+		Assert.True(Host.RunUntil(() => Player.transform.position.x > 26, 5));
+		Assert.False(GameObject.Find("Touched"));
+		Assert.Equal("Score: " + (Mathf.FloorToInt(Player.transform.position.x) + 1), UnityEngine.Object.FindObjectOfType<ScoreCounter>().guitext.text);
+		Assert.Empty(Host.Exceptions);
+	}
 }

@@ -148,6 +148,15 @@ namespace UnityEngine
 		public AnimationClip() { }
 		/// <summary>Host side: a clip of that name and length.</summary>
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+		internal readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		/// <summary>An event calls its function on the animated object when the clip's time passes it.</summary>
+		public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
+	}
+
+	public class AnimationEvent
+	{
+		public string functionName = "";
+		public float time;
 	}
 
 	/// <summary>Serializable so that Instantiate gives the clone its own states of the same clips.</summary>
@@ -237,7 +246,12 @@ namespace UnityEngine
 			foreach (AnimationState s in m_States)
 			{
 				if (!s.enabled) continue;
+				float before = s.time;
 				s.time += dt * s.speed;
+				if (s.clip != null && s.length > 0f)
+					foreach (AnimationEvent e in s.clip.m_Events.ToList())
+						for (int c = Mathf.FloorToInt(before / s.length); c <= Mathf.FloorToInt(s.time / s.length); c++)
+							if (before < c * s.length + e.time && c * s.length + e.time <= s.time) Host.Send(gameObject, e.functionName, null);
 				WrapMode w = s.Wrap;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever || s.length <= 0f) continue;
 				if (s.time >= s.length) { s.enabled = false; s.time = 0f; }
