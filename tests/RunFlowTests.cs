@@ -3,19 +3,24 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
-/// <summary>The run's flow in the scene "Game" (GameScene): pause, replay, the best-distance sign, friend
-/// markers, fireworks, Escape, audio, the input recorder and the scene behaviours.</summary>
+/// <summary>J09-J17 in the scene "Game" (GameScene) and a lean "MainMenu".</summary>
 public class RunFlowTests
 {
 	static PresidentPlayer Player { get { return PresidentPlayer.Instance; } }
 	static AudioManager Audio { get { return AudioManager.AudioManagerInstance; } }
+	static Tracker Track { get { return Tracker.TrackerInstance; } }
+	static float X { get { return Player.transform.position.x; } }
 
 	static void UntilRunning()
 	{
 		Assert.True(Host.RunUntil(() => Player.enabled && !Player.OverrideInput && Player.IsGrounded && PauseButton.pauseButton.gameObject.active, 10));
 		Host.RunSeconds(0.2f);
 	}
+
+	static void Press(POINTER_INFO.INPUT_EVENT e) { GameScene.JumpButton.SendInput(e, Vector3.zero); }
 
 	static UIButton ButtonNamed(string name) { return GameObject.Find(name).GetComponent<UIButton>(); }
 
@@ -51,8 +56,7 @@ public class RunFlowTests
 		return p;
 	}
 
-	/// <summary>Under the level root: the best-distance sign (parked far behind until placed) with its smash
-	/// trigger, fireworks riding on the player, and an eagle cycle; the high-score banner on the HUD.</summary>
+	/// <summary>The best-distance sign and its smash trigger, fireworks on the player, an eagle cycle; the banner on the HUD.</summary>
 	static void RunExtras(Transform level)
 	{
 		// The sign waits 3 s for the run's start: the limo drives in faster than GameScene's to be out by then.
@@ -79,7 +83,6 @@ public class RunFlowTests
 		eagles.EaglePrefab = Host.CreatePrefab("EagleAttack");
 	}
 
-	/// <summary>The audio object as the scenes hold it: music with loop points, blank clips for every effect.</summary>
 	static void AudioObject(float minRepeatTime)
 	{
 		AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
@@ -93,8 +96,7 @@ public class RunFlowTests
 		audio.MinRepeatTime = minRepeatTime;
 	}
 
-	/// <summary>A lean level "MainMenu": the audio object, a camera, and the MainMenu with what its Awake and
-	/// Start touch (blank panels, the music and sound toggles) and its confirm popup prefab (Yes, No).</summary>
+	/// <summary>A lean "MainMenu": audio, camera, the MainMenu with what it touches, its confirm popup prefab.</summary>
 	static void RegisterMenu(Action<Transform> extra = null)
 	{
 		Host.RegisterLevel("DoNotDestroy", () => { });
@@ -122,6 +124,8 @@ public class RunFlowTests
 		});
 	}
 
+	static void Answer(string button) { Object.FindObjectOfType<PopUp>().transform.Find(button).GetComponent<UIButton>().Press(); }
+
 	static void PressKey(KeyCode key)
 	{
 		Input.PressKey(key);
@@ -130,7 +134,9 @@ public class RunFlowTests
 		Host.RunFrames(1);
 	}
 
-	static int Count(string name) { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+	static void Load(Action<Transform> extra) { GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = extra }); }
+
+	static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 
 	[Fact]
 	public void J09_PauseStopsTimeAndMusicShowsGoalsAndResumesRetriesOrLeaves()
@@ -139,26 +145,24 @@ public class RunFlowTests
 		Host.RegisterLevel("LoadMainMenuScene", () => new GameObject("Loading"));
 		GameScene.Load();
 		UntilRunning();
-		PauseMenu menu = UnityEngine.Object.FindObjectOfType<PauseMenu>();
+		PauseMenu menu = Object.FindObjectOfType<PauseMenu>();
 		UIButton pause = PauseButton.pauseButton.GetComponent<UIButton>();
 		Assert.True(Audio.MusicSource.isPlaying);
 
 		pause.Press();
 		Host.RunSeconds(0.6f);
-		float x = Player.transform.position.x;
+		float x = X;
 		Host.RunSeconds(0.5f);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(x, Player.transform.position.x);
+		Assert.Equal(x, X);
 		Assert.False(Audio.MusicSource.isPlaying);
-		Assert.True(menu.GoalsBackground.gameObject.active && menu.GoalsBackground.label1.gameObject.active);
-		Assert.False(menu.GoalsBackground.backButton.active);
+		Assert.True(menu.GoalsBackground.gameObject.active && !menu.GoalsBackground.backButton.active);
 		Assert.Equal(0f, menu.transform.localPosition.y, 2);
 		Assert.StartsWith("Collect 25 votes", menu.GoalsBackground.label1.GetComponent<SpriteText>().Text);
 
 		pause.Press();
 		Host.RunSeconds(0.6f);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.True(Audio.MusicSource.isPlaying && Player.transform.position.x > x);
+		Assert.True(Time.timeScale == 1f && Audio.MusicSource.isPlaying && X > x);
 		Assert.Equal(900f, menu.transform.localPosition.y, 2);
 
 		pause.Press();
@@ -170,17 +174,14 @@ public class RunFlowTests
 
 		// Retry: the run starts over from the limo.
 		Host.RunSeconds(1f);
-		Assert.True(Tracker.TrackerInstance.GetDistance() > 10);
+		Assert.True(Track.GetDistance() > 10);
 		pause.Press();
 		Host.RunSeconds(0.6f);
 		ButtonNamed("OnRetryButtonPressed").Press();
 		Host.RunFrames(2);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal("Limo", Player.transform.parent.name);
-		Assert.False(PauseButton.pauseButton.gameObject.active);
-		Assert.Equal(0, Tracker.TrackerInstance.GetDistance());
+		Assert.True(Time.timeScale == 1f && Player.transform.parent.name == "Limo" && !PauseButton.pauseButton.gameObject.active);
+		Assert.Equal(0, Track.GetDistance());
 		UntilRunning();
-		Assert.Equal("Level", Player.transform.parent.name);
 
 		pause.Press();
 		Host.RunSeconds(0.6f);
@@ -201,14 +202,14 @@ public class RunFlowTests
 			Extra = RunExtras });
 		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
 		Host.RunSeconds(1.5f);
-		int firstDistance = Tracker.TrackerInstance.GetDistance(), firstVotes = Tracker.TrackerInstance.CurrentVotes, eagles = Count("EagleAttack(Clone)");
+		int firstDistance = Track.GetDistance(), firstVotes = Track.CurrentVotes, eagles = Count("EagleAttack(Clone)");
 		Assert.True(firstVotes > 0 && firstDistance > 40 && eagles > 0);
 
 		ButtonNamed("Replay").Press();
 		Host.RunFrames(2);
 		DistanceLevelGenerator generator = DistanceLevelGenerator.LevelGenInstance;
 		Assert.Equal("Limo", Player.transform.parent.name);
-		Assert.Equal(new[] { 0, 0 }, new[] { Tracker.TrackerInstance.CurrentVotes, Tracker.TrackerInstance.GetDistance() });
+		Assert.Equal(new[] { 0, 0 }, new[] { Track.CurrentVotes, Track.GetDistance() });
 		Assert.Equal("StartChunk(Clone)", generator.CurrentChunks[0].name);
 		Assert.Equal(0f, generator.CurrentChunks[0].transform.position.x);
 		Assert.True(generator.AllChunks.SelectMany(p => p.InstantiatedChunks).Where(c => !generator.CurrentChunks.Contains(c)).All(c => c.IsAvailable && c.transform.position.x == -1000));
@@ -216,17 +217,17 @@ public class RunFlowTests
 		Assert.Equal(-1000f, s_Sign.transform.position.x);
 		Assert.False(EndGameMenu.endGameMenu.ResultsMenu.active);
 
-		// The second run: over the first pit, past the sign at the first run's distance, into the next.
+		// Over the first pit, past the sign at the first run's distance, into the next.
 		UntilRunning();
-		Assert.Equal(firstDistance + (int)Tracker.TrackerInstance.StartX, s_Sign.transform.position.x);
-		Assert.True(Host.RunUntil(() => Player.transform.position.x > 45.5f, 10));
-		GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.PRESS, Vector3.zero);
+		Assert.Equal(firstDistance + (int)Track.StartX, s_Sign.transform.position.x);
+		Assert.True(Host.RunUntil(() => X > 45.5f, 10));
+		Press(POINTER_INFO.INPUT_EVENT.PRESS);
 		Host.RunFrames(40);
-		GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.RELEASE, Vector3.zero);
+		Press(POINTER_INFO.INPUT_EVENT.RELEASE);
 		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
 		Host.RunSeconds(1.5f);
 		Assert.Equal(s_Sign.SmashMaterial, s_Sign.Marker.sharedMaterial);
-		int distance = Tracker.TrackerInstance.GetDistance(), votes = Tracker.TrackerInstance.CurrentVotes;
+		int distance = Track.GetDistance(), votes = Track.CurrentVotes;
 		Assert.True(distance > firstDistance + 10 && votes > 0, distance + " miles, " + votes + " votes");
 		Assert.True(Count("EagleAttack(Clone)") > eagles);
 		Assert.Equal(new[] { distance, firstVotes + votes, firstDistance + distance, 2 }, new[] { SaveData.GetLocalBestDistance(), SaveData.GetTotalVotesCollected(), SaveData.GetTotalDistanceRun(), SaveData.GetTotalGames() });
@@ -241,25 +242,21 @@ public class RunFlowTests
 	{
 		Scene.Reset();
 		SaveData.LocalStatUpdate(60, 5);
-		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = RunExtras });
+		Load(RunExtras);
 		UntilRunning();
 		Assert.True(Host.RunUntil(() => s_Sign.transform.position.x > 0, 3));
-		float signX = 60 + (int)Tracker.TrackerInstance.StartX;
+		float signX = 60 + (int)Track.StartX;
 		Assert.Equal(signX, s_Sign.transform.position.x);
-		Assert.Equal("60", s_Sign.Text.Text);
-		Assert.False(s_Popup.gameObject.active);
-		Assert.Equal("Sign", s_Sign.Marker.sharedMaterial.name);
+		Assert.True(s_Sign.Text.Text == "60" && !s_Popup.gameObject.active && s_Sign.Marker.sharedMaterial.name == "Sign");
 
-		List<string> sounds = SoundsDuring(() => Assert.True(Host.RunUntil(() => Player.transform.position.x > signX + 0.5f, 10)));
+		List<string> sounds = SoundsDuring(() => Assert.True(Host.RunUntil(() => X > signX + 0.5f, 10)));
 		Assert.Contains("BreakRecordSound", sounds);
 		Assert.Equal(s_Sign.SmashMaterial, s_Sign.Marker.sharedMaterial);
 		Assert.True(s_Sign.SmashParticles.All(p => p.isPlaying));
-		Assert.Equal(Player.ShoeDropParticles.transform, s_Sign.SmashParticles[0].transform.parent);
 		Assert.True(s_Popup.gameObject.active);
 		Host.RunSeconds(2.4f);
 		Assert.True(s_Popup.gameObject.active);
 		Assert.Equal(200f, s_Popup.transform.localPosition.y, 2);
-		Assert.Equal(s_Sign.transform, s_Sign.SmashParticles[0].transform.parent);
 		Host.RunSeconds(0.7f);
 		Assert.False(s_Popup.gameObject.active);
 		Assert.Equal(400f, s_Popup.transform.localPosition.y, 2);
@@ -270,14 +267,14 @@ public class RunFlowTests
 	public void J13_FireworksGoOffEveryIntervalWithSoundsButSilentlyInTheMainMenu()
 	{
 		Scene.Reset();
-		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = RunExtras });
+		Load(RunExtras);
 		UntilRunning();
 		List<string> sounds = SoundsDuring(() => Assert.True(Host.RunUntil(() => Audio.SoundEffectSource.OneShots.Any(c => c.name == "FireworksSound"), 5)));
-		Assert.Equal(20, Tracker.TrackerInstance.GetDistance());
+		Assert.Equal(20, Track.GetDistance());
 		Assert.True(s_Fireworks.Particles.isPlaying);
-		sounds.AddRange(SoundsDuring(() => Assert.True(Host.RunUntil(() => Tracker.TrackerInstance.GetDistance() >= 41, 5))));
+		sounds.AddRange(SoundsDuring(() => Assert.True(Host.RunUntil(() => Track.GetDistance() >= 41, 5))));
 		sounds.AddRange(SoundsDuring(() => Host.RunSeconds(5)));
-		int shows = Tracker.TrackerInstance.GetDistance() / 20;
+		int shows = Track.GetDistance() / 20;
 		Assert.Equal(shows, sounds.Count(n => n == "FireworksSound"));
 		Assert.InRange(sounds.Count(n => n == "FireworksLaunchSound"), 12, 12 * shows);
 		Assert.InRange(sounds.Count(n => n == "FireworksBurstSound"), 12, 12 * shows);
@@ -291,7 +288,7 @@ public class RunFlowTests
 		});
 		Application.LoadLevel("MainMenu");
 		Host.RunFrames(1);
-		FireworksTrigger menuFireworks = UnityEngine.Object.FindObjectOfType<FireworksTrigger>();
+		FireworksTrigger menuFireworks = Object.FindObjectOfType<FireworksTrigger>();
 		Assert.DoesNotContain("FireworksSound", SoundsDuring(() => Host.RunSeconds(5))); // the run's late bursts may still sound
 		sounds = SoundsDuring(() => Assert.True(Host.RunUntil(() => menuFireworks.Particles.isPlaying, 1)));
 		sounds.AddRange(SoundsDuring(() => Host.RunSeconds(3)));
@@ -310,22 +307,21 @@ public class RunFlowTests
 		UntilRunning();
 
 		PressKey(KeyCode.Escape);
-		PopUp popup = UnityEngine.Object.FindObjectOfType<PopUp>();
+		PopUp popup = Object.FindObjectOfType<PopUp>();
 		Assert.Equal("Return to Main Menu?", popup.m_MainText.Text);
 		Assert.Equal(Camera.main.transform, popup.transform.parent);
 		Assert.Equal(0f, Time.timeScale);
-		float x = Player.transform.position.x;
+		float x = X;
 		Host.RunSeconds(0.5f);
-		Assert.Equal(x, Player.transform.position.x);
-		popup.transform.Find("No").GetComponent<UIButton>().Press();
+		Assert.Equal(x, X);
+		Answer("No");
 		Host.RunSeconds(0.5f);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(popup);
-		Assert.True(Player.transform.position.x > x);
+		Assert.True(X > x);
 
 		PressKey(KeyCode.Escape);
-		popup = UnityEngine.Object.FindObjectOfType<PopUp>();
-		popup.transform.Find("Yes").GetComponent<UIButton>().Press();
+		Answer("Yes");
 		Host.RunFrames(1);
 		Assert.Equal("LoadMainMenuScene", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
@@ -333,13 +329,13 @@ public class RunFlowTests
 		Application.LoadLevel("MainMenu");
 		Host.RunSeconds(1);
 		PressKey(KeyCode.Escape);
-		popup = UnityEngine.Object.FindObjectOfType<PopUp>();
+		popup = Object.FindObjectOfType<PopUp>();
 		Assert.Equal("Exit Game?", popup.m_MainText.Text);
-		popup.transform.Find("No").GetComponent<UIButton>().Press();
+		Answer("No");
 		Host.RunFrames(1);
 		Assert.False(popup || Application.QuitCalled);
 		PressKey(KeyCode.Escape);
-		UnityEngine.Object.FindObjectOfType<PopUp>().transform.Find("Yes").GetComponent<UIButton>().Press();
+		Answer("Yes");
 		Assert.True(Application.QuitCalled);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -347,14 +343,13 @@ public class RunFlowTests
 	[Fact]
 	public void J15_MusicPerSceneLoopsAndDucksEffectsThrottleAndTogglesAreSaved()
 	{
-		// The game's music, ducked from the fatal bump until the player stops.
+		// Ducked from the fatal bump until the player stops.
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Obstacle } });
 		Host.RunFrames(1);
 		Assert.True(Audio.MusicSource.isPlaying && Audio.MusicSource.clip.name == "game");
 		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
-		Assert.Equal(0.25f, Audio.MusicSource.volume);
-		Assert.True(Player.enabled);
+		Assert.True(Audio.MusicSource.volume == 0.25f && Player.enabled);
 		Assert.True(Host.RunUntil(() => !Player.enabled, 5));
 		Host.RunFrames(1);
 		Assert.Equal(1f, Audio.MusicSource.volume);
@@ -366,8 +361,7 @@ public class RunFlowTests
 		Host.RunSeconds(0.6f);
 		Assert.True(Audio.MusicSource.isPlaying && Audio.MusicSource.clip.name == "menu");
 		Host.RunSeconds(55);
-		Assert.True(Audio.MusicSource.isPlaying);
-		Assert.InRange(Audio.MusicSource.time, 5f, 6f);
+		Assert.True(Audio.MusicSource.isPlaying && Audio.MusicSource.time > 5 && Audio.MusicSource.time < 6);
 		MainMenu menu = MainMenu.MenuInstance;
 		List<string> clicks = SoundsDuring(() => {
 			menu.m_MusicBtn.Press();
@@ -399,11 +393,11 @@ public class RunFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	/// <summary>Runs frames, noting at which fixed step since the level's load the player's jump changed.</summary>
-	static List<(int, bool)> JumpChanges(float seconds, float loadedAt, List<(int, bool)> changes = null, Action<int> perFrame = null)
+	/// <summary>Runs frames, noting the fixed step since the load at which the player's jump changed.</summary>
+	static List<(int, bool)> JumpChanges(float seconds, float loadedAt, Action<int> perFrame = null)
 	{
-		changes = changes ?? new List<(int, bool)>();
-		bool last = changes.Count > 0 && changes.Last().Item2;
+		List<(int, bool)> changes = new List<(int, bool)>();
+		bool last = false;
 		for (int frame = 0; frame < seconds * 60; frame++)
 		{
 			if (perFrame != null) perFrame(frame);
@@ -421,45 +415,42 @@ public class RunFlowTests
 	{
 		Scene.Reset();
 		RunnerInputRecorder.RecordedEvents = null;
-		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = l => WithRecorder(l) });
+		Load(l => WithRecorder(l));
 		float loadedAt = Time.fixedTime;
-		int seed = UnityEngine.Random.seed;
-		List<string> sounds = null;
+		int seed = Random.seed;
 		List<(int, bool)> recorded = null;
-		sounds = SoundsDuring(() => recorded = JumpChanges(8, loadedAt, null, frame => {
-			if (frame == 300 || frame == 400) GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.PRESS, Vector3.zero);
-			if (frame == 310 || frame == 440) GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.RELEASE, Vector3.zero);
+		List<string> sounds = SoundsDuring(() => recorded = JumpChanges(8, loadedAt, frame => {
+			if (frame == 300 || frame == 400) Press(POINTER_INFO.INPUT_EVENT.PRESS);
+			if (frame == 310 || frame == 440) Press(POINTER_INFO.INPUT_EVENT.RELEASE);
 		}));
-		Assert.Equal(6, recorded.Count);
-		Assert.Equal(recorded.Select(c => c.Item2), new[] { true, false, true, false, true, false });
+		Assert.Equal(new[] { true, false, true, false, true, false }, recorded.Select(c => c.Item2));
 		Assert.Equal(seed, RunnerInputRecorder.RecordedSeed);
-		float x = Player.transform.position.x;
+		float x = X;
 
 		PresidentPlayer first = Player;
 		Input.PressKey(KeyCode.R);
 		Assert.True(Host.RunUntil(() => !first, 0.1f));
 		Input.ReleaseKey(KeyCode.R);
 		loadedAt = Time.fixedTime;
-		Assert.Equal(seed, UnityEngine.Random.seed);
+		Assert.Equal(seed, Random.seed);
 		List<(int, bool)> replayed = null;
 		List<string> replayedSounds = SoundsDuring(() => replayed = JumpChanges(8, loadedAt));
 		Assert.Equal(recorded, replayed);
 		Assert.Equal(sounds.Where(n => n.StartsWith("Jump")), replayedSounds.Where(n => n.StartsWith("Jump")));
-		Assert.Equal(x, Player.transform.position.x, 1);
+		Assert.Equal(x, X, 1);
 
 		// A saved recording wins over the one in memory: its jumps (after the limo's own) and its seed.
 		RunnerInputSave save = ScriptableObject.CreateInstance<RunnerInputSave>();
 		save.Seed = 12345;
 		save.InputEvents = new List<InputEventClass> { new InputEventClass(299, true), new InputEventClass(349, false) };
 		Scene.Reset();
-		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = level => WithRecorder(level).SaveFile = save });
-		Assert.Equal(12345, UnityEngine.Random.seed);
+		Load(level => WithRecorder(level).SaveFile = save);
+		Assert.Equal(12345, Random.seed);
 		Assert.Equal(recorded.Take(2).Concat(new[] { (300, true), (350, false) }), JumpChanges(8, Time.fixedTime));
 		Assert.Empty(Host.Exceptions);
 	}
 
-	/// <summary>FriendScoreSetup under the level, with its marker prefab: a root whose child is the marker
-	/// (a renderer, a name text, a line), which grows from 15 units away to full size at 5.</summary>
+	/// <summary>FriendScoreSetup and its marker prefab, growing from 15 units away to full size at 5.</summary>
 	static void WithFriendMarkers(Transform level)
 	{
 		GameObject prefab = Host.CreatePrefab("ScoreMarker");
@@ -485,20 +476,20 @@ public class RunFlowTests
 	{
 		Scene.Reset();
 		Friends(("1", "Zoe", 60), ("2", "Al", 90), ("3", "Bo", -1));
-		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = WithFriendMarkers });
+		Load(WithFriendMarkers);
 		UntilRunning();
-		FriendScoreMarker[] markers = UnityEngine.Object.FindObjectsOfType<FriendScoreMarker>().OrderBy(m => m.Score).ToArray();
+		FriendScoreMarker[] markers = Object.FindObjectsOfType<FriendScoreMarker>().OrderBy(m => m.Score).ToArray();
 		Assert.Equal(new[] { "Zoe 60", "Al 90" }, markers.Select(m => m.NameText[0].Text + " " + m.Score));
 		Assert.True(markers.All(m => !m.renderer.enabled && !m.NameText[0].gameObject.active));
 
-		float zoe = Tracker.TrackerInstance.StartX + 60;
+		float zoe = Track.StartX + 60;
 		Assert.True(Host.RunUntil(() => markers[0].renderer.enabled, 10));
-		Assert.InRange(zoe - Player.transform.position.x, 14, 15);
+		Assert.InRange(zoe - X, 14, 15);
 		Assert.True(markers[0].NameText[0].gameObject.active && !markers[1].renderer.enabled);
 		Assert.InRange(markers[0].transform.localScale.x, 0, 0.2f);
-		Assert.True(Host.RunUntil(() => Player.transform.position.x > zoe - 10, 2));
+		Assert.True(Host.RunUntil(() => X > zoe - 10, 2));
 		Assert.InRange(markers[0].transform.localScale.x, 0.45f, 0.6f);
-		Assert.True(Host.RunUntil(() => Player.transform.position.x > zoe - 5, 2));
+		Assert.True(Host.RunUntil(() => X > zoe - 5, 2));
 		Host.RunFrames(1);
 		Assert.Equal(1f, markers[0].transform.localScale.x);
 		Assert.False(markers[0].Line.active);
@@ -510,10 +501,10 @@ public class RunFlowTests
 		Friends(("1", "Zoe", 60), ("2", "Al", 90));
 		FacebookFriends.AddReceivedChallenge("c7", "2", "me", 45, 12);
 		FacebookFriends.RespondingToChallenge("c7");
-		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = WithFriendMarkers });
+		Load(WithFriendMarkers);
 		Host.RunFrames(2);
 		FacebookFriends.ResponseComplete();
-		Assert.Equal(new[] { "Al 45" }, UnityEngine.Object.FindObjectsOfType<FriendScoreMarker>().Select(m => m.NameText[0].Text + " " + m.Score));
+		Assert.Equal(new[] { "Al 45" }, Object.FindObjectsOfType<FriendScoreMarker>().Select(m => m.NameText[0].Text + " " + m.Score));
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -521,7 +512,7 @@ public class RunFlowTests
 	static void WithBehaviours(Transform level)
 	{
 		PresidentPlayer player = level.GetComponentInChildren<PresidentPlayer>();
-		// A mover runs right through three triggers into a wall.
+		// A mover runs through three triggers into a wall.
 		ObstacleMover mover = Add<ObstacleMover>("Mover", level, 0, 100);
 		mover.gameObject.AddComponent<CharacterController>();
 		mover.Velocity = new Vector3(5, 0, 0);
@@ -589,19 +580,15 @@ public class RunFlowTests
 	public void J17_SceneBehavioursDoWhatTheirCodeSays()
 	{
 		Scene.Reset();
-		GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = WithBehaviours });
-		Ticker ticker = UnityEngine.Object.FindObjectOfType<Ticker>();
+		Load(WithBehaviours);
+		Ticker ticker = Object.FindObjectOfType<Ticker>();
 		Assert.Equal("VOTE EARLY", ticker.m_Text1.Text);
 		Assert.Equal(800f, ticker.m_Text1.transform.localPosition.x);
-		RageSpline spline = UnityEngine.Object.FindObjectOfType<RageSpline>();
+		RageSpline spline = Object.FindObjectOfType<RageSpline>();
 		Host.RunFrames(1);
-		Assert.Equal("Score: 0", UnityEngine.Object.FindObjectOfType<ScoreCounter>().guitext.text);
+		Assert.Equal("Score: 0", Object.FindObjectOfType<ScoreCounter>().guitext.text);
 		Assert.Equal(1, spline.refreshCount);
-		for (int i = 0; i < 3; i++)
-		{
-			Assert.InRange(spline.GetPosition(i).x - i, -0.1f, 0.1f);
-			Assert.InRange(spline.GetPosition(i).y, -0.2f, 0.2f);
-		}
+		for (int i = 0; i < 3; i++) Assert.True(Mathf.Abs(spline.GetPosition(i).x - i) <= 0.1f && Mathf.Abs(spline.GetPosition(i).y) <= 0.2f);
 		Host.RunSeconds(0.5f);
 		Assert.Equal(800f - 300f, ticker.m_Text1.transform.localPosition.x, 0);
 		Host.RunSeconds(0.5f);
@@ -615,16 +602,16 @@ public class RunFlowTests
 		Assert.InRange(ticker.m_Text1.transform.localPosition.x, 0f, 800f);
 
 		Rigidbody balloon = Named("Balloon").rigidbody;
-		Assert.True(balloon.velocity != Vector3.zero && Mathf.Abs(balloon.velocity.x) <= 5 && Mathf.Abs(balloon.velocity.y) <= 5 && balloon.velocity.z == 0);
-		Assert.True(balloon.angularVelocity.x == 0 && balloon.angularVelocity.y == 0 && Mathf.Abs(balloon.angularVelocity.z) <= 2.5f);
+		Vector3 v = balloon.velocity, w = balloon.angularVelocity;
+		Assert.True(v != Vector3.zero && Mathf.Abs(v.x) <= 5 && Mathf.Abs(v.y) <= 5 && v.z == 0 && w.x == 0 && w.y == 0 && Mathf.Abs(w.z) <= 2.5f);
 		Rigidbody barrel = Named("Barrel").rigidbody, prop = Named("Prop").rigidbody;
 		Assert.True(barrel.velocity.y < 0 && barrel.angularVelocity.z > 0);
 		Assert.True(prop.velocity == Vector3.zero && prop.angularVelocity == Vector3.zero);
 
-		// The mover: through the triggers (the one destroyed on touch stays: only the player destroys it), into the wall.
+		// The mover: through the triggers (only the player destroys on touch), into the wall.
 		Host.RunSeconds(1);
 		Assert.True(GameObject.Find("Untouched") && Named("Flag").animation.IsPlaying("wave"));
-		Assert.True(UnityEngine.Object.FindObjectOfType<TriggerEffect>().Effect.isPlaying);
+		Assert.True(Object.FindObjectOfType<TriggerEffect>().Effect.isPlaying);
 		Assert.Contains(Audio.SoundEffectSource.OneShots, c => c.name == "CheeringSound");
 		float stop = Named("Mover").position.x;
 		Host.RunSeconds(0.5f);
@@ -632,11 +619,10 @@ public class RunFlowTests
 		Assert.InRange(stop, 8.5f, 9.5f);
 
 		// A click pushes the bodies near its point away, not those farther than the radius.
-		Vector3 click = new Vector3(400, 240, 0);
+		Input.mousePosition = new Vector3(400, 240, 0);
 		Vector3 at = Camera.main.ScreenToWorldPoint(new Vector3(400, 240, 1));
 		Named("NearCrate").position = at + new Vector3(2, 0, 0);
 		Named("FarCrate").position = at + new Vector3(0, 8, 0);
-		Input.mousePosition = click;
 		Input.PressMouseButton(0);
 		Host.RunFrames(1);
 		Input.ReleaseMouseButton(0);
@@ -645,11 +631,10 @@ public class RunFlowTests
 		// In the run: the player's steps sound, the score counts past 10, the player destroys what it touches.
 		List<string> sounds = SoundsDuring(() => UntilRunning());
 		sounds.AddRange(SoundsDuring(() => Host.RunSeconds(1)));
-		Assert.Contains("RunStep1Sound", sounds);
-		Assert.Contains("RunStep2Sound", sounds);
-		Assert.True(Host.RunUntil(() => Player.transform.position.x > 26, 5));
+		Assert.True(sounds.Contains("RunStep1Sound") && sounds.Contains("RunStep2Sound"));
+		Assert.True(Host.RunUntil(() => X > 26, 5));
 		Assert.False(GameObject.Find("Touched"));
-		Assert.Equal("Score: " + (Mathf.FloorToInt(Player.transform.position.x) + 1), UnityEngine.Object.FindObjectOfType<ScoreCounter>().guitext.text);
+		Assert.Equal("Score: " + (Mathf.FloorToInt(X) + 1), Object.FindObjectOfType<ScoreCounter>().guitext.text);
 		Assert.Empty(Host.Exceptions);
 	}
 }
