@@ -380,8 +380,9 @@ public class RunFlowTests
 		Assert.Equal(new[] { "MenuClickSound", "MenuClickSound", "MenuClickSound" }, clicks);
 		Assert.False(SaveData.GetMusicEnabled() || SaveData.GetSoundEnabled());
 
-		// The next AudioManager reads both back: no music, no effects, the toggles shown off.
+		// After a restart of the game the next AudioManager reads both back: no music, no effects, toggles off.
 		Host.Reset();
+		AudioManager.MusicMuted = AudioManager.SFXMuted = false;
 		RegisterMenu();
 		Host.LoadLevel("MainMenu");
 		Host.RunSeconds(1);
