@@ -5,6 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
+using M = MissionTracker.MissionTypes;
 
 /// <summary>J09-J17 in the scene "Game" (GameScene) and a lean "MainMenu".</summary>
 public class RunFlowTests
@@ -198,7 +199,7 @@ public class RunFlowTests
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options {
 			Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit },
-			Missions = new[] { (MissionTracker.MissionTypes.JumpMissionSingleGame, 3, 0), (MissionTracker.MissionTypes.CollectVotes, 1000, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) },
+			Missions = new[] { (M.JumpMissionSingleGame, 3, 0), (M.CollectVotes, 1000, 0), (M.RunMiles, 5000, 0) },
 			Extra = RunExtras });
 		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
 		Host.RunSeconds(1.5f);
@@ -228,7 +229,7 @@ public class RunFlowTests
 		Host.RunSeconds(1.5f);
 		Assert.Equal(s_Sign.SmashMaterial, s_Sign.Marker.sharedMaterial);
 		int distance = Track.GetDistance(), votes = Track.CurrentVotes;
-		Assert.True(distance > firstDistance + 10 && votes > 0, distance + " miles, " + votes + " votes");
+		Assert.True(distance > firstDistance + 10 && votes > 0);
 		Assert.True(Count("EagleAttack(Clone)") > eagles);
 		Assert.Equal(new[] { distance, firstVotes + votes, firstDistance + distance, 2 }, new[] { SaveData.GetLocalBestDistance(), SaveData.GetTotalVotesCollected(), SaveData.GetTotalDistanceRun(), SaveData.GetTotalGames() });
 		Assert.Equal(votes.ToString(), EndGameMenu.endGameMenu.resultsVoteLabel.GetComponent<SpriteText>().Text);
@@ -466,8 +467,6 @@ public class RunFlowTests
 	static void Friends(params (string id, string name, int score)[] friends)
 	{
 		FacebookFriends.Initialize();
-		FacebookFriends.ChallengeComplete();
-		FacebookFriends.ResponseComplete();
 		foreach (var f in friends) FacebookFriends.AddFriendEntry(f.id, f.name);
 		foreach (var f in friends) if (f.score >= 0) FacebookFriends.SetFriendScoreByID(f.id, f.score);
 	}
@@ -487,17 +486,15 @@ public class RunFlowTests
 		Assert.True(Host.RunUntil(() => markers[0].renderer.enabled, 10));
 		Assert.InRange(zoe - X, 14, 15);
 		Assert.True(markers[0].NameText[0].gameObject.active && !markers[1].renderer.enabled);
-		Assert.InRange(markers[0].transform.localScale.x, 0, 0.2f);
-		Assert.True(Host.RunUntil(() => X > zoe - 10, 2));
+		Assert.True(markers[0].transform.localScale.x < 0.2f && Host.RunUntil(() => X > zoe - 10, 2));
 		Assert.InRange(markers[0].transform.localScale.x, 0.45f, 0.6f);
 		Assert.True(Host.RunUntil(() => X > zoe - 5, 2));
 		Host.RunFrames(1);
-		Assert.Equal(1f, markers[0].transform.localScale.x);
-		Assert.False(markers[0].Line.active);
+		Assert.True(markers[0].transform.localScale.x == 1 && !markers[0].Line.active);
 		Assert.True(Host.RunUntil(() => markers[0].Line.active, 2));
 		Assert.Equal(zoe, markers[0].transform.parent.position.x);
 
-		// Answering a challenge: the challenger's marker only, at the challenge's distance.
+		// Answering a challenge: the challenger's marker only, at its distance.
 		Scene.Reset();
 		Friends(("1", "Zoe", 60), ("2", "Al", 90));
 		FacebookFriends.AddReceivedChallenge("c7", "2", "me", 45, 12);
@@ -509,7 +506,7 @@ public class RunFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	/// <summary>The scene behaviours, set up above the run (y 100 and up) unless they need the player.</summary>
+	/// <summary>The scene behaviours, above the run (y 100 and up) unless they need the player.</summary>
 	static void WithBehaviours(Transform level)
 	{
 		PresidentPlayer player = level.GetComponentInChildren<PresidentPlayer>();
@@ -636,6 +633,25 @@ public class RunFlowTests
 		Assert.True(Host.RunUntil(() => X > 26, 5));
 		Assert.False(GameObject.Find("Touched"));
 		Assert.Equal("Score: " + (Mathf.FloorToInt(X) + 1), Object.FindObjectOfType<ScoreCounter>().guitext.text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void RunFlowRules_NoBestNoSignMove_SentChallengeNoMarkers_PausedClicksUnthrottled()
+	{
+		Scene.Reset();
+		Friends(("1", "Zoe", 60));
+		FacebookFriends.RegisterIntentToChallenge("1");
+		Load(l => { RunExtras(l); WithFriendMarkers(l); });
+		UntilRunning();
+		Host.RunSeconds(2);
+		FacebookFriends.ChallengeComplete();
+		Assert.True(s_Sign.transform.position.x == -1000 && s_Sign.Text.Text == "0");
+		Assert.Empty(Object.FindObjectsOfType<FriendScoreMarker>());
+		// Two clicks in one frame: the second is dropped while running, heard while paused.
+		UIButton pause = PauseButton.pauseButton.GetComponent<UIButton>();
+		Assert.Single(SoundsDuring(() => pause.Press()));
+		Assert.Equal(2, SoundsDuring(() => pause.Press()).Count);
 		Assert.Empty(Host.Exceptions);
 	}
 }
