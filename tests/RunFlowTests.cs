@@ -137,7 +137,7 @@ public class RunFlowTests
 
 	static void Load(Action<Transform> extra) { GameScene.Load(new GameScene.Options { Chunks = new[] { GameScene.Piece.Votes }, Extra = extra }); }
 
-	static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+	static int Count(string n) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == n); }
 
 	[Fact]
 	public void J09_PauseStopsTimeAndMusicShowsGoalsAndResumesRetriesOrLeaves()
@@ -215,6 +215,7 @@ public class RunFlowTests
 		Assert.Equal(0f, generator.CurrentChunks[0].transform.position.x);
 		Assert.True(generator.AllChunks.SelectMany(p => p.InstantiatedChunks).Where(c => !generator.CurrentChunks.Contains(c)).All(c => c.IsAvailable && c.transform.position.x == -1000));
 		Assert.False(Camera.main.GetComponent<RunnerCameraController>().enabled);
+		Assert.True(Camera.main.GetComponent<BackgroundStitcher>().Layers[0].CurrentBackgrounds[0].transform.position.x < 30);
 		Assert.Equal(-1000f, s_Sign.transform.position.x);
 		Assert.False(EndGameMenu.endGameMenu.ResultsMenu.active);
 
@@ -565,7 +566,7 @@ public class RunFlowTests
 		ticker.m_Text1 = Add<SpriteText>("Text", ticker.transform);
 		ticker.m_Message = "Vote early"; ticker.m_Speed = 600;
 
-		// The character model's run clip sends its step events to PassEventsToPlayer.
+		// The model's run clip sends step events to PassEventsToPlayer.
 		PresidentAnimator model = player.PresidentPrefabs[0];
 		model.gameObject.AddComponent<PassEventsToPlayer>();
 		model.animation["run"].clip.AddEvent(new AnimationEvent { functionName = "PlayStepSoundA", time = 0.1f });
@@ -616,7 +617,7 @@ public class RunFlowTests
 		Assert.Equal(stop, Named("Mover").position.x);
 		Assert.InRange(stop, 8.5f, 9.5f);
 
-		// A click pushes the bodies near its point away, not those farther than the radius.
+		// A click pushes bodies within the radius away.
 		Input.mousePosition = new Vector3(400, 240, 0);
 		Vector3 at = Camera.main.ScreenToWorldPoint(new Vector3(400, 240, 1));
 		Named("NearCrate").position = at + new Vector3(2, 0, 0);
@@ -626,7 +627,7 @@ public class RunFlowTests
 		Input.ReleaseMouseButton(0);
 		Assert.True(Named("NearCrate").rigidbody.velocity.x > 0 && Named("FarCrate").rigidbody.velocity == Vector3.zero);
 
-		// In the run: the player's steps sound, the score counts past 10, the player destroys what it touches.
+		// In the run: steps sound, the score counts past 10, the player destroys what it touches.
 		List<string> sounds = SoundsDuring(() => UntilRunning());
 		sounds.AddRange(SoundsDuring(() => Host.RunSeconds(1)));
 		Assert.True(sounds.Contains("RunStep1Sound") && sounds.Contains("RunStep2Sound"));
