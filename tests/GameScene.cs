@@ -10,7 +10,10 @@ using UnityEngine;
 public static class GameScene
 {
 	/// <summary>What a kind of level chunk holds besides its ground.</summary>
-	[Flags] public enum Piece { None = 0, Votes = 1, Shoe = 2, Obstacle = 4, Pit = 8, Wall = 16 }
+	[Flags] public enum Piece { None = 0, Votes = 1, Shoe = 2, Obstacle = 4, Pit = 8, Wall = 16,
+		/// <summary>The other three shoes (Shoe is the DoubleJump one), a picketer and a bell with their
+		/// jump-over triggers, and votes up high, out of the runner's reach.</summary>
+		MagnetShoe = 32, DoubleVoteShoe = 64, ShieldShoe = 128, Picketer = 256, Bell = 512, HighVotes = 1024 }
 
 	public class Options
 	{
@@ -24,12 +27,17 @@ public static class GameScene
 			(MissionTracker.MissionTypes.FallIntoHoles, 1, 0), (MissionTracker.MissionTypes.DoubleJumpMission, 3, 0), (MissionTracker.MissionTypes.EndGameBetween, 100, 200) };
 		/// <summary>Builds more of the scene (under the level root, which gets OnRestartLevel) with the rest.</summary>
 		public Action<Transform> Extra;
+		/// <summary>Each shoe's duration at upgrade levels 0 to 5.</summary>
+		public float[] ShoeDurations = { 10f, 12f, 14f, 16f, 18f, 20f };
+		/// <summary>The EagleCycle's range of seconds between missile spawners (no EagleCycle while 0).</summary>
+		public float EagleMinTime, EagleMaxTime;
 	}
 
 	// What no singleton of the game reaches.
 	internal static GUIManager Hud;
 	public static UIButton JumpButton;
 	public static Shoe DoubleJumpShoe;
+	public static Shoe DoubleVoteShoe, MagnetShoe, TripleShieldShoe;
 
 	/// <summary>Points the score server at this machine, sets the saved state the menus leave (tutorial
 	/// seen, a character equipped), then loads the level "Game".</summary>
@@ -71,7 +79,7 @@ public static class GameScene
 		audio.GameMusic = new MusicLoop { Clip = new AudioClip("game", 60f), Loop = true, LoopStart = 5f, LoopEnd = 55f };
 		foreach (FieldInfo f in typeof(AudioManager).GetFields())
 			if (f.FieldType == typeof(AudioClip)) f.SetValue(audio, new AudioClip(f.Name, 0.5f));
-		Add<NotificationManager>("Notifications", null).Notifications = new ModifierToNotification[0];
+		Add<NotificationManager>("Notifications", null).Notifications = Notifications();
 
 		// The camera, and the level generator riding on it, ahead of the view.
 		Camera cam = Add<Camera>("Camera", level, 20, 3, -100);
@@ -94,6 +102,7 @@ public static class GameScene
 		Obstacle obstacle = Prefab<Obstacle>("Obstacle", Spawnable.SpawnType.None);
 		((BoxCollider)obstacle.collider).size = new Vector3(1, 2, 1);
 		obstacle.DeathSound = AudioManager.SoundEffect.ProtesterImpact;
+		Pieces(o, vote.gameObject);
 		LevelChunk start = Chunk("StartChunk", 40, o.StartChunk, vote.gameObject, DoubleJumpShoe.gameObject, obstacle.gameObject);
 		LevelChunk[] kinds = o.Chunks.Select((p, i) => Chunk("Chunk" + i + "_" + p, 20, p, vote.gameObject, DoubleJumpShoe.gameObject, obstacle.gameObject)).ToArray();
 		foreach (LevelChunk c in kinds.Append(start)) c.ValidNextChunks = kinds;
@@ -132,8 +141,7 @@ public static class GameScene
 		intro.CameraTargetPosition = new Vector3(8, 3, -100);
 		intro.CameraController = follow; intro.Eagle = eagle;
 		intro.ShoeTarget = Obj("ShoeTarget", level, 12, 1).transform;
-		intro.StartShoes = new Shoe[] { MakeShoe<DoubleVote>("DoubleVoteShoe", Spawnable.SpawnType.ShoeDVote, 0),
-			MakeShoe<MagnetShoe>("MagnetShoe", Spawnable.SpawnType.ShoeMagnet, 1), MakeShoe<TripleShield>("TripleShieldShoe", Spawnable.SpawnType.ShoeTShield, 2), DoubleJumpShoe };
+		intro.StartShoes = new Shoe[] { DoubleVoteShoe, MagnetShoe, TripleShieldShoe, DoubleJumpShoe };
 		intro.ConfettiParticles = Particles("Confetti", intro.transform);
 		intro.ToDestroyOnStart = new GameObject[0];
 		PresidentPlayer p = Add<PresidentPlayer>("Player", intro.transform, 0, 1);
@@ -162,6 +170,7 @@ public static class GameScene
 
 		BuildConsumablesPopup();
 		BuildEndGameMenu();
+		if (o.EagleMaxTime > 0) BuildEagleCycle(o, level);
 		if (o.Extra != null) o.Extra(level);
 	}
 
@@ -197,6 +206,8 @@ public static class GameScene
 		if ((pieces & Piece.Votes) != 0) groups.Add(Group(c, vote, 1, length - 18, length - 16, length - 14));
 		if ((pieces & Piece.Shoe) != 0) groups.Add(Group(c, shoe, 1, mid + 3));
 		if ((pieces & Piece.Obstacle) != 0) groups.Add(Group(c, obstacle, 1, length - 3));
+		foreach (var (piece, prefab, y, xs) in s_Pieces)
+			if ((pieces & piece) != 0) groups.Add(Group(c, prefab, y, xs.Select(x => x < 0 ? length + x : x).ToArray()));
 		c.gameObject.AddComponent<SpawnManager>().SpawnConditions = groups.ToArray();
 		return c;
 	}
@@ -235,6 +246,95 @@ public static class GameScene
 		s.ShoeID = id; s.SwapMaterial = Mat(name); s.DropMaterial = Mat(name + "Drop");
 		s.PickupSound = AudioManager.SoundEffect.DoubleVote;
 		return s;
+	}
+
+	/// <summary>The pieces beyond the first three: their prefabs and where a chunk holds them (x from
+	/// the chunk's start, or from its end when negative).</summary>
+	static List<(Piece, GameObject, float, float[])> s_Pieces = new List<(Piece, GameObject, float, float[])>();
+
+	static void Pieces(Options o, GameObject vote)
+	{
+		DoubleVoteShoe = MakeShoe<DoubleVote>("DoubleVoteShoe", Spawnable.SpawnType.ShoeDVote, 0);
+		MagnetShoe = MakeShoe<MagnetShoe>("MagnetShoe", Spawnable.SpawnType.ShoeMagnet, 1);
+		TripleShieldShoe = MakeShoe<TripleShield>("TripleShieldShoe", Spawnable.SpawnType.ShoeTShield, 2);
+		foreach (Shoe s in new[] { DoubleVoteShoe, MagnetShoe, TripleShieldShoe, DoubleJumpShoe }) s.Duration = o.ShoeDurations;
+
+		// A picketer, 1.2 high, with the trigger a jump over it passes through just above it.
+		GameObject picketer = Host.CreatePrefab("ObstaclePicketer");
+		picketer.AddComponent<Spawnable>();
+		Picketer p = Add<Picketer>("Picketer", picketer.transform, 0, -0.4f);
+		BoxCollider box = p.gameObject.AddComponent<BoxCollider>();
+		box.isTrigger = true; box.size = new Vector3(1, 1.2f, 1);
+		p.isPicketer = true; p.DeathSound = AudioManager.SoundEffect.ProtesterImpact;
+		p.jumpOverScript = JumpOver(picketer.transform, 2.6f);
+		p.jumpOverScript.isPicketer = true;
+
+		// A bell hung 6 up, dropped by its mover; it lands as a 1 high obstacle.
+		GameObject bell = Host.CreatePrefab("ObstacleBell");
+		bell.AddComponent<Spawnable>();
+		Bell b = Add<CharacterController>("Bell", bell.transform, 0, 5).gameObject.AddComponent<Bell>();
+		CharacterController body = b.GetComponent<CharacterController>();
+		body.height = 1; body.detectCollisions = false;
+		b.gameObject.AddComponent<ObstacleMover>().Velocity = new Vector3(0, -8, 0);
+		b.distanceInFrontHit = 3;
+		b.DustPartiles = Particles("Dust", b.transform);
+		Obstacle hit = Add<Obstacle>("BellHit", b.transform);
+		hit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		hit.DeathSound = AudioManager.SoundEffect.GenericImpact;
+		JumpOver(bell.transform, 2.6f).isBell = true;
+
+		s_Pieces.Clear();
+		s_Pieces.Add((Piece.MagnetShoe, MagnetShoe.gameObject, 1, new[] { -7f }));
+		s_Pieces.Add((Piece.DoubleVoteShoe, DoubleVoteShoe.gameObject, 1, new[] { -7f }));
+		s_Pieces.Add((Piece.ShieldShoe, TripleShieldShoe.gameObject, 1, new[] { -7f }));
+		s_Pieces.Add((Piece.Picketer, picketer, 1, new[] { 8f }));
+		s_Pieces.Add((Piece.Bell, bell, 1, new[] { -3f }));
+		s_Pieces.Add((Piece.HighVotes, vote, 4, new[] { -5f, -4f, -3f }));
+	}
+
+	static PicketerJumpOver JumpOver(Transform parent, float y)
+	{
+		PicketerJumpOver j = Add<PicketerJumpOver>("JumpOver", parent, 0, y);
+		BoxCollider box = j.gameObject.AddComponent<BoxCollider>();
+		box.isTrigger = true; box.size = new Vector3(0.5f, 3, 4);
+		return j;
+	}
+
+	/// <summary>The shoes' pickup notices, one per shoe modifier.</summary>
+	static ModifierToNotification[] Notifications()
+	{
+		PlayerModifiers.Modifiers[] shoes = { PlayerModifiers.Modifiers.DoubleVotes, PlayerModifiers.Modifiers.Magnet,
+			PlayerModifiers.Modifiers.TripleShield, PlayerModifiers.Modifiers.DoubleJump };
+		return shoes.Select(m => {
+			PickupNotification n = Add<PickupNotification>(m + "Notice", null, 0, 300);
+			n.gameObject.AddComponent<MeshRenderer>();
+			n.CycleMaterials = new[] { Mat(m + "1"), Mat(m + "2") };
+			n.CycleTime = 0.2f; n.DisplayTime = 2;
+			Tween(n.gameObject, "Open", 200); Tween(n.gameObject, "Close", 300);
+			n.OpenEvent = n.GetComponents<iTweenEvent>()[0]; n.CloseEvent = n.GetComponents<iTweenEvent>()[1];
+			n.gameObject.active = false;
+			return new ModifierToNotification { Modifier = m, Notification = n };
+		}).ToArray();
+	}
+
+	/// <summary>The EagleCycle and the missile spawner it launches: a warning mark, then a missile.</summary>
+	static void BuildEagleCycle(Options o, Transform level)
+	{
+		EagleCycle cycle = Add<EagleCycle>("EagleCycle", level);
+		cycle.MinTime = o.EagleMinTime; cycle.MaxTime = o.EagleMaxTime;
+		GameObject spawner = Host.CreatePrefab("MissileSpawner");
+		spawner.AddComponent<Animation>().AddClip(new AnimationClip("warn", 1f), "warn");
+		spawner.animation.clip = spawner.animation["warn"].clip;
+		MissileSpawner s = spawner.AddComponent<MissileSpawner>();
+		s.FollowFrameDifference = 5;
+		s.m_ExclamationPoint = Add<MeshRenderer>("Exclamation", spawner.transform);
+		Missile m = Add<Missile>("Missile", spawner.transform);
+		((BoxCollider)m.gameObject.AddComponent<BoxCollider>()).size = new Vector3(1, 0.6f, 1);
+		m.collider.isTrigger = true;
+		m.SpawnSound = AudioManager.SoundEffect.Rocket; m.DeathSound = AudioManager.SoundEffect.RocketImpact;
+		m.ExplodeParticles = Particles("Explode", Host.CreatePrefab("Explosion").transform);
+		s.m_Eagle = m.gameObject;
+		cycle.EaglePrefab = spawner;
 	}
 
 	/// <summary>The start-of-run and revive picker: one slot per Consumable (in its order) and the Go,

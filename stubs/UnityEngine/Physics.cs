@@ -55,8 +55,8 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			float d;
-			if (!bounds.IntersectRay(ray, out d) || d > distance) return false;
-			d = Mathf.Max(0f, d);
+			// As in the engine, a ray starting inside a collider does not hit it.
+			if (!bounds.IntersectRay(ray, out d) || d < 0f || d > distance) return false;
 			hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, m_Collider = this };
 			return true;
 		}
@@ -125,7 +125,8 @@ namespace UnityEngine
 			Vector3 start = transform.position;
 			CollisionFlags flags = CollisionFlags.None;
 			List<Collider> hits = new List<Collider>();
-			List<Collider> solids = Physics.All().Where(c => !c.isTrigger && c.Usable && !c.transform.IsChildOf(transform)).ToList();
+			List<Collider> solids = Physics.All().Where(c => !c.isTrigger && c.Usable && !c.transform.IsChildOf(transform)
+				&& !(c is CharacterController && !((CharacterController)c).detectCollisions)).ToList();
 			for (int axis = 0; axis < 3; axis++)
 			{
 				if (motion[axis] == 0f) continue;
