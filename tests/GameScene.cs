@@ -27,6 +27,9 @@ public static class GameScene
 			(MissionTracker.MissionTypes.FallIntoHoles, 1, 0), (MissionTracker.MissionTypes.DoubleJumpMission, 3, 0), (MissionTracker.MissionTypes.EndGameBetween, 100, 200) };
 		/// <summary>Builds more of the scene (under the level root, which gets OnRestartLevel) with the rest.</summary>
 		public Action<Transform> Extra;
+		/// <summary>The kinds of Chunks the start chunk may lead to (any when null): the one after it is
+		/// made as the level wakes, before the player has.</summary>
+		public Piece[] AfterStart;
 		/// <summary>Each shoe's duration at upgrade levels 0 to 5.</summary>
 		public float[] ShoeDurations = { 10f, 12f, 14f, 16f, 18f, 20f };
 		/// <summary>The EagleCycle's range of seconds between missile spawners (no EagleCycle while 0).</summary>
@@ -106,6 +109,7 @@ public static class GameScene
 		LevelChunk start = Chunk("StartChunk", 40, o.StartChunk, vote.gameObject, DoubleJumpShoe.gameObject, obstacle.gameObject);
 		LevelChunk[] kinds = o.Chunks.Select((p, i) => Chunk("Chunk" + i + "_" + p, 20, p, vote.gameObject, DoubleJumpShoe.gameObject, obstacle.gameObject)).ToArray();
 		foreach (LevelChunk c in kinds.Append(start)) c.ValidNextChunks = kinds;
+		if (o.AfterStart != null) start.ValidNextChunks = o.AfterStart.Select(p => kinds[Array.IndexOf(o.Chunks, p)]).ToArray();
 		gen.StartChunk = start;
 		gen.AllChunks = kinds.Append(start).Select(c => new LevelChunkPool { PrefabChunk = c, PoolSize = 2, InstantiatedChunks = new List<LevelChunk>() }).ToArray();
 

@@ -72,17 +72,143 @@ public class PickupTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	static readonly Piece[] ShoePieces = { Piece.DoubleVoteShoe, Piece.MagnetShoe, Piece.ShieldShoe, Piece.Shoe };
+	static readonly PlayerModifiers.Modifiers[] ShoeModifiers = { PlayerModifiers.Modifiers.DoubleVotes, PlayerModifiers.Modifiers.Magnet,
+		PlayerModifiers.Modifiers.TripleShield, PlayerModifiers.Modifiers.DoubleJump };
+	static Shoe ShoePrefab(int id) { return new[] { GameScene.DoubleVoteShoe, GameScene.MagnetShoe, GameScene.TripleShieldShoe, GameScene.DoubleJumpShoe }[id]; }
+
+	[Fact]
+	public void J04_EachShoeLastsItsLevelsDurationWarnsThenDrops()
+	{
+		for (int id = 0; id < 4; id++)
+		{
+			Scene.Reset();
+			SaveData.SaveShoeLevel(id, id + 1);
+			GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | ShoePieces[id] }, Missions = VoteMissions });
+			UntilRunning();
+			PlayerModifiers.Modifiers shoe = ShoeModifiers[id];
+			Assert.True(Host.RunUntil(() => Modifier == shoe, 15));
+			float start = Time.time, duration = ShoePrefab(id).Duration[id + 1];
+			Assert.Same(ShoePrefab(id).SwapMaterial, Player.Animator.GetShoeMaterial());
+			Assert.Equal(new[] { shoe }, NotificationManager.Instance.Notifications.Where(n => n.Notification.gameObject.active).Select(n => n.Modifier));
+			Assert.Equal(1, PlayerPrefs.GetInt("CollectedShoe1"));
+			Assert.Equal(shoe == PlayerModifiers.Modifiers.Magnet, Player.MagnetCollider.gameObject.active);
+			Assert.Equal(shoe == PlayerModifiers.Modifiers.TripleShield ? 3 : 0, Player.NumExtraShoes);
+
+			// The last second warns; then the shoes drop and the power ends.
+			Assert.True(Host.RunUntil(() => Player.Animator.animation["shoeWarn"].enabled, duration));
+			Assert.InRange(Time.time - start, duration - 1.05f, duration - 0.95f);
+			Assert.True(Host.RunUntil(() => Modifier == PlayerModifiers.Modifiers.None, 1.1f));
+			Assert.InRange(Time.time - start, duration - 0.05f, duration + 0.05f);
+			Host.RunFrames(2);
+			Assert.Same(Player.Animator.BasicShoeMaterial, Player.Animator.GetShoeMaterial());
+			Assert.True(Player.ShoeDropParticles.isPlaying);
+			Assert.Same(ShoePrefab(id).DropMaterial, Player.ShoeDropParticles.renderer.sharedMaterial);
+			Assert.Equal("ShoesOffSound", AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Last().name);
+			Assert.False(Player.MagnetCollider.gameObject.active);
+			Assert.Equal(0, Player.NumExtraShoes);
+
+			// Shoes spawned within 20 s of the pickup remove themselves; a later one is picked up again.
+			Assert.False(Host.RunUntil(() => Modifier != PlayerModifiers.Modifiers.None, start + 19.8f - Time.time));
+			Assert.True(Host.RunUntil(() => Modifier == shoe, 10));
+			Assert.True(Time.time - start > 20);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	/// <summary>Runs frames, holding the jump button while an obstacle at the runner's height comes within
+	/// lead seconds of it (at the speed it closes in).</summary>
+	static void RunJumping(float seconds, Action each = null, float lead = 0.25f)
+	{
+		bool held = false;
+		Dictionary<Obstacle, float> last = new Dictionary<Obstacle, float>();
+		for (int i = 0; i < seconds * 60; i++)
+		{
+			bool near = false;
+			foreach (Obstacle o in UnityEngine.Object.FindObjectsOfType<Obstacle>())
+			{
+				if (!o.gameObject.active || !o.collider.enabled || o.transform.position.y > 2.5f) continue;
+				float dx = o.transform.position.x - Player.transform.position.x, before;
+				float closing = last.TryGetValue(o, out before) && before > dx ? (before - dx) / Time.deltaTime : Player.Speed;
+				near |= dx > -1 && dx < closing * lead + 1;
+				last[o] = dx;
+			}
+			if (near != held) GameScene.JumpButton.SendInput(near ? POINTER_INFO.INPUT_EVENT.PRESS : POINTER_INFO.INPUT_EVENT.RELEASE, Vector3.zero);
+			held = near;
+			Host.RunFrames(1);
+			if (each != null) each();
+		}
+		if (held) GameScene.JumpButton.SendInput(POINTER_INFO.INPUT_EVENT.RELEASE, Vector3.zero);
+	}
+
+	/// <summary>Runs until the player dies: the hit bumps it up, then it slides to a stop and the run ends.</summary>
+	static void HitInSocksKills()
+	{
+		Assert.True(Host.RunUntil(() => Player.IsDead, 5));
+		Assert.True(Player.enabled && Player.Velocity.y > 0);
+		Assert.True(Host.RunUntil(() => !Player.enabled, 5));
+		Host.RunSeconds(1.5f);
+		Assert.Equal(new Vector3(0, 0, -10), EndGameMenu.endGameMenu.transform.position);
+	}
+
+	[Fact]
+	public void J05_ObstaclesCostTheShoesThenKillJumpsClearThemBellsDropAndMissilesFly()
+	{
+		// Picketers and bells: jumping clear counts; a bell drops as the player nears it.
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Picketer, Piece.Bell }, AfterStart = new[] { Piece.Picketer },
+			Missions = new[] { (MissionTracker.MissionTypes.JumpOverProtesters, 100, 0), (MissionTracker.MissionTypes.JumpOverBell, 100, 0), (MissionTracker.MissionTypes.SurviveObstacles, 100, 0) } });
+		UntilRunning();
+		Dictionary<Bell, float> dropped = new Dictionary<Bell, float>();
+		RunJumping(15, () => {
+			foreach (Bell b in UnityEngine.Object.FindObjectsOfType<Bell>())
+				if (!dropped.ContainsKey(b) && b.GetComponent<ObstacleMover>().enabled) dropped[b] = b.transform.position.x - Player.transform.position.x;
+		});
+		Assert.True(PlayerPrefs.GetInt("JumpedProtesters0") >= 1 && PlayerPrefs.GetInt("JumpedBells1") >= 1);
+		Assert.True(PlayerPrefs.GetInt("JumpedProtesters0") + PlayerPrefs.GetInt("JumpedBells1") >= 6);
+		Assert.True(dropped.Count >= 1 && dropped.Values.All(d => d > 3 && d < 20), string.Join(", ", dropped.Values));
+		Assert.Contains(AudioManager.AudioManagerInstance.SoundEffectSource.OneShots, c => c.name == "BellCrashSound");
+		Assert.True(Player.HasShoes && !Player.IsDead);
+
+		// Running into one costs the shoes and the run goes on; in socks the next one kills.
+		Assert.True(Host.RunUntil(() => !Player.HasShoes, 5));
+		Assert.True(Player.IsInSocks() && Player.enabled && !Player.IsDead);
+		Assert.Equal(1, PlayerPrefs.GetInt("SurviveObstacle2"));
+		HitInSocksKills();
+		Assert.Empty(Host.Exceptions);
+
+		// Missiles: the EagleCycle sends spawners that warn, then launch; jumping over one counts a dodge.
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes }, EagleMinTime = 4.5f, EagleMaxTime = 5,
+			Missions = new[] { (MissionTracker.MissionTypes.DodgeMissile, 100, 0), (MissionTracker.MissionTypes.HitBombs, 100, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) } });
+		UntilRunning();
+		HashSet<MissileSpawner> spawners = new HashSet<MissileSpawner>();
+		RunJumping(15, () => spawners.UnionWith(UnityEngine.Object.FindObjectsOfType<MissileSpawner>()));
+		Assert.True(spawners.Count >= 3 && PlayerPrefs.GetInt("DodgedEagles0") >= 2);
+		Assert.True(new[] { "RocketWarningSound", "RocketWarnUrgentSound", "RocketSound" }.All(n => AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Any(c => c.name == n)));
+		Assert.True(Player.HasShoes && !Player.IsDead);
+		Assert.True(Host.RunUntil(() => !Player.HasShoes, 5));
+		Assert.Equal(1, PlayerPrefs.GetInt("HitBomb1"));
+		HitInSocksKills();
+		Host.RunSeconds(5);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<MissileSpawner>());
+		Assert.Empty(Host.Exceptions);
+	}
+
 	[Fact]
 	public void Explore()
 	{
 		Scene.Reset();
-		GameScene.Load(new GameScene.Options { StartChunk = Piece.Votes | Piece.HighVotes, Chunks = new[] { Piece.Votes | Piece.HighVotes | Piece.MagnetShoe } });
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Picketer, Piece.Bell }, AfterStart = new[] { Piece.Picketer }, EagleMinTime = 0, EagleMaxTime = 0 });
 		UntilRunning();
-		for (int i = 0; i < 60; i++)
-		{
-			Host.RunSeconds(0.1f);
-			m_Out.WriteLine($"{Time.time:F2} x={Player.transform.position.x:F1} y={Player.transform.position.y:F2} votes={Tracker.TrackerInstance.CurrentVotes} mod={Modifier} magnet={Player.MagnetCollider.gameObject.active}");
-		}
+		List<string> log = new List<string>();
+		bool shoes = true;
+		RunJumping(15, () => {
+			string l = $"{Time.time:F2} px={Player.transform.position.x:F1} py={Player.transform.position.y:F2} sp={Player.Speed:F1} jump={Player.IsJumpPressed} ";
+			foreach (Obstacle m in UnityEngine.Object.FindObjectsOfType<Obstacle>()) if (m.gameObject.active && Math.Abs(m.transform.position.x - Player.transform.position.x) < 6) l += $" {m.name} {m.transform.position} {m.collider.enabled}";
+			log.Add(l);
+			if (shoes && !Player.HasShoes) { foreach (string x in log.Skip(log.Count - 50)) m_Out.WriteLine(x); shoes = false; }
+		});
 		foreach (var e in Host.Exceptions) m_Out.WriteLine(e.ToString());
 	}
 }
