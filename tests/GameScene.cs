@@ -265,7 +265,7 @@ public static class GameScene
 
 		// A picketer, 1.2 high, with the trigger a jump over it passes through just above it.
 		GameObject picketer = Host.CreatePrefab("ObstaclePicketer");
-		picketer.AddComponent<Spawnable>();
+		picketer.AddComponent<Spawnable>().Type = Spawnable.SpawnType.Picketer;
 		Picketer p = Add<Picketer>("Picketer", picketer.transform, 0, -0.4f);
 		BoxCollider box = p.gameObject.AddComponent<BoxCollider>();
 		box.isTrigger = true; box.size = new Vector3(1, 1.2f, 1);

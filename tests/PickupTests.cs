@@ -195,20 +195,206 @@ public class PickupTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	static ConsumablesPopup Popup { get { return ConsumablesPopup.Instance; } }
+	static bool ResultsShown { get { return EndGameMenu.endGameMenu.transform.position == new Vector3(0, 0, -10); } }
+
+	/// <summary>The picker's slots shown (and so pressable) now.</summary>
+	static IEnumerable<Consumable> Offered() { return Enumerable.Range(0, 7).Where(i => Popup.ConsumableImages[i].gameObject.active).Cast<Consumable>(); }
+
+	static readonly (MissionTracker.MissionTypes, int, int)[] ReviveMissions = {
+		(MissionTracker.MissionTypes.PurchaseUseQuickRevive, 0, 0), (MissionTracker.MissionTypes.CollectVotes, 1000, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) };
+
+	/// <summary>Runs until the player falls into a pit; gives the best speed of the run so far.</summary>
+	static float UntilDeadInAPit()
+	{
+		float best = 0;
+		Assert.True(Host.RunUntil(() => { if (Player.enabled) best = Player.MaxSpeedReached; return Player.IsDead; }, 20));
+		return best;
+	}
+
+	[Fact]
+	public void J07_DyingWithAReviveOffersItAndTheEagleCarriesThePlayerBack()
+	{
+		Scene.Reset();
+		SaveData.AddConsumable(1, (int)Consumable.Revive);
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Pit | Piece.Obstacle }, Missions = ReviveMissions });
+		float best = UntilDeadInAPit();
+		Host.RunFrames(2);
+		Assert.True(Popup.Showing);
+		Assert.Equal(new[] { Consumable.Revive }, Offered());
+		Assert.True(Popup.ConsumableImages[(int)Consumable.Revive].AcceptsInput);
+		Assert.Equal("1", Popup.ConsumableCountTexts[(int)Consumable.Revive].Text);
+		Assert.Equal(new[] { false, true, true }, Popup.Buttons.Select(b => b.gameObject.active));
+		int votes = Tracker.TrackerInstance.CurrentVotes, distance = Tracker.TrackerInstance.GetDistance();
+
+		List<LevelChunk> withObstacles = DistanceLevelGenerator.LevelGenInstance.CurrentChunks.Where(c => c.GetComponentsInChildren<Obstacle>().Length > 0).ToList();
+		Popup.Buttons[1].Press();
+		Host.RunFrames(2);
+		Assert.False(Popup.Showing);
+		Assert.Equal(0, SaveData.GetNumConsumables(Consumable.Revive));
+		Assert.True(MissionTracker.missionTracker.currentMissions[0].missionFinished);
+		Assert.Equal(Player.ReviveSequence.Eagle.transform, Player.transform.parent);
+		Assert.True(Host.RunUntil(() => Player.enabled, 15));
+		Assert.True(Player.Speed >= 0.75f * best && best > 11, Player.Speed + " after " + best);
+		Assert.Contains(DropChunk(), withObstacles);
+		Assert.InRange(Player.transform.position.x - DropChunk().transform.FindChild("PlayerSpawnPoint").position.x, -0.5f, 0.5f);
+		Assert.Empty(DropChunk().GetComponentsInChildren<Obstacle>());
+		Assert.True(Host.RunUntil(() => Player.IsGrounded, 2));
+		float x = Player.transform.position.x;
+		Host.RunSeconds(0.2f);
+		Assert.True(!Player.IsDead && Player.enabled && Player.transform.position.x > x + 1.5f);
+		Assert.True(Tracker.TrackerInstance.CurrentVotes >= votes);
+		Assert.False(ResultsShown);
+		Assert.Equal(0, SaveData.GetTotalGames());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ReviveIsOfferedOnceARunAndNotWhenRefusedOrNoneOwned()
+	{
+		// Two owned: the second death of the run ends it, with one left.
+		Scene.Reset();
+		SaveData.AddConsumable(2, (int)Consumable.Revive);
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Pit }, Missions = ReviveMissions });
+		UntilDeadInAPit();
+		Host.RunFrames(2);
+		Popup.Buttons[1].Press();
+		Assert.True(Host.RunUntil(() => Player.enabled, 15));
+		UntilDeadInAPit();
+		Host.RunSeconds(1.5f);
+		Assert.False(Popup.Showing);
+		Assert.True(ResultsShown);
+		Assert.Equal(1, SaveData.GetNumConsumables(Consumable.Revive));
+		Assert.Empty(Host.Exceptions);
+
+		// Don't use, or none owned: the run ends and its votes are saved.
+		foreach (int owned in new[] { 1, 0 })
+		{
+			Scene.Reset();
+			SaveData.AddConsumable(owned, (int)Consumable.Revive);
+			GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Pit }, Missions = ReviveMissions });
+			UntilDeadInAPit();
+			Host.RunFrames(2);
+			Assert.Equal(owned == 1, Popup.Showing);
+			if (owned == 1) Popup.Buttons[2].Press();
+			Host.RunSeconds(1.5f);
+			Assert.True(ResultsShown && !Player.enabled);
+			Assert.Equal(owned, SaveData.GetNumConsumables(Consumable.Revive));
+			Assert.Equal(Tracker.TrackerInstance.CurrentVotes, SaveData.LoadTotalVotes());
+			Assert.Equal(1, SaveData.GetTotalGames());
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	/// <summary>Loads the scene with these consumables owned (one each) and runs until the picker shows.</summary>
+	static void UntilPicker(params Consumable[] owned)
+	{
+		Scene.Reset();
+		foreach (Consumable c in owned) SaveData.AddConsumable(1, (int)c);
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Picketer },
+			Missions = new[] { (MissionTracker.MissionTypes.PurchaseUseHeadStart, 0, 0), (MissionTracker.MissionTypes.PurchaseUseSuperHeadStart, 0, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) } });
+		Assert.True(Host.RunUntil(() => Popup.Showing, 3));
+	}
+
+	static void Pick(Consumable c) { Popup.ConsumableImages[(int)c].Press(); }
+	static IEnumerable<Consumable> Checked() { return Enumerable.Range(0, 7).Where(i => Popup.ConsumableSelectedChecks[i].gameObject.active).Cast<Consumable>(); }
+
+	static LevelChunk DropChunk()
+	{
+		return DistanceLevelGenerator.LevelGenInstance.CurrentChunks.Single(c => c.LeftPosition <= Player.transform.position.x && c.RightPosition > Player.transform.position.x);
+	}
+
+	/// <summary>Runs until the eagle has dropped the player; checks it stands on the spawn point of a chunk
+	/// whose obstacles are gone, and gives the distance run.</summary>
+	static int UntilDropped()
+	{
+		Assert.True(Host.RunUntil(() => Player.enabled, 20));
+		LevelChunk chunk = DropChunk();
+		Assert.InRange(Player.transform.position.x - chunk.transform.FindChild("PlayerSpawnPoint").position.x, -0.5f, 0.5f);
+		Assert.Empty(chunk.GetComponentsInChildren<Obstacle>());
+		return Tracker.TrackerInstance.GetDistance();
+	}
+
+	[Fact]
+	public void J08_StartConsumablesArePickedWithTimeFrozenThenHeadStartOrShoe()
+	{
+		// A head start: the eagle carries the player 750 ahead, onto a chunk cleared of obstacles.
+		UntilPicker(Consumable.HeadStart);
+		float time = Time.time, limo = Player.transform.position.x;
+		Host.RunSeconds(1);
+		Assert.True(Time.timeScale == 0 && Time.time == time && Player.transform.position.x == limo);
+		Assert.Equal(Enumerable.Range(0, 6).Cast<Consumable>(), Offered());
+		Assert.Equal(new[] { Consumable.HeadStart }, Offered().Where(c => Popup.ConsumableImages[(int)c].AcceptsInput));
+		Assert.Equal(new[] { true, false, false }, Popup.Buttons.Select(b => b.gameObject.active));
+		Pick(Consumable.StartMagnet);
+		Pick(Consumable.HeadStart);
+		Assert.Equal(new[] { Consumable.HeadStart }, Checked());
+		Popup.Buttons[0].Press();
+		Host.RunFrames(1);
+		Assert.True(Time.timeScale == 1 && !Popup.Showing);
+		Assert.Equal(0, SaveData.GetNumConsumables(Consumable.HeadStart));
+		Assert.True(MissionTracker.missionTracker.currentMissions[0].missionFinished);
+		Assert.InRange(UntilDropped(), 750, 800);
+		Assert.Empty(Host.Exceptions);
+
+		// A start shoe is dropped at the start and the player runs into it.
+		UntilPicker(Consumable.StartTripleShield);
+		Pick(Consumable.StartTripleShield);
+		Popup.Buttons[0].Press();
+		Assert.True(Host.RunUntil(() => Modifier == PlayerModifiers.Modifiers.TripleShield, 10));
+		Assert.True(Player.NumExtraShoes == 3 && Tracker.TrackerInstance.GetDistance() < 20);
+		Assert.Equal(0, SaveData.GetNumConsumables(Consumable.StartTripleShield));
+		Assert.Empty(Host.Exceptions);
+
+		// None owned: no picker, the run starts by itself.
+		Scene.Reset();
+		GameScene.Load();
+		Assert.True(Host.RunUntil(() => Popup.Showing || Time.timeScale == 0 || Player.enabled, 5));
+		Assert.False(Popup.Showing);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void PicksOfAKindExcludeEachOtherAndOnlyThePickedAreSpent()
+	{
+		UntilPicker(Enumerable.Range(0, 7).Cast<Consumable>().ToArray());
+		Assert.Equal(Enumerable.Range(0, 6).Cast<Consumable>(), Offered());
+		Pick(Consumable.HeadStart);
+		Pick(Consumable.SuperHeadStart);
+		Pick(Consumable.StartMagnet);
+		Pick(Consumable.StartDoubleJump);
+		Assert.Equal(new[] { Consumable.StartDoubleJump, Consumable.SuperHeadStart }, Checked());
+		Assert.Equal(new[] { "1", "1", "1", "0", "1", "0" }, Popup.ConsumableCountTexts.Take(6).Select(t => t.Text));
+		Pick(Consumable.StartDoubleJump);
+		Pick(Consumable.StartDoubleVote);
+		Assert.Equal(new[] { Consumable.StartDoubleVote, Consumable.SuperHeadStart }, Checked());
+		Popup.Buttons[0].Press();
+		Assert.InRange(UntilDropped(), 1500, 1550);
+		Assert.Equal(new[] { 0, 1, 1, 1, 1, 0, 1 }, Enumerable.Range(0, 7).Select(i => SaveData.GetNumConsumables((Consumable)i)));
+		Assert.False(MissionTracker.missionTracker.currentMissions[0].missionFinished);
+		Assert.True(MissionTracker.missionTracker.currentMissions[1].missionFinished);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	[Fact]
 	public void Explore()
 	{
 		Scene.Reset();
-		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Picketer, Piece.Bell }, AfterStart = new[] { Piece.Picketer }, EagleMinTime = 0, EagleMaxTime = 0 });
-		UntilRunning();
-		List<string> log = new List<string>();
-		bool shoes = true;
-		RunJumping(15, () => {
-			string l = $"{Time.time:F2} px={Player.transform.position.x:F1} py={Player.transform.position.y:F2} sp={Player.Speed:F1} jump={Player.IsJumpPressed} ";
-			foreach (Obstacle m in UnityEngine.Object.FindObjectsOfType<Obstacle>()) if (m.gameObject.active && Math.Abs(m.transform.position.x - Player.transform.position.x) < 6) l += $" {m.name} {m.transform.position} {m.collider.enabled}";
-			log.Add(l);
-			if (shoes && !Player.HasShoes) { foreach (string x in log.Skip(log.Count - 50)) m_Out.WriteLine(x); shoes = false; }
-		});
+		SaveData.AddConsumable(1, (int)Consumable.HeadStart);
+		SaveData.AddConsumable(1, (int)Consumable.StartMagnet);
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Obstacle } });
+		Assert.True(Host.RunUntil(() => Popup.Showing, 3));
+		m_Out.WriteLine($"{Time.time} {Time.timeScale} {string.Join(",", Offered())}");
+		Host.RunSeconds(1);
+		m_Out.WriteLine($"{Time.time} {Time.timeScale} {Popup.transform.position}");
+		Popup.ConsumableImages[(int)Consumable.HeadStart].Press();
+		Popup.ConsumableImages[(int)Consumable.StartMagnet].Press();
+		Popup.Buttons[0].Press();
+		for (int i = 0; i < 80; i++)
+		{
+			Host.RunSeconds(0.25f);
+			m_Out.WriteLine($"{Time.time:F2} ts={Time.timeScale} p={Player.transform.position} en={Player.enabled} parent={Player.transform.parent.name} eagle={Player.ReviveSequence.Eagle.transform.position} mod={Modifier} dist={Tracker.TrackerInstance.GetDistance()} cam={Camera.main.transform.position.x:F1} shoes={UnityEngine.Object.FindObjectsOfType<Shoe>().Length}");
+		}
 		foreach (var e in Host.Exceptions) m_Out.WriteLine(e.ToString());
 	}
 }
