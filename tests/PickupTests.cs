@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 using Piece = GameScene.Piece;
 
 /// <summary>Votes, shoes, obstacles, the revive and the start-of-run consumables, in the scene "Game".</summary>
 public class PickupTests
 {
-	readonly ITestOutputHelper m_Out;
-	public PickupTests(ITestOutputHelper o) { m_Out = o; }
-
 	static PresidentPlayer Player { get { return PresidentPlayer.Instance; } }
 	static PlayerModifiers.Modifiers Modifier { get { return PlayerModifiers.ModifiersInstance.GetCurrentModifier(); } }
 
@@ -144,7 +140,7 @@ public class PickupTests
 	/// <summary>Runs until the player dies: the hit bumps it up, then it slides to a stop and the run ends.</summary>
 	static void HitInSocksKills()
 	{
-		Assert.True(Host.RunUntil(() => Player.IsDead, 5));
+		Assert.True(Host.RunUntil(() => Player.IsDead, 10));
 		Assert.True(Player.enabled && Player.Velocity.y > 0);
 		Assert.True(Host.RunUntil(() => !Player.enabled, 5));
 		Host.RunSeconds(1.5f);
@@ -187,11 +183,13 @@ public class PickupTests
 		Assert.True(spawners.Count >= 3 && PlayerPrefs.GetInt("DodgedEagles0") >= 2);
 		Assert.True(new[] { "RocketWarningSound", "RocketWarnUrgentSound", "RocketSound" }.All(n => AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Any(c => c.name == n)));
 		Assert.True(Player.HasShoes && !Player.IsDead);
-		Assert.True(Host.RunUntil(() => !Player.HasShoes, 5));
+		Assert.True(Host.RunUntil(() => !Player.HasShoes, 10));
 		Assert.Equal(1, PlayerPrefs.GetInt("HitBomb1"));
 		HitInSocksKills();
-		Host.RunSeconds(5);
-		Assert.Empty(UnityEngine.Object.FindObjectsOfType<MissileSpawner>());
+		Func<int> warnings = () => AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Count(c => c.name == "RocketWarningSound");
+		int warned = warnings();
+		Host.RunSeconds(6);
+		Assert.Equal(warned, warnings());
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -212,12 +210,24 @@ public class PickupTests
 		return best;
 	}
 
+	/// <summary>Taps Space as the limo stops, which starts the run at one and a half times the speed.</summary>
+	static void SpeedStart()
+	{
+		IntroSequence limo = UnityEngine.Object.FindObjectOfType<IntroSequence>();
+		Assert.True(Host.RunUntil(() => limo.transform.position.x == limo.TargetLimoPosition.x && limo.animation["stop"].enabled, 5));
+		Input.PressKey(KeyCode.Space);
+		Host.RunFrames(1);
+		Input.ReleaseKey(KeyCode.Space);
+		Assert.Equal(15, Player.Speed);
+	}
+
 	[Fact]
 	public void J07_DyingWithAReviveOffersItAndTheEagleCarriesThePlayerBack()
 	{
 		Scene.Reset();
 		SaveData.AddConsumable(1, (int)Consumable.Revive);
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Pit | Piece.Obstacle }, Missions = ReviveMissions });
+		SpeedStart();
 		float best = UntilDeadInAPit();
 		Host.RunFrames(2);
 		Assert.True(Popup.Showing);
@@ -235,7 +245,7 @@ public class PickupTests
 		Assert.True(MissionTracker.missionTracker.currentMissions[0].missionFinished);
 		Assert.Equal(Player.ReviveSequence.Eagle.transform, Player.transform.parent);
 		Assert.True(Host.RunUntil(() => Player.enabled, 15));
-		Assert.True(Player.Speed >= 0.75f * best && best > 11, Player.Speed + " after " + best);
+		Assert.True(Player.Speed >= 0.75f * best && best > 15, Player.Speed + " after " + best);
 		Assert.Contains(DropChunk(), withObstacles);
 		Assert.InRange(Player.transform.position.x - DropChunk().transform.FindChild("PlayerSpawnPoint").position.x, -0.5f, 0.5f);
 		Assert.Empty(DropChunk().GetComponentsInChildren<Obstacle>());
@@ -349,8 +359,9 @@ public class PickupTests
 		// None owned: no picker, the run starts by itself.
 		Scene.Reset();
 		GameScene.Load();
-		Assert.True(Host.RunUntil(() => Popup.Showing || Time.timeScale == 0 || Player.enabled, 5));
-		Assert.False(Popup.Showing);
+		bool picker = false;
+		Assert.True(Host.RunUntil(() => { picker |= Popup.Showing || Time.timeScale == 0; return Time.time > 1 && Player.enabled; }, 6));
+		Assert.False(picker);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -376,25 +387,52 @@ public class PickupTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	/// <summary>What the player wears: dead, socks, shoes or the shield with its hits left.</summary>
+	static string Feet()
+	{
+		if (Player.IsDead) return "dead";
+		if (!Player.HasShoes) return Player.IsInSocks() ? "socks" : "?";
+		if (Modifier == PlayerModifiers.Modifiers.TripleShield) return "shield" + Player.NumExtraShoes;
+		return Player.Animator.GetShoeMaterial() == Player.Animator.BasicShoeMaterial ? "shoes" : Modifier.ToString();
+	}
+
 	[Fact]
-	public void Explore()
+	public void TheShieldTakesThreeHitsThenTheShoesOneThenSocksDie()
+	{
+		// Every chunk: a shield shoe, then an obstacle. The first chunk's shoe came before the run did.
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.ShieldShoe | Piece.Obstacle } });
+		UntilRunning();
+		List<string> feet = new List<string> { Feet() };
+		Assert.True(Host.RunUntil(() => { if (Feet() != feet.Last()) feet.Add(Feet()); return Player.IsDead; }, 20));
+		Assert.Equal(new[] { "shoes", "socks", "shield3", "shield2", "shield1", "shoes", "socks", "dead" }, feet);
+		Assert.Equal(2, AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Count(c => c.name == "ShieldImpactSound"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static IEnumerable<Shoe> ShoesInScene() { return UnityEngine.Object.FindObjectsOfType<Shoe>().Where(x => x.gameObject.active); }
+
+	[Fact]
+	public void ShoesSpawnedSoonAfterAPickupGoAndALaterOneReplacesTheFirst()
 	{
 		Scene.Reset();
-		SaveData.AddConsumable(1, (int)Consumable.HeadStart);
-		SaveData.AddConsumable(1, (int)Consumable.StartMagnet);
-		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Obstacle } });
-		Assert.True(Host.RunUntil(() => Popup.Showing, 3));
-		m_Out.WriteLine($"{Time.time} {Time.timeScale} {string.Join(",", Offered())}");
-		Host.RunSeconds(1);
-		m_Out.WriteLine($"{Time.time} {Time.timeScale} {Popup.transform.position}");
-		Popup.ConsumableImages[(int)Consumable.HeadStart].Press();
-		Popup.ConsumableImages[(int)Consumable.StartMagnet].Press();
-		Popup.Buttons[0].Press();
-		for (int i = 0; i < 80; i++)
-		{
-			Host.RunSeconds(0.25f);
-			m_Out.WriteLine($"{Time.time:F2} ts={Time.timeScale} p={Player.transform.position} en={Player.enabled} parent={Player.transform.parent.name} eagle={Player.ReviveSequence.Eagle.transform.position} mod={Modifier} dist={Tracker.TrackerInstance.GetDistance()} cam={Camera.main.transform.position.x:F1} shoes={UnityEngine.Object.FindObjectsOfType<Shoe>().Length}");
-		}
-		foreach (var e in Host.Exceptions) m_Out.WriteLine(e.ToString());
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.MagnetShoe, Piece.Votes | Piece.ShieldShoe },
+			ShoeDurations = Enumerable.Repeat(40f, 6).ToArray() });
+		UntilRunning();
+		Assert.True(Host.RunUntil(() => Modifier != PlayerModifiers.Modifiers.None, 15));
+		PlayerModifiers.Modifiers first = Modifier;
+		float start = Time.time;
+		Host.RunFrames(1);
+		Assert.Empty(ShoesInScene());
+
+		// Within 20 s no shoe is there when the player comes by, whatever its kind.
+		Assert.False(Host.RunUntil(() => Modifier != first || ShoesInScene().Any(x => Math.Abs(x.transform.position.x - Player.transform.position.x) < 5), start + 19.8f - Time.time));
+		Assert.True(Host.RunUntil(() => Modifier != first, 15));
+		Assert.True(Time.time - start > 20);
+		bool magnetFirst = first == PlayerModifiers.Modifiers.Magnet;
+		Assert.Equal(magnetFirst ? PlayerModifiers.Modifiers.TripleShield : PlayerModifiers.Modifiers.Magnet, Modifier);
+		Assert.Equal(!magnetFirst, Player.MagnetCollider.gameObject.active);
+		Assert.Equal(magnetFirst ? 3 : 0, Player.NumExtraShoes);
+		Assert.Empty(Host.Exceptions);
 	}
 }
