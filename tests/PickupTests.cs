@@ -4,12 +4,18 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Piece = GameScene.Piece;
+using M = PlayerModifiers.Modifiers;
+using MT = MissionTracker.MissionTypes;
+using Obj = UnityEngine.Object;
 
 /// <summary>Votes, shoes, obstacles, the revive and the start-of-run consumables, in the scene "Game".</summary>
 public class PickupTests
 {
 	static PresidentPlayer Player { get { return PresidentPlayer.Instance; } }
-	static PlayerModifiers.Modifiers Modifier { get { return PlayerModifiers.ModifiersInstance.GetCurrentModifier(); } }
+	static M Modifier { get { return PlayerModifiers.ModifiersInstance.GetCurrentModifier(); } }
+	static Tracker Track { get { return Tracker.TrackerInstance; } }
+	static float PX { get { return Player.transform.position.x; } }
+	static List<AudioClip> Sounds { get { return AudioManager.AudioManagerInstance.SoundEffectSource.OneShots; } }
 
 	static void UntilRunning()
 	{
@@ -18,10 +24,10 @@ public class PickupTests
 	}
 
 	static readonly (MissionTracker.MissionTypes, int, int)[] VoteMissions = {
-		(MissionTracker.MissionTypes.CollectVotes, 1000, 0), (MissionTracker.MissionTypes.CollectShoe, 1000, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) };
+		(MT.CollectVotes, 1000, 0), (MT.CollectShoe, 1000, 0), (MT.RunMiles, 5000, 0) };
 
 	/// <summary>Votes above the runner's reach (at height 4) that are in the scene now.</summary>
-	static List<Vote> HighVotes() { return UnityEngine.Object.FindObjectsOfType<Vote>().Where(v => v.gameObject.active && v.transform.position.y > 3).ToList(); }
+	static List<Vote> HighVotes() { return Obj.FindObjectsOfType<Vote>().Where(v => v.gameObject.active && v.transform.position.y > 3).ToList(); }
 
 	[Fact]
 	public void J03_VotesCountOneOrTwoUnderDoubleVotesAndTheMagnetPullsThemIn()
@@ -29,19 +35,19 @@ public class PickupTests
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.DoubleVoteShoe }, Missions = VoteMissions });
 		UntilRunning();
-		List<(int, PlayerModifiers.Modifiers)> gains = new List<(int, PlayerModifiers.Modifiers)>();
+		List<(int, M)> gains = new List<(int, M)>();
 		for (int last = 0, i = 0; i < 12 * 60; i++)
 		{
 			Host.RunFrames(1);
-			int votes = Tracker.TrackerInstance.CurrentVotes;
+			int votes = Track.CurrentVotes;
 			if (votes != last) gains.Add((votes - last, Modifier));
 			last = votes;
 		}
-		Assert.Equal(new[] { 1 }, gains.Where(g => g.Item2 == PlayerModifiers.Modifiers.None).Select(g => g.Item1).Distinct());
-		Assert.Equal(new[] { 2 }, gains.Where(g => g.Item2 == PlayerModifiers.Modifiers.DoubleVotes).Select(g => g.Item1).Distinct());
-		Assert.True(gains.Count(g => g.Item2 == PlayerModifiers.Modifiers.DoubleVotes) >= 6);
-		Assert.Equal(Tracker.TrackerInstance.CurrentVotes.ToString(), GameScene.Hud.m_VotesText.Text);
-		Assert.Equal(Tracker.TrackerInstance.CurrentVotes, PlayerPrefs.GetInt("CollectedVotes0"));
+		Assert.Equal(new[] { 1 }, gains.Where(g => g.Item2 == M.None).Select(g => g.Item1).Distinct());
+		Assert.Equal(new[] { 2 }, gains.Where(g => g.Item2 == M.DoubleVotes).Select(g => g.Item1).Distinct());
+		Assert.True(gains.Count(g => g.Item2 == M.DoubleVotes) >= 6);
+		Assert.Equal(Track.CurrentVotes.ToString(), GameScene.Hud.m_VotesText.Text);
+		Assert.Equal(Track.CurrentVotes, PlayerPrefs.GetInt("CollectedVotes0"));
 		Assert.Empty(Host.Exceptions);
 
 		// Votes up high stay out of reach until the magnet shoe pulls them in.
@@ -50,10 +56,10 @@ public class PickupTests
 		UntilRunning();
 		List<Vote> passed = HighVotes();
 		Assert.True(passed.Count >= 3);
-		Assert.True(Host.RunUntil(() => Modifier == PlayerModifiers.Modifiers.Magnet, 15));
-		Assert.True(passed.All(v => v != null && v.transform.position.x < Player.transform.position.x));
-		List<Vote> near = HighVotes().Where(v => Math.Abs(v.transform.position.x - Player.transform.position.x) < 6).ToList();
-		int before = Tracker.TrackerInstance.CurrentVotes;
+		Assert.True(Host.RunUntil(() => Modifier == M.Magnet, 15));
+		Assert.True(passed.All(v => v != null && v.transform.position.x < PX));
+		List<Vote> near = HighVotes().Where(v => Math.Abs(v.transform.position.x - PX) < 6).ToList();
+		int before = Track.CurrentVotes;
 		HashSet<Vote> pulled = new HashSet<Vote>();
 		for (int i = 0; i < 60; i++)
 		{
@@ -62,15 +68,15 @@ public class PickupTests
 		}
 		Assert.Equal(3, pulled.Count);
 		Assert.True(near.All(v => v == null));
-		Assert.True(Tracker.TrackerInstance.CurrentVotes >= before + 3);
-		Assert.Equal(Tracker.TrackerInstance.CurrentVotes.ToString(), GameScene.Hud.m_VotesText.Text);
-		Assert.Equal(Tracker.TrackerInstance.CurrentVotes, PlayerPrefs.GetInt("CollectedVotes0"));
+		Assert.True(Track.CurrentVotes >= before + 3);
+		Assert.Equal(Track.CurrentVotes.ToString(), GameScene.Hud.m_VotesText.Text);
+		Assert.Equal(Track.CurrentVotes, PlayerPrefs.GetInt("CollectedVotes0"));
 		Assert.Empty(Host.Exceptions);
 	}
 
 	static readonly Piece[] ShoePieces = { Piece.DoubleVoteShoe, Piece.MagnetShoe, Piece.ShieldShoe, Piece.Shoe };
-	static readonly PlayerModifiers.Modifiers[] ShoeModifiers = { PlayerModifiers.Modifiers.DoubleVotes, PlayerModifiers.Modifiers.Magnet,
-		PlayerModifiers.Modifiers.TripleShield, PlayerModifiers.Modifiers.DoubleJump };
+	static readonly M[] ShoeModifiers = { M.DoubleVotes, M.Magnet,
+		M.TripleShield, M.DoubleJump };
 	static Shoe ShoePrefab(int id) { return new[] { GameScene.DoubleVoteShoe, GameScene.MagnetShoe, GameScene.TripleShieldShoe, GameScene.DoubleJumpShoe }[id]; }
 
 	[Fact]
@@ -82,30 +88,30 @@ public class PickupTests
 			SaveData.SaveShoeLevel(id, id + 1);
 			GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | ShoePieces[id] }, Missions = VoteMissions });
 			UntilRunning();
-			PlayerModifiers.Modifiers shoe = ShoeModifiers[id];
+			M shoe = ShoeModifiers[id];
 			Assert.True(Host.RunUntil(() => Modifier == shoe, 15));
 			float start = Time.time, duration = ShoePrefab(id).Duration[id + 1];
 			Assert.Same(ShoePrefab(id).SwapMaterial, Player.Animator.GetShoeMaterial());
 			Assert.Equal(new[] { shoe }, NotificationManager.Instance.Notifications.Where(n => n.Notification.gameObject.active).Select(n => n.Modifier));
 			Assert.Equal(1, PlayerPrefs.GetInt("CollectedShoe1"));
-			Assert.Equal(shoe == PlayerModifiers.Modifiers.Magnet, Player.MagnetCollider.gameObject.active);
-			Assert.Equal(shoe == PlayerModifiers.Modifiers.TripleShield ? 3 : 0, Player.NumExtraShoes);
+			Assert.Equal(shoe == M.Magnet, Player.MagnetCollider.gameObject.active);
+			Assert.Equal(shoe == M.TripleShield ? 3 : 0, Player.NumExtraShoes);
 
 			// The last second warns; then the shoes drop and the power ends.
 			Assert.True(Host.RunUntil(() => Player.Animator.animation["shoeWarn"].enabled, duration));
 			Assert.InRange(Time.time - start, duration - 1.05f, duration - 0.95f);
-			Assert.True(Host.RunUntil(() => Modifier == PlayerModifiers.Modifiers.None, 1.1f));
+			Assert.True(Host.RunUntil(() => Modifier == M.None, 1.1f));
 			Assert.InRange(Time.time - start, duration - 0.05f, duration + 0.05f);
 			Host.RunFrames(2);
 			Assert.Same(Player.Animator.BasicShoeMaterial, Player.Animator.GetShoeMaterial());
 			Assert.True(Player.ShoeDropParticles.isPlaying);
 			Assert.Same(ShoePrefab(id).DropMaterial, Player.ShoeDropParticles.renderer.sharedMaterial);
-			Assert.Equal("ShoesOffSound", AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Last().name);
+			Assert.Equal("ShoesOffSound", Sounds.Last().name);
 			Assert.False(Player.MagnetCollider.gameObject.active);
 			Assert.Equal(0, Player.NumExtraShoes);
 
 			// Shoes spawned within 20 s of the pickup remove themselves; a later one is picked up again.
-			Assert.False(Host.RunUntil(() => Modifier != PlayerModifiers.Modifiers.None, start + 19.8f - Time.time));
+			Assert.False(Host.RunUntil(() => Modifier != M.None, start + 19.8f - Time.time));
 			Assert.True(Host.RunUntil(() => Modifier == shoe, 10));
 			Assert.True(Time.time - start > 20);
 			Assert.Empty(Host.Exceptions);
@@ -121,10 +127,10 @@ public class PickupTests
 		for (int i = 0; i < seconds * 60; i++)
 		{
 			bool near = false;
-			foreach (Obstacle o in UnityEngine.Object.FindObjectsOfType<Obstacle>())
+			foreach (Obstacle o in Obj.FindObjectsOfType<Obstacle>())
 			{
 				if (!o.gameObject.active || !o.collider.enabled || o.transform.position.y > 2.5f) continue;
-				float dx = o.transform.position.x - Player.transform.position.x, before;
+				float dx = o.transform.position.x - PX, before;
 				float closing = last.TryGetValue(o, out before) && before > dx ? (before - dx) / Time.deltaTime : Player.Speed;
 				near |= dx > -1 && dx < closing * lead + 1;
 				last[o] = dx;
@@ -153,17 +159,17 @@ public class PickupTests
 		// Picketers and bells: jumping clear counts; a bell drops as the player nears it.
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Picketer, Piece.Bell }, AfterStart = new[] { Piece.Picketer },
-			Missions = new[] { (MissionTracker.MissionTypes.JumpOverProtesters, 100, 0), (MissionTracker.MissionTypes.JumpOverBell, 100, 0), (MissionTracker.MissionTypes.SurviveObstacles, 100, 0) } });
+			Missions = new[] { (MT.JumpOverProtesters, 100, 0), (MT.JumpOverBell, 100, 0), (MT.SurviveObstacles, 100, 0) } });
 		UntilRunning();
 		Dictionary<Bell, float> dropped = new Dictionary<Bell, float>();
 		RunJumping(15, () => {
-			foreach (Bell b in UnityEngine.Object.FindObjectsOfType<Bell>())
-				if (!dropped.ContainsKey(b) && b.GetComponent<ObstacleMover>().enabled) dropped[b] = b.transform.position.x - Player.transform.position.x;
+			foreach (Bell b in Obj.FindObjectsOfType<Bell>())
+				if (!dropped.ContainsKey(b) && b.GetComponent<ObstacleMover>().enabled) dropped[b] = b.transform.position.x - PX;
 		});
 		Assert.True(PlayerPrefs.GetInt("JumpedProtesters0") >= 1 && PlayerPrefs.GetInt("JumpedBells1") >= 1);
 		Assert.True(PlayerPrefs.GetInt("JumpedProtesters0") + PlayerPrefs.GetInt("JumpedBells1") >= 6);
 		Assert.True(dropped.Count >= 1 && dropped.Values.All(d => d > 3 && d < 20), string.Join(", ", dropped.Values));
-		Assert.Contains(AudioManager.AudioManagerInstance.SoundEffectSource.OneShots, c => c.name == "BellCrashSound");
+		Assert.Contains(Sounds, c => c.name == "BellCrashSound");
 		Assert.True(Player.HasShoes && !Player.IsDead);
 
 		// Running into one costs the shoes and the run goes on; in socks the next one kills.
@@ -176,17 +182,17 @@ public class PickupTests
 		// Missiles: the EagleCycle sends spawners that warn, then launch; jumping over one counts a dodge.
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes }, EagleMinTime = 4.5f, EagleMaxTime = 5,
-			Missions = new[] { (MissionTracker.MissionTypes.DodgeMissile, 100, 0), (MissionTracker.MissionTypes.HitBombs, 100, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) } });
+			Missions = new[] { (MT.DodgeMissile, 100, 0), (MT.HitBombs, 100, 0), (MT.RunMiles, 5000, 0) } });
 		UntilRunning();
 		HashSet<MissileSpawner> spawners = new HashSet<MissileSpawner>();
-		RunJumping(15, () => spawners.UnionWith(UnityEngine.Object.FindObjectsOfType<MissileSpawner>()));
+		RunJumping(15, () => spawners.UnionWith(Obj.FindObjectsOfType<MissileSpawner>()));
 		Assert.True(spawners.Count >= 3 && PlayerPrefs.GetInt("DodgedEagles0") >= 2);
-		Assert.True(new[] { "RocketWarningSound", "RocketWarnUrgentSound", "RocketSound" }.All(n => AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Any(c => c.name == n)));
+		Assert.True(new[] { "RocketWarningSound", "RocketWarnUrgentSound", "RocketSound" }.All(n => Sounds.Any(c => c.name == n)));
 		Assert.True(Player.HasShoes && !Player.IsDead);
 		Assert.True(Host.RunUntil(() => !Player.HasShoes, 10));
 		Assert.Equal(1, PlayerPrefs.GetInt("HitBomb1"));
 		HitInSocksKills();
-		Func<int> warnings = () => AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Count(c => c.name == "RocketWarningSound");
+		Func<int> warnings = () => Sounds.Count(c => c.name == "RocketWarningSound");
 		int warned = warnings();
 		Host.RunSeconds(6);
 		Assert.Equal(warned, warnings());
@@ -200,7 +206,7 @@ public class PickupTests
 	static IEnumerable<Consumable> Offered() { return Enumerable.Range(0, 7).Where(i => Popup.ConsumableImages[i].gameObject.active).Cast<Consumable>(); }
 
 	static readonly (MissionTracker.MissionTypes, int, int)[] ReviveMissions = {
-		(MissionTracker.MissionTypes.PurchaseUseQuickRevive, 0, 0), (MissionTracker.MissionTypes.CollectVotes, 1000, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) };
+		(MT.PurchaseUseQuickRevive, 0, 0), (MT.CollectVotes, 1000, 0), (MT.RunMiles, 5000, 0) };
 
 	/// <summary>Runs until the player falls into a pit; gives the best speed of the run so far.</summary>
 	static float UntilDeadInAPit()
@@ -213,7 +219,7 @@ public class PickupTests
 	/// <summary>Taps Space as the limo stops, which starts the run at one and a half times the speed.</summary>
 	static void SpeedStart()
 	{
-		IntroSequence limo = UnityEngine.Object.FindObjectOfType<IntroSequence>();
+		IntroSequence limo = Obj.FindObjectOfType<IntroSequence>();
 		Assert.True(Host.RunUntil(() => limo.transform.position.x == limo.TargetLimoPosition.x && limo.animation["stop"].enabled, 5));
 		Input.PressKey(KeyCode.Space);
 		Host.RunFrames(1);
@@ -235,7 +241,7 @@ public class PickupTests
 		Assert.True(Popup.ConsumableImages[(int)Consumable.Revive].AcceptsInput);
 		Assert.Equal("1", Popup.ConsumableCountTexts[(int)Consumable.Revive].Text);
 		Assert.Equal(new[] { false, true, true }, Popup.Buttons.Select(b => b.gameObject.active));
-		int votes = Tracker.TrackerInstance.CurrentVotes, distance = Tracker.TrackerInstance.GetDistance();
+		int votes = Track.CurrentVotes, distance = Track.GetDistance();
 
 		List<LevelChunk> withObstacles = DistanceLevelGenerator.LevelGenInstance.CurrentChunks.Where(c => c.GetComponentsInChildren<Obstacle>().Length > 0).ToList();
 		Popup.Buttons[1].Press();
@@ -247,13 +253,13 @@ public class PickupTests
 		Assert.True(Host.RunUntil(() => Player.enabled, 15));
 		Assert.True(Player.Speed >= 0.75f * best && best > 15, Player.Speed + " after " + best);
 		Assert.Contains(DropChunk(), withObstacles);
-		Assert.InRange(Player.transform.position.x - DropChunk().transform.FindChild("PlayerSpawnPoint").position.x, -0.5f, 0.5f);
+		Assert.InRange(PX - DropChunk().transform.FindChild("PlayerSpawnPoint").position.x, -0.5f, 0.5f);
 		Assert.Empty(DropChunk().GetComponentsInChildren<Obstacle>());
 		Assert.True(Host.RunUntil(() => Player.IsGrounded, 2));
-		float x = Player.transform.position.x;
+		float x = PX;
 		Host.RunSeconds(0.2f);
-		Assert.True(!Player.IsDead && Player.enabled && Player.transform.position.x > x + 1.5f);
-		Assert.True(Tracker.TrackerInstance.CurrentVotes >= votes);
+		Assert.True(!Player.IsDead && Player.enabled && PX > x + 1.5f);
+		Assert.True(Track.CurrentVotes >= votes);
 		Assert.False(ResultsShown);
 		Assert.Equal(0, SaveData.GetTotalGames());
 		Assert.Empty(Host.Exceptions);
@@ -290,7 +296,7 @@ public class PickupTests
 			Host.RunSeconds(1.5f);
 			Assert.True(ResultsShown && !Player.enabled);
 			Assert.Equal(owned, SaveData.GetNumConsumables(Consumable.Revive));
-			Assert.Equal(Tracker.TrackerInstance.CurrentVotes, SaveData.LoadTotalVotes());
+			Assert.Equal(Track.CurrentVotes, SaveData.LoadTotalVotes());
 			Assert.Equal(1, SaveData.GetTotalGames());
 			Assert.Empty(Host.Exceptions);
 		}
@@ -302,7 +308,7 @@ public class PickupTests
 		Scene.Reset();
 		foreach (Consumable c in owned) SaveData.AddConsumable(1, (int)c);
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.Picketer },
-			Missions = new[] { (MissionTracker.MissionTypes.PurchaseUseHeadStart, 0, 0), (MissionTracker.MissionTypes.PurchaseUseSuperHeadStart, 0, 0), (MissionTracker.MissionTypes.RunMiles, 5000, 0) } });
+			Missions = new[] { (MT.PurchaseUseHeadStart, 0, 0), (MT.PurchaseUseSuperHeadStart, 0, 0), (MT.RunMiles, 5000, 0) } });
 		Assert.True(Host.RunUntil(() => Popup.Showing, 3));
 	}
 
@@ -311,7 +317,7 @@ public class PickupTests
 
 	static LevelChunk DropChunk()
 	{
-		return DistanceLevelGenerator.LevelGenInstance.CurrentChunks.Single(c => c.LeftPosition <= Player.transform.position.x && c.RightPosition > Player.transform.position.x);
+		return DistanceLevelGenerator.LevelGenInstance.CurrentChunks.Single(c => c.LeftPosition <= PX && c.RightPosition > PX);
 	}
 
 	/// <summary>Runs until the eagle has dropped the player; checks it stands on the spawn point of a chunk
@@ -320,9 +326,9 @@ public class PickupTests
 	{
 		Assert.True(Host.RunUntil(() => Player.enabled, 20));
 		LevelChunk chunk = DropChunk();
-		Assert.InRange(Player.transform.position.x - chunk.transform.FindChild("PlayerSpawnPoint").position.x, -0.5f, 0.5f);
+		Assert.InRange(PX - chunk.transform.FindChild("PlayerSpawnPoint").position.x, -0.5f, 0.5f);
 		Assert.Empty(chunk.GetComponentsInChildren<Obstacle>());
-		return Tracker.TrackerInstance.GetDistance();
+		return Track.GetDistance();
 	}
 
 	[Fact]
@@ -330,9 +336,9 @@ public class PickupTests
 	{
 		// A head start: the eagle carries the player 750 ahead, onto a chunk cleared of obstacles.
 		UntilPicker(Consumable.HeadStart);
-		float time = Time.time, limo = Player.transform.position.x;
+		float time = Time.time, limo = PX;
 		Host.RunSeconds(1);
-		Assert.True(Time.timeScale == 0 && Time.time == time && Player.transform.position.x == limo);
+		Assert.True(Time.timeScale == 0 && Time.time == time && PX == limo);
 		Assert.Equal(Enumerable.Range(0, 6).Cast<Consumable>(), Offered());
 		Assert.Equal(new[] { Consumable.HeadStart }, Offered().Where(c => Popup.ConsumableImages[(int)c].AcceptsInput));
 		Assert.Equal(new[] { true, false, false }, Popup.Buttons.Select(b => b.gameObject.active));
@@ -351,8 +357,8 @@ public class PickupTests
 		UntilPicker(Consumable.StartTripleShield);
 		Pick(Consumable.StartTripleShield);
 		Popup.Buttons[0].Press();
-		Assert.True(Host.RunUntil(() => Modifier == PlayerModifiers.Modifiers.TripleShield, 10));
-		Assert.True(Player.NumExtraShoes == 3 && Tracker.TrackerInstance.GetDistance() < 20);
+		Assert.True(Host.RunUntil(() => Modifier == M.TripleShield, 10));
+		Assert.True(Player.NumExtraShoes == 3 && Track.GetDistance() < 20);
 		Assert.Equal(0, SaveData.GetNumConsumables(Consumable.StartTripleShield));
 		Assert.Empty(Host.Exceptions);
 
@@ -392,7 +398,7 @@ public class PickupTests
 	{
 		if (Player.IsDead) return "dead";
 		if (!Player.HasShoes) return Player.IsInSocks() ? "socks" : "?";
-		if (Modifier == PlayerModifiers.Modifiers.TripleShield) return "shield" + Player.NumExtraShoes;
+		if (Modifier == M.TripleShield) return "shield" + Player.NumExtraShoes;
 		return Player.Animator.GetShoeMaterial() == Player.Animator.BasicShoeMaterial ? "shoes" : Modifier.ToString();
 	}
 
@@ -406,11 +412,11 @@ public class PickupTests
 		List<string> feet = new List<string> { Feet() };
 		Assert.True(Host.RunUntil(() => { if (Feet() != feet.Last()) feet.Add(Feet()); return Player.IsDead; }, 20));
 		Assert.Equal(new[] { "shoes", "socks", "shield3", "shield2", "shield1", "shoes", "socks", "dead" }, feet);
-		Assert.Equal(2, AudioManager.AudioManagerInstance.SoundEffectSource.OneShots.Count(c => c.name == "ShieldImpactSound"));
+		Assert.Equal(2, Sounds.Count(c => c.name == "ShieldImpactSound"));
 		Assert.Empty(Host.Exceptions);
 	}
 
-	static IEnumerable<Shoe> ShoesInScene() { return UnityEngine.Object.FindObjectsOfType<Shoe>().Where(x => x.gameObject.active); }
+	static IEnumerable<Shoe> ShoesInScene() { return Obj.FindObjectsOfType<Shoe>().Where(x => x.gameObject.active); }
 
 	[Fact]
 	public void ShoesSpawnedSoonAfterAPickupGoAndALaterOneReplacesTheFirst()
@@ -419,18 +425,18 @@ public class PickupTests
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.MagnetShoe, Piece.Votes | Piece.ShieldShoe },
 			ShoeDurations = Enumerable.Repeat(40f, 6).ToArray() });
 		UntilRunning();
-		Assert.True(Host.RunUntil(() => Modifier != PlayerModifiers.Modifiers.None, 15));
-		PlayerModifiers.Modifiers first = Modifier;
+		Assert.True(Host.RunUntil(() => Modifier != M.None, 15));
+		M first = Modifier;
 		float start = Time.time;
 		Host.RunFrames(1);
 		Assert.Empty(ShoesInScene());
 
 		// Within 20 s no shoe is there when the player comes by, whatever its kind.
-		Assert.False(Host.RunUntil(() => Modifier != first || ShoesInScene().Any(x => Math.Abs(x.transform.position.x - Player.transform.position.x) < 5), start + 19.8f - Time.time));
+		Assert.False(Host.RunUntil(() => Modifier != first || ShoesInScene().Any(x => Math.Abs(x.transform.position.x - PX) < 5), start + 19.8f - Time.time));
 		Assert.True(Host.RunUntil(() => Modifier != first, 15));
 		Assert.True(Time.time - start > 20);
-		bool magnetFirst = first == PlayerModifiers.Modifiers.Magnet;
-		Assert.Equal(magnetFirst ? PlayerModifiers.Modifiers.TripleShield : PlayerModifiers.Modifiers.Magnet, Modifier);
+		bool magnetFirst = first == M.Magnet;
+		Assert.Equal(magnetFirst ? M.TripleShield : M.Magnet, Modifier);
 		Assert.Equal(!magnetFirst, Player.MagnetCollider.gameObject.active);
 		Assert.Equal(magnetFirst ? 3 : 0, Player.NumExtraShoes);
 		Assert.Empty(Host.Exceptions);
