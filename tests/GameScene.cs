@@ -467,7 +467,7 @@ public static class GameScene
 		return b;
 	}
 
-	static ParticleSystem Particles(string name, Transform parent)
+	internal static ParticleSystem Particles(string name, Transform parent)
 	{
 		ParticleSystem p = Add<ParticleSystem>(name, parent);
 		p.playOnAwake = p.loop = false;

@@ -17,12 +17,6 @@ public class PickupTests
 	static float PX { get { return Player.transform.position.x; } }
 	static List<AudioClip> Sounds { get { return AudioManager.AudioManagerInstance.SoundEffectSource.OneShots; } }
 
-	static void UntilRunning()
-	{
-		Assert.True(Host.RunUntil(() => Player.enabled && !Player.OverrideInput && Player.IsGrounded, 10));
-		Host.RunSeconds(0.2f);
-	}
-
 	static readonly (MissionTracker.MissionTypes, int, int)[] VoteMissions = {
 		(MT.CollectVotes, 1000, 0), (MT.CollectShoe, 1000, 0), (MT.RunMiles, 5000, 0) };
 
@@ -34,7 +28,7 @@ public class PickupTests
 	{
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.DoubleVoteShoe }, Missions = VoteMissions });
-		UntilRunning();
+		RunTests.UntilRunning();
 		List<(int, M)> gains = new List<(int, M)>();
 		for (int last = 0, i = 0; i < 12 * 60; i++)
 		{
@@ -53,7 +47,7 @@ public class PickupTests
 		// Votes up high stay out of reach until the magnet shoe pulls them in.
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { StartChunk = Piece.Votes | Piece.HighVotes, Chunks = new[] { Piece.Votes | Piece.HighVotes | Piece.MagnetShoe }, Missions = VoteMissions });
-		UntilRunning();
+		RunTests.UntilRunning();
 		List<Vote> passed = HighVotes();
 		Assert.True(passed.Count >= 3);
 		Assert.True(Host.RunUntil(() => Modifier == M.Magnet, 15));
@@ -87,7 +81,7 @@ public class PickupTests
 			Scene.Reset();
 			SaveData.SaveShoeLevel(id, id + 1);
 			GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | ShoePieces[id] }, Missions = VoteMissions });
-			UntilRunning();
+			RunTests.UntilRunning();
 			M shoe = ShoeModifiers[id];
 			Assert.True(Host.RunUntil(() => Modifier == shoe, 15));
 			float start = Time.time, duration = ShoePrefab(id).Duration[id + 1];
@@ -160,7 +154,7 @@ public class PickupTests
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Picketer, Piece.Bell }, AfterStart = new[] { Piece.Picketer },
 			Missions = new[] { (MT.JumpOverProtesters, 100, 0), (MT.JumpOverBell, 100, 0), (MT.SurviveObstacles, 100, 0) } });
-		UntilRunning();
+		RunTests.UntilRunning();
 		Dictionary<Bell, float> dropped = new Dictionary<Bell, float>();
 		RunJumping(15, () => {
 			foreach (Bell b in Obj.FindObjectsOfType<Bell>())
@@ -183,7 +177,7 @@ public class PickupTests
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes }, EagleMinTime = 4.5f, EagleMaxTime = 5,
 			Missions = new[] { (MT.DodgeMissile, 100, 0), (MT.HitBombs, 100, 0), (MT.RunMiles, 5000, 0) } });
-		UntilRunning();
+		RunTests.UntilRunning();
 		HashSet<MissileSpawner> spawners = new HashSet<MissileSpawner>();
 		RunJumping(15, () => spawners.UnionWith(Obj.FindObjectsOfType<MissileSpawner>()));
 		Assert.True(spawners.Count >= 3 && PlayerPrefs.GetInt("DodgedEagles0") >= 2);
@@ -408,7 +402,7 @@ public class PickupTests
 		// Every chunk: a shield shoe, then an obstacle. The first chunk's shoe came before the run did.
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.ShieldShoe | Piece.Obstacle } });
-		UntilRunning();
+		RunTests.UntilRunning();
 		List<string> feet = new List<string> { Feet() };
 		Assert.True(Host.RunUntil(() => { if (Feet() != feet.Last()) feet.Add(Feet()); return Player.IsDead; }, 20));
 		Assert.Equal(new[] { "shoes", "socks", "shield3", "shield2", "shield1", "shoes", "socks", "dead" }, feet);
@@ -424,7 +418,7 @@ public class PickupTests
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes | Piece.MagnetShoe, Piece.Votes | Piece.ShieldShoe },
 			ShoeDurations = Enumerable.Repeat(40f, 6).ToArray() });
-		UntilRunning();
+		RunTests.UntilRunning();
 		Assert.True(Host.RunUntil(() => Modifier != M.None, 15));
 		M first = Modifier;
 		float start = Time.time;

@@ -6,6 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using M = MissionTracker.MissionTypes;
+using static GameScene;
 
 /// <summary>J09-J17 in the scene "Game" (GameScene) and a lean "MainMenu".</summary>
 public class RunFlowTests
@@ -38,24 +39,6 @@ public class RunFlowTests
 	static HighscoreSign s_Sign;
 	static HighscorePopup s_Popup;
 	static FireworksTrigger s_Fireworks;
-
-	static GameObject Obj(string name, Transform parent, float x = 0, float y = 0)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = new Vector3(x, y, 0);
-		return go;
-	}
-
-	static T Add<T>(string name, Transform parent, float x = 0, float y = 0) where T : Component { return Obj(name, parent, x, y).AddComponent<T>(); }
-
-	static ParticleSystem Particles(string name, Transform parent)
-	{
-		ParticleSystem p = Add<ParticleSystem>(name, parent);
-		p.playOnAwake = p.loop = false;
-		p.duration = 1; p.startLifetime = 0.5f;
-		return p;
-	}
 
 	/// <summary>The best-distance sign and its smash trigger, fireworks on the player, an eagle cycle; the banner on the HUD.</summary>
 	static void RunExtras(Transform level)

@@ -13,7 +13,7 @@ public class RunTests
 	static int Miles() { return int.Parse(GameScene.Hud.m_DistanceText.Text.Replace(" Miles", ""), NumberStyles.AllowThousands); }
 
 	/// <summary>Runs until the player, out of the limo, stands on the ground on its own.</summary>
-	static void UntilRunning()
+	internal static void UntilRunning()
 	{
 		Assert.True(Host.RunUntil(() => Player.enabled && !Player.OverrideInput && Player.IsGrounded, 10));
 		Host.RunSeconds(0.2f);

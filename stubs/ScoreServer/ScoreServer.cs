@@ -136,8 +136,8 @@ public class ScoreServer
 	/// <summary>The body for a script and its query; null for an unknown script.</summary>
 	public string Answer(string script, Dictionary<string, string> q)
 	{
-		string f = q.TryGetValue("f", out f) ? f : "";
 		Func<string, string> get = k => q.TryGetValue(k, out string v) ? v : "";
+		string f = get("f");
 		Func<string, int> num = k => int.TryParse(get(k), out int n) ? n : 0;
 		lock (m_Lock)
 		{
