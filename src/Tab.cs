@@ -43,9 +43,9 @@ internal class Tab : MonoBehaviour
 	
 	private void TabClicked()
 	{
-		// On the first store visit only BuyVotes and OnSale can open. Other tabs are switched back
-		// off and the blocked screen is shown.
-		if(Store.StoreInstance.m_FirstTimeInStore &&
+		// On the first store visit only Characters, BuyVotes and OnSale can open. Other tabs are
+		// switched back off and the blocked screen is shown.
+		if(Store.StoreInstance.m_FirstTimeInStore && m_State != Store.StoreState.Characters &&
 			m_State != Store.StoreState.BuyVotes && m_State != Store.StoreState.OnSale)
 		{
 			m_ButtonComponent.SetToggleState(0);

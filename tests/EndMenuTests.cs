@@ -49,6 +49,8 @@ public class EndMenuTests
 		Assert.Equal(220f, Menu.GoalsMenu.transform.position.y, 1);
 		Assert.Equal("Complete set to earn 300 votes!", Menu.GoalsMenu.GetComponent<GoalsBG>().descriptionLabel.Text);
 		Assert.Equal((int)Utilities.Layers.GUIClickThrough + 8, Menu.ResultsMenu.layer);
+		Button("Replay").Press();
+		Assert.True(Menu.ResultsMenu.active && EndGameMenu.HasBeenActivated);
 		SaveData.IncreaseTotalVotes(1000);
 		Button("Back").Press();
 		Host.RunSeconds(0.5f);

@@ -56,6 +56,8 @@ public static class GameScene
 
 	public static void Build(Options o)
 	{
+		// The GUI camera hits layer GUI (and untouched objects), not GUIClickThrough or Hidden.
+		Add<UIManager>("UIManager", null).rayMask = ~((1 << 9) | (1 << 10));
 		Transform level = Add<LevelRestarter>("Level", null).transform;
 		Add<Tracker>("Tracker", level);
 		MissionTracker missions = Add<MissionTracker>("Missions", null);
@@ -113,16 +115,11 @@ public static class GameScene
 		gen.StartChunk = start;
 		gen.AllChunks = kinds.Append(start).Select(c => new LevelChunkPool { PrefabChunk = c, PoolSize = 2, InstantiatedChunks = new List<LevelChunk>() }).ToArray();
 
-		// The eagle that carries the player on a head start or a revive.
-		Headstart eagle = Add<Headstart>("Eagle", level, -100, 0);
-		eagle.TargetHeight = 8; eagle.MinSpeed = 25; eagle.PlayerFallSpeed = 8;
-		eagle.gameObject.AddComponent<Animation>().AddClip(new AnimationClip("fly", 1f), "fly");
-		eagle.TrailRenderer = eagle.gameObject.AddComponent<TrailRenderer>();
-		eagle.TrailRenderer.enabled = false;
-		eagle.MoveEvent = Add<iTweenEvent>("EagleMove", eagle.transform);
-		eagle.MoveEvent.tweenName = "Move";
-		eagle.MoveEvent.Values = new Dictionary<string, object> { { "time", 6f }, { "easetype", "easeInOutSine" } };
-		eagle.gameObject.AddComponent<ReviveSequence>().Eagle = eagle;
+		// The eagles that carry the player on a head start (the intro sets its Distance) and on a
+		// revive (a short carry).
+		Headstart eagle = Eagle("Eagle", level), reviveEagle = Eagle("ReviveEagle", level);
+		reviveEagle.Distance = 20;
+		reviveEagle.gameObject.AddComponent<ReviveSequence>().Eagle = reviveEagle;
 
 		// HUD, pause button and menu.
 		Hud = Add<GUIManager>("HUD", null);
@@ -141,7 +138,8 @@ public static class GameScene
 		IntroSequence intro = Add<IntroSequence>("Limo", level, -10, 0);
 		Animation limo = intro.gameObject.AddComponent<Animation>();
 		foreach (string clip in new[] { "stop", "bounce", "carReset", "eagleGrab" }) limo.AddClip(new AnimationClip(clip, 0.5f), clip);
-		intro.TargetLimoPosition = new Vector3(2, 0, 0); intro.MoveSpeed = 12;
+		// The limo is out within the 3 s HighscoreSign waits for the run's start.
+		intro.TargetLimoPosition = new Vector3(2, 0, 0); intro.MoveSpeed = 24;
 		intro.CameraTargetPosition = new Vector3(8, 3, -100);
 		intro.CameraController = follow; intro.Eagle = eagle;
 		intro.ShoeTarget = Obj("ShoeTarget", level, 12, 1).transform;
@@ -156,7 +154,7 @@ public static class GameScene
 		p.Speed = 10; p.Acceleration = 0.25f; p.Gravity = -1.5f; p.MaxFallSpeed = -0.6f; p.JumpPower = 0.35f; p.HangTime = 0.15f;
 		p.DeathAtY = -5; p.NormalParent = level; p.CameraController = follow; p.JumpButton = JumpButton;
 		follow.RunnerPlayer = p;
-		p.ReviveSequence = eagle.GetComponent<ReviveSequence>();
+		p.ReviveSequence = reviveEagle.GetComponent<ReviveSequence>();
 		p.MagnetCollider = Add<MagnetCollider>("Magnet", p.transform);
 		((SphereCollider)p.MagnetCollider.collider).isTrigger = true;
 		((SphereCollider)p.MagnetCollider.collider).radius = 4;
@@ -176,6 +174,19 @@ public static class GameScene
 		BuildEndGameMenu();
 		if (o.EagleMaxTime > 0) BuildEagleCycle(o, level);
 		if (o.Extra != null) o.Extra(level);
+	}
+
+	static Headstart Eagle(string name, Transform level)
+	{
+		Headstart eagle = Add<Headstart>(name, level, -100, 0);
+		eagle.TargetHeight = 8; eagle.MinSpeed = 25; eagle.PlayerFallSpeed = 8;
+		eagle.gameObject.AddComponent<Animation>().AddClip(new AnimationClip("fly", 1f), "fly");
+		eagle.TrailRenderer = eagle.gameObject.AddComponent<TrailRenderer>();
+		eagle.TrailRenderer.enabled = false;
+		eagle.MoveEvent = Add<iTweenEvent>("EagleMove", eagle.transform);
+		eagle.MoveEvent.tweenName = "Move";
+		eagle.MoveEvent.Values = new Dictionary<string, object> { { "time", 6f }, { "easetype", "easeInOutSine" } };
+		return eagle;
 	}
 
 	/// <summary>The character model: animation clips named after its states, body, shoes and hat.</summary>
@@ -263,14 +274,15 @@ public static class GameScene
 		TripleShieldShoe = MakeShoe<TripleShield>("TripleShieldShoe", Spawnable.SpawnType.ShoeTShield, 2);
 		foreach (Shoe s in new[] { DoubleVoteShoe, MagnetShoe, TripleShieldShoe, DoubleJumpShoe }) s.Duration = o.ShoeDurations;
 
-		// A picketer, 1.2 high, with the trigger a jump over it passes through just above it.
+		// A picketer, 1.2 high, with the trigger a jump over it passes through just above it. The
+		// pooled object is the Picketer itself, which a hit destroys.
 		GameObject picketer = Host.CreatePrefab("ObstaclePicketer");
 		picketer.AddComponent<Spawnable>().Type = Spawnable.SpawnType.Picketer;
-		Picketer p = Add<Picketer>("Picketer", picketer.transform, 0, -0.4f);
-		BoxCollider box = p.gameObject.AddComponent<BoxCollider>();
+		Picketer p = picketer.AddComponent<Picketer>();
+		BoxCollider box = picketer.AddComponent<BoxCollider>();
 		box.isTrigger = true; box.size = new Vector3(1, 1.2f, 1);
 		p.isPicketer = true; p.DeathSound = AudioManager.SoundEffect.ProtesterImpact;
-		p.jumpOverScript = JumpOver(picketer.transform, 2.6f);
+		p.jumpOverScript = JumpOver(picketer.transform, 3f);
 		p.jumpOverScript.isPicketer = true;
 
 		// A bell hung 6 up, dropped by its mover; it lands as a 1 high obstacle.
@@ -291,7 +303,7 @@ public static class GameScene
 		s_Pieces.Add((Piece.MagnetShoe, MagnetShoe.gameObject, 1, new[] { -7f }));
 		s_Pieces.Add((Piece.DoubleVoteShoe, DoubleVoteShoe.gameObject, 1, new[] { -7f }));
 		s_Pieces.Add((Piece.ShieldShoe, TripleShieldShoe.gameObject, 1, new[] { -7f }));
-		s_Pieces.Add((Piece.Picketer, picketer, 1, new[] { 8f }));
+		s_Pieces.Add((Piece.Picketer, picketer, 0.6f, new[] { 8f }));
 		s_Pieces.Add((Piece.Bell, bell, 1, new[] { -3f }));
 		s_Pieces.Add((Piece.HighVotes, vote, 4, new[] { -5f, -4f, -3f }));
 	}

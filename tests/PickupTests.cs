@@ -384,6 +384,12 @@ public class PickupTests
 		Assert.Equal(new[] { 0, 1, 1, 1, 1, 0, 1 }, Enumerable.Range(0, 7).Select(i => SaveData.GetNumConsumables((Consumable)i)));
 		Assert.False(MissionTracker.missionTracker.currentMissions[0].missionFinished);
 		Assert.True(MissionTracker.missionTracker.currentMissions[1].missionFinished);
+
+		// A revive later in the same run is a short carry, not the head start's again.
+		Assert.True(Host.RunUntil(() => Popup.Showing, 30));
+		int died = Track.GetDistance();
+		Popup.Buttons[1].Press();
+		Assert.InRange(UntilDropped(), died, died + 100);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -43,8 +43,6 @@ public class RunFlowTests
 	/// <summary>The best-distance sign and its smash trigger, fireworks on the player, an eagle cycle; the banner on the HUD.</summary>
 	static void RunExtras(Transform level)
 	{
-		// The sign waits 3 s for the run's start: the limo drives in faster than GameScene's to be out by then.
-		level.GetComponentInChildren<IntroSequence>().MoveSpeed = 24;
 		s_Sign = Add<HighscoreSign>("HighscoreSign", level, -1000, 2);
 		s_Sign.Text = Add<SpriteText>("Text", s_Sign.transform);
 		s_Sign.Marker = s_Sign.gameObject.AddComponent<MeshRenderer>();
@@ -181,10 +179,11 @@ public class RunFlowTests
 	{
 		Scene.Reset();
 		GameScene.Load(new GameScene.Options {
-			Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit },
+			Chunks = new[] { GameScene.Piece.Votes | GameScene.Piece.Pit }, StartChunk = GameScene.Piece.Votes | GameScene.Piece.Picketer,
 			Missions = new[] { (M.JumpMissionSingleGame, 3, 0), (M.CollectVotes, 1000, 0), (M.RunMiles, 5000, 0) },
 			Extra = RunExtras });
 		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
+		Assert.False(Player.HasShoes); // the start chunk's picketer took them
 		Host.RunSeconds(1.5f);
 		int firstDistance = Track.GetDistance(), firstVotes = Track.CurrentVotes, eagles = Count("EagleAttack(Clone)");
 		Assert.True(firstVotes > 0 && firstDistance > 40 && eagles > 0);
@@ -210,6 +209,7 @@ public class RunFlowTests
 		Host.RunFrames(40);
 		Press(POINTER_INFO.INPUT_EVENT.RELEASE);
 		Assert.True(Host.RunUntil(() => Player.IsDead, 20));
+		Assert.False(Player.HasShoes); // a new picketer stood at the same spot
 		Host.RunSeconds(1.5f);
 		Assert.Equal(s_Sign.SmashMaterial, s_Sign.Marker.sharedMaterial);
 		int distance = Track.GetDistance(), votes = Track.CurrentVotes;
@@ -226,13 +226,13 @@ public class RunFlowTests
 	public void J11_TheSignStandsAtTheBestDistanceAndPassingItSmashesItWithTheHighScorePopup()
 	{
 		Scene.Reset();
-		SaveData.LocalStatUpdate(60, 5);
+		SaveData.LocalStatUpdate(49, 5);
 		Load(RunExtras);
 		UntilRunning();
 		Assert.True(Host.RunUntil(() => s_Sign.transform.position.x > 0, 3));
-		float signX = 60 + (int)Track.StartX;
+		float signX = 49 + (int)Track.StartX;
 		Assert.Equal(signX, s_Sign.transform.position.x);
-		Assert.True(s_Sign.Text.Text == "60" && !s_Popup.gameObject.active && s_Sign.Marker.sharedMaterial.name == "Sign");
+		Assert.True(s_Sign.Text.Text == "49" && !s_Popup.gameObject.active && s_Sign.Marker.sharedMaterial.name == "Sign");
 
 		List<string> sounds = SoundsDuring(() => Assert.True(Host.RunUntil(() => X > signX + 0.5f, 10)));
 		Assert.Contains("BreakRecordSound", sounds);

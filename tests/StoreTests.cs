@@ -254,7 +254,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void Store_FirstVisitBlocksAllButBuyVotesAndOnSaleUntilACharacterIsBought()
+	public void Store_FirstVisitBlocksAllButCharactersBuyVotesAndOnSaleUntilACharacterIsBought()
 	{
 		Start();
 		Tap("Play");
@@ -266,6 +266,8 @@ public class StoreTests
 			Tap("FirstTimeBlockedOK");
 			Assert.False(D.m_FirstTimeBlockedScreen.active || Dim);
 		}
+		Tap("TabBuyVotes"); Tap("TabCharacters");
+		Assert.True(S.m_BannerText.Text == "CHARACTERS" && !D.m_FirstTimeBlockedScreen.active);
 		Select(2);
 		Tap("Buy");
 		Assert.Equal(2, SaveData.GetEquipItem(SaveData.EquipType.Character));
