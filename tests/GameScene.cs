@@ -56,8 +56,7 @@ public static class GameScene
 
 	public static void Build(Options o)
 	{
-		// The GUI camera hits layer GUI (and untouched objects), not GUIClickThrough or Hidden.
-		Add<UIManager>("UIManager", null).rayMask = ~((1 << 9) | (1 << 10));
+		GuiCameraRay();
 		Transform level = Add<LevelRestarter>("Level", null).transform;
 		Add<Tracker>("Tracker", level);
 		MissionTracker missions = Add<MissionTracker>("Missions", null);
@@ -176,6 +175,10 @@ public static class GameScene
 		if (o.Extra != null) o.Extra(level);
 	}
 
+	/// <summary>The UIManager of a scene's GUI camera: its ray hits layer GUI (and untouched objects), not GUIClickThrough or Hidden.</summary>
+	internal static void GuiCameraRay() { Add<UIManager>("UIManager", null).rayMask = ~((1 << 9) | (1 << 10)); }
+
+	/// <summary>An eagle that carries the player, parked out of view.</summary>
 	static Headstart Eagle(string name, Transform level)
 	{
 		Headstart eagle = Add<Headstart>(name, level, -100, 0);

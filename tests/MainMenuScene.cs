@@ -67,8 +67,7 @@ public static class MainMenuScene
 	public static void Build(Options o)
 	{
 		Persistent();
-		// The GUI camera hits layer GUI (and untouched objects), not GUIClickThrough or Hidden.
-		Add<UIManager>("UIManager", null).rayMask = ~((1 << 9) | (1 << 10));
+		GuiCameraRay();
 		Camera cam = Add<Camera>("Camera", null, 0, 0, -500);
 		cam.tag = "MainCamera";
 		cam.orthographic = true; cam.orthographicSize = 160;
