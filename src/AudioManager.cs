@@ -336,7 +336,7 @@ public class AudioManager : MonoBehaviour
 	
     /// <summary>
     /// Called by the popup's No button, and also by Escape from a paused state with no popup open,
-    /// where p is null and Destroy is given p.gameObject.
+    /// where there is no popup to destroy.
     /// </summary>
     private void No()
     {
@@ -344,6 +344,9 @@ public class AudioManager : MonoBehaviour
         {
             Time.timeScale = 1f;
         }
-        Destroy( p.gameObject );
+        if( p != null )
+        {
+            Destroy( p.gameObject );
+        }
     }
 }

@@ -141,7 +141,10 @@ public static class GameScene
 		intro.TargetLimoPosition = new Vector3(2, 0, 0); intro.MoveSpeed = 24;
 		intro.CameraTargetPosition = new Vector3(8, 3, -100);
 		intro.CameraController = follow; intro.Eagle = eagle;
-		intro.ShoeTarget = Obj("ShoeTarget", level, 12, 1).transform;
+		// The head-start eagle grabs the player at the limo's stop; the start shoe waits where both the
+		// jump out of the limo and the carry pass.
+		eagle.transform.localPosition = intro.TargetLimoPosition;
+		intro.ShoeTarget = Obj("ShoeTarget", level, 12, 2).transform;
 		intro.StartShoes = new Shoe[] { DoubleVoteShoe, MagnetShoe, TripleShieldShoe, DoubleJumpShoe };
 		intro.ConfettiParticles = Particles("Confetti", intro.transform);
 		intro.ToDestroyOnStart = new GameObject[0];
@@ -178,7 +181,7 @@ public static class GameScene
 	/// <summary>The UIManager of a scene's GUI camera: its ray hits layer GUI (and untouched objects), not GUIClickThrough or Hidden.</summary>
 	internal static void GuiCameraRay() { Add<UIManager>("UIManager", null).rayMask = ~((1 << 9) | (1 << 10)); }
 
-	/// <summary>An eagle that carries the player, parked out of view.</summary>
+	/// <summary>An eagle that carries the player, parked out of view until placed.</summary>
 	static Headstart Eagle(string name, Transform level)
 	{
 		Headstart eagle = Add<Headstart>(name, level, -100, 0);

@@ -380,7 +380,9 @@ public class PickupTests
 		Pick(Consumable.StartDoubleVote);
 		Assert.Equal(new[] { Consumable.StartDoubleVote, Consumable.SuperHeadStart }, Checked());
 		Popup.Buttons[0].Press();
-		Assert.InRange(UntilDropped(), 1500, 1550);
+		// The drop search starts 50 short of the target and takes the next chunk's spawn point.
+		Assert.InRange(UntilDropped(), 1450, 1550);
+		Assert.Equal(M.DoubleVotes, Modifier);
 		Assert.Equal(new[] { 0, 1, 1, 1, 1, 0, 1 }, Enumerable.Range(0, 7).Select(i => SaveData.GetNumConsumables((Consumable)i)));
 		Assert.False(MissionTracker.missionTracker.currentMissions[0].missionFinished);
 		Assert.True(MissionTracker.missionTracker.currentMissions[1].missionFinished);

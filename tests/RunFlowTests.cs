@@ -291,6 +291,14 @@ public class RunFlowTests
 		GameScene.Load();
 		UntilRunning();
 
+		// Escape on the pause menu un-pauses.
+		PauseButton.pauseButton.GetComponent<UIButton>().Press();
+		Host.RunSeconds(0.6f);
+		Assert.Equal(0f, Time.timeScale);
+		PressKey(KeyCode.Escape);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Empty(Host.Exceptions);
+
 		PressKey(KeyCode.Escape);
 		PopUp popup = Object.FindObjectOfType<PopUp>();
 		Assert.Equal("Return to Main Menu?", popup.m_MainText.Text);
