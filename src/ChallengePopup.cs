@@ -76,9 +76,8 @@ public class ChallengePopup : MonoBehaviour
 
                 string fullname = FacebookFriends.GetFriendName(i);
                 // Keeps the first name, the space and the first letter after it, so "Ann Lee"
-                // becomes "Ann L.". With no space IndexOf gives -1 and the result is the first
-                // letter plus a dot; a one-word name of length one would throw.
-                friendButton.m_FriendName.Text = fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
+                // becomes "Ann L."; a one-word name is shown whole.
+                friendButton.m_FriendName.Text = fullname.IndexOf(' ') < 0 ? fullname : fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
                 friendButton.m_HasGame = true;
                 friendButton.m_ChallengeText.Text = "PLAY";
 
@@ -115,7 +114,7 @@ public class ChallengePopup : MonoBehaviour
             friendButton = container.GetComponent<ChallengerButton>();
 
             string fullname = FacebookFriends.GetFriendName(i);
-            friendButton.m_FriendName.Text = fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
+            friendButton.m_FriendName.Text = fullname.IndexOf(' ') < 0 ? fullname : fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
 
 
             int score = FacebookFriends.GetFriendScore(i);

@@ -27,7 +27,7 @@ public class FacebookHelper : MonoBehaviour
 	private FACEBOOK_STATE m_CurrentStatus;
 	private static bool facebookInitialized = false;
 	
-	public string logFBURL = "http://game.sample-host.example/pr/fb_connect.php?";
+	public string logFBURL = "https://game.sample-host.example/pr/fb_connect.php?";
 	public string friendScoresURL = "http://game.sample-host.example/pr/friend_scores.php?";
 	public string sentChallengesURL = "http://game.sample-host.example/pr/challenges_sent.php?";
 	public string receivedChallengesURL = "http://game.sample-host.example/pr/challenges_received.php?";
@@ -315,6 +315,15 @@ public class FacebookHelper : MonoBehaviour
 
 		Debug.LogError("Facebook Error: " + failReason);
 		SocialManager.FacebookGetFriendsComplete(FacebookFriendsSuccessiOS, FacebookFriendsSuccessAndroid, FacebookFriendsFailed);
+
+		// With no friend list the scores and challenges are still read, so the lists get made.
+		FacebookFriends.Initialize();
+		if (m_FacebookHelperInstance.m_CurrentStatus == FACEBOOK_STATE.STOP)
+		{
+			return;
+		}
+		m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.FRIENDS_RECEIVED;
+		GoToNextState();
 	}		
 
 	public static void UpdateFriendScores() {
@@ -369,12 +378,13 @@ public class FacebookHelper : MonoBehaviour
         		}
  				
         	}
-			
-			if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
-			{
-				m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.FRIEND_SCORES_RECEIVED;
-				GoToNextState();
-			}
+		}
+		
+		// A failed request keeps the scores already read; the challenges are still read.
+		if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
+		{
+			m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.FRIEND_SCORES_RECEIVED;
+			GoToNextState();
 		}
 	}
 
@@ -420,13 +430,14 @@ public class FacebookHelper : MonoBehaviour
 					FacebookFriends.AddSentChallenge(challenge_data[0], challenge_data[1], challenge_data[2], System.Convert.ToInt32(challenge_data[3]), System.Convert.ToInt32(challenge_data[4]));
         		}
         	}
-			
-			if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
-			{
-				m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.WAITING_CHALLENGES_RECEIVED;
-				GoToNextState();
-			}
         }
+		
+		// A failed request leaves this list empty, and the next one is still read.
+		if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
+		{
+			m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.WAITING_CHALLENGES_RECEIVED;
+			GoToNextState();
+		}
 		m_SentDone = true;
 	}
 
@@ -472,13 +483,14 @@ public class FacebookHelper : MonoBehaviour
 					FacebookFriends.AddReceivedChallenge(challenge_data[0], challenge_data[1], challenge_data[2], System.Convert.ToInt32(challenge_data[3]), System.Convert.ToInt32(challenge_data[4]));
         		}
         	}
-			
-			if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
-			{
-				m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.NEW_CHALLENGES_RECEIVED;
-				GoToNextState();
-			}
         }
+		
+		// A failed request leaves this list empty, and the next one is still read.
+		if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
+		{
+			m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.NEW_CHALLENGES_RECEIVED;
+			GoToNextState();
+		}
 		m_ReceivedDone = true;
 	}
 
@@ -528,13 +540,14 @@ public class FacebookHelper : MonoBehaviour
 					}
         		}
         	}
-			
-			if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
-			{
-				m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.FINISHED_CHALLENGES_RECEIVED;
-				GoToNextState();
-			}
         }
+		
+		// A failed request leaves this list empty, and the helper still goes idle, ready to refresh.
+		if (m_FacebookHelperInstance.m_CurrentStatus != FACEBOOK_STATE.STOP)
+		{
+			m_FacebookHelperInstance.m_CurrentStatus = FACEBOOK_STATE.FINISHED_CHALLENGES_RECEIVED;
+			GoToNextState();
+		}
 		m_FinishedDone = true;
 		Debug.Log(m_FinishedDone + "," + m_SentDone + "," + m_ReceivedDone);
 	}

@@ -109,7 +109,7 @@ public class FacebookMenu : MonoBehaviour
                 UIListItemContainer container = m_ScrollList.CreateItem(m_CurrentRacePrefab) as UIListItemContainer;
                 CurrentRaceButton currentButton = container.GetComponent<CurrentRaceButton>();
 
-                currentButton.m_FriendName.Text = fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
+                currentButton.m_FriendName.Text = fullname.IndexOf(' ') < 0 ? fullname : fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
                 currentButton.m_ChallengeID = FacebookFriends.sentChallenges[i].ChallengeID;
                 currentButton.m_ChallengeState = CurrentRaceButton.State.Sent;
                 currentButton.m_StatusBannerText.Text = "PENDING";
@@ -142,7 +142,7 @@ public class FacebookMenu : MonoBehaviour
                 UIListItemContainer container = m_ScrollList.CreateItem(m_CurrentRacePrefab) as UIListItemContainer;
                 CurrentRaceButton currentButton = container.GetComponent<CurrentRaceButton>();
 
-                currentButton.m_FriendName.Text = fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
+                currentButton.m_FriendName.Text = fullname.IndexOf(' ') < 0 ? fullname : fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
                 currentButton.m_ChallengeID = FacebookFriends.receivedChallenges[i].ChallengeID;
                 currentButton.m_ChallengeState = CurrentRaceButton.State.Received;
 
@@ -179,7 +179,7 @@ public class FacebookMenu : MonoBehaviour
                 UIListItemContainer container = m_ScrollList.CreateItem(m_CurrentRacePrefab) as UIListItemContainer;
                 CurrentRaceButton currentButton = container.GetComponent<CurrentRaceButton>();
 
-                currentButton.m_FriendName.Text = fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
+                currentButton.m_FriendName.Text = fullname.IndexOf(' ') < 0 ? fullname : fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
                 currentButton.m_ChallengeID = FacebookFriends.respondedChallenges[i].ChallengeID;
                 currentButton.m_ChallengeState = CurrentRaceButton.State.Finished;
 
@@ -285,7 +285,7 @@ public class FacebookMenu : MonoBehaviour
                 HighScoreButton highScoreButton = container.GetComponent<HighScoreButton>();
 
                 string fullname = FacebookFriends.GetFriendNameSortedScore(i);
-                highScoreButton.m_FriendName.Text = fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
+                highScoreButton.m_FriendName.Text = fullname.IndexOf(' ') < 0 ? fullname : fullname.Substring(0, fullname.IndexOf(' ') + 2) + ".";
                 highScoreButton.m_HasGame = true;
                 highScoreButton.m_Score.Text = score.ToString("#,#");
 
@@ -323,7 +323,7 @@ public class FacebookMenu : MonoBehaviour
         // connect the login is still under way and no name is saved yet, so none is shown.
         if (name != string.Empty)
         {
-            m_LoggedInText.Text = m_LoggedInTextShadow.Text = name.Substring(0, name.IndexOf(' ') + 2) + ".";
+            m_LoggedInText.Text = m_LoggedInTextShadow.Text = name.IndexOf(' ') < 0 ? name : name.Substring(0, name.IndexOf(' ') + 2) + ".";
             FacebookHelper.GetFacebookIcon(m_LoggedInIcon, SaveData.GetFacebookID());
         }
         

@@ -128,6 +128,45 @@ public class FacebookTests
 		}
 	}
 
+	[Fact]
+	public void AFailedRequestStillMakesTheLobbyAndTheNextVisitReadsItAllAnew()
+	{
+		const string races = "Bob B. CHALLENGED 300 | Cat C. PENDING 600 | Bob B. YOU WON ", scores = "Cat C. 1,500 | * Me * 800 | Bob B. 500";
+		foreach (var (failing, racesLeft, scoresLeft) in new[] {
+			("friendScoresURL", races, ""),
+			("receivedChallengesURL", "Cat C. PENDING 600 | Bob B. YOU WON ", scores),
+			("sentChallengesURL", "Bob B. CHALLENGED 300 | Bob B. YOU WON ", scores),
+			("respondedChallengesURL", "Bob B. CHALLENGED 300 | Cat C. PENDING 600", scores),
+			("friends", "", "* Me * 800") })
+		{
+			ScoreServer s = Start();
+			s.RecordRun(Me, 800, 50, null, null);
+			s.RecordRun(Bob, 300, 20, Me, null);
+			s.RecordRun(Me, 600, 25, Cat, null);
+			s.RecordRun(Bob, 400, 30, null, s.RecordRun(Me, 700, 35, Bob, null).Id.ToString());
+			MainMenuWithFacebook(true);
+			var url = typeof(FacebookHelper).GetField(failing);
+			string working = (string)url?.GetValue(FacebookHelper.Instance);
+			url?.SetValue(FacebookHelper.Instance, "http://score-host.invalid/list.php?");
+			Assert.True(Host.RunUntil(() => SaveData.GetFacebookName() != "", 2));
+			FacebookAndroid.GraphRequestsFail = url == null;
+			Assert.True(MainMenuScene.Press("Facebook"));
+			FacebookMenu lobby = FacebookMenu.Instance;
+			Assert.True(Host.RunUntil(() => !lobby.m_LoadingIcon.active, 5), failing);
+			Assert.Equal(racesLeft, Rows(lobby.m_ScrollList));
+			Assert.Equal(scoresLeft, Rows(lobby.m_HighScoreList));
+			if (url == null) continue;
+
+			url.SetValue(FacebookHelper.Instance, working);
+			Assert.True(MainMenuScene.Press("FacebookBack"));
+			Assert.True(MainMenuScene.Press("Facebook"));
+			Assert.True(Host.RunUntil(() => !lobby.m_LoadingIcon.active && lobby.m_ScrollList.Count == 3, 5), failing);
+			Assert.Equal(races, Rows(lobby.m_ScrollList));
+			Assert.Equal(scores, Rows(lobby.m_HighScoreList));
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
 	static UIButton Button(Component root, string name) { return root.GetComponentsInChildren<UIButton>(true).First(b => b.name == name); }
 
 	[Fact]
