@@ -68,9 +68,8 @@ public class ConsumablesPopup : MonoBehaviour
     public void UsePressed()
     {
         AudioManager.AudioManagerInstance.PlaySFX(AudioManager.SoundEffect.MenuClick, 0f);
-        // Unlike Go, this toggles Revive, so if the player already ticked it this turns it back
-        // off.
-        if (PresidentPlayer.Instance.IsDead)
+        // Like Go, Revive is only toggled when it is not already on, so a ticked Revive stays on.
+        if (PresidentPlayer.Instance.IsDead && !m_ConsumablesSelected[(int)Consumable.Revive])
         {
             HandleConsumableSelected(Consumable.Revive);
         }

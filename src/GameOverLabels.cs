@@ -12,7 +12,7 @@ public class ResultsDistanceLabel : MonoBehaviour
 
     public void SetLabel()
     {
-        GetComponent<SpriteText>().Text = "" + Tracker.TrackerInstance.GetDistance().ToString("#,#");
+        GetComponent<SpriteText>().Text = "" + Tracker.TrackerInstance.GetDistance().ToString("#,0");
     }
 }
 

@@ -40,6 +40,7 @@ public class LevelChunk : MonoBehaviour
         {
             LeftBound = 0;
             RightBound = 0;
+            UpperBound = 0;
         }
         else
         {

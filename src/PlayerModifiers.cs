@@ -62,8 +62,9 @@ public class PlayerModifiers : MonoBehaviour
 
         if (_cancelModifier != null)
         {
-            // The cancel delegate is kept after it runs, so a later clear calls it again.
+            // The cancel delegate runs once: a later clear finds none.
             _cancelModifier.Invoke();
+            _cancelModifier = null;
         }
     }
 

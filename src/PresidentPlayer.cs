@@ -630,7 +630,7 @@ public class PresidentPlayer : RunnerPlayer {
 		                _numConsumableTripleShield,
 		                _numConsumableDoubleJump,
 		                _numConsumableRevive,
-		                (int)(Time.timeSinceLevelLoad - _inGameTime),
+		                (int)_inGameTime,
 		                SaveData.GetTotalGames(),
 		                SaveData.HasCounterfeitVotes(),
 		                FacebookFriends.GetChallengee(),

@@ -1,8 +1,12 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 class Vote : Pickup
 {
     public ParticleSystem[] DoubleVoteParticles;
+
+    // Each shared particle system's lifetime before any pickup scaled it.
+    private static Dictionary<ParticleSystem, float> s_BaseLifetimes = new Dictionary<ParticleSystem, float>();
 
     private bool m_Magnetized;
     public bool Magnetized
@@ -41,8 +45,10 @@ class Vote : Pickup
 
 		foreach(ParticleSystem ps in PickupParticles)
 		{
-			// This scales the shared particle systems, so the change builds up across pickups.
-			ps.startLifetime *= mulitply;
+			// The shared particle systems are scaled from their own lifetime, so pickups don't
+			// build on each other.
+			if (!s_BaseLifetimes.ContainsKey(ps)) s_BaseLifetimes[ps] = ps.startLifetime;
+			ps.startLifetime = s_BaseLifetimes[ps] * mulitply;
 		}
 
         base.OnPickup();

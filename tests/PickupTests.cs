@@ -66,6 +66,23 @@ public class PickupTests
 		Assert.Equal(Track.CurrentVotes.ToString(), GameScene.Hud.m_VotesText.Text);
 		Assert.Equal(Track.CurrentVotes, PlayerPrefs.GetInt("CollectedVotes0"));
 		Assert.Empty(Host.Exceptions);
+
+		// Past speed 15 a vote's pickup particles are shortened from their own lifetime at each pickup.
+		Scene.Reset();
+		GameScene.Load(new GameScene.Options { Chunks = new[] { Piece.Votes }, Missions = VoteMissions });
+		ParticleSystem sparkle = Host.CreatePrefab("Sparkle").AddComponent<ParticleSystem>();
+		sparkle.startLifetime = 1;
+		DistanceLevelGenerator.LevelGenInstance.VoteSpawnable.GetComponent<Vote>().PickupParticles = new[] { sparkle };
+		SpeedStart();
+		float speed = 0;
+		for (int picked = 0, i = 0; i < 4 * 60; i++)
+		{
+			Host.RunFrames(1);
+			if (sparkle.startLifetime != 1 && Track.CurrentVotes != picked) { picked = Track.CurrentVotes; speed = Player.Speed; }
+		}
+		Assert.True(speed > 15);
+		Assert.Equal(225 / (speed * speed), sparkle.startLifetime, 2);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	static readonly Piece[] ShoePieces = { Piece.DoubleVoteShoe, Piece.MagnetShoe, Piece.ShieldShoe, Piece.Shoe };
@@ -238,6 +255,8 @@ public class PickupTests
 		int votes = Track.CurrentVotes, distance = Track.GetDistance();
 
 		List<LevelChunk> withObstacles = DistanceLevelGenerator.LevelGenInstance.CurrentChunks.Where(c => c.GetComponentsInChildren<Obstacle>().Length > 0).ToList();
+		// The Revive slot is ticked, then Use.
+		Popup.ConsumableImages[(int)Consumable.Revive].Press();
 		Popup.Buttons[1].Press();
 		Host.RunFrames(2);
 		Assert.False(Popup.Showing);

@@ -578,10 +578,13 @@ public class RunFlowTests
 		Host.RunFrames(1);
 		Assert.Equal("Score: 0", Object.FindObjectOfType<ScoreCounter>().guitext.text);
 		Assert.Equal(1, spline.refreshCount);
-		for (int i = 0; i < 3; i++) Assert.True(Mathf.Abs(spline.GetPosition(i).x - i) <= 0.1f && Mathf.Abs(spline.GetPosition(i).y) <= 0.2f);
+		Func<int, bool> nearItsPlace = i => Mathf.Abs(spline.GetPosition(i).x - i) <= 0.1f && Mathf.Abs(spline.GetPosition(i).y) <= 0.2f;
+		for (int i = 0; i < 3; i++) Assert.True(nearItsPlace(i));
 		Host.RunSeconds(0.5f);
 		Assert.Equal(800f - 300f, ticker.m_Text1.transform.localPosition.x, 0);
 		Host.RunSeconds(0.5f);
+		// A second of frames later the points still jitter around the shape.
+		for (int i = 0; i < 3; i++) Assert.True(nearItsPlace(i));
 
 		Assert.True(Vector3.Distance(new Vector3(2, 111, 0), Named("Cloud").position) < 1e-3f); // 50 fixed steps
 		Assert.True(Vector2.Distance(new Vector2(0.5f, 0.25f) * Time.time, Named("River").renderer.materials[0].GetTextureOffset("_MainTex")) < 1e-3f);
