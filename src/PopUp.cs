@@ -22,21 +22,21 @@ public class PopUp : MonoBehaviour
 
 	private void YesClicked()
 	{
-		// Each delegate is cleared after it runs, so a second click on the same button finds it
-		// null.
-		m_YesDelegate();
+		// Each delegate is cleared after it runs, so a second click on the same button does
+		// nothing.
+		if (m_YesDelegate != null) m_YesDelegate();
 		m_YesDelegate = null;
 	}
 	
 	private void NoClicked()
 	{
-		m_NoDelegate();
+		if (m_NoDelegate != null) m_NoDelegate();
 		m_NoDelegate = null;
 	}
 	
 	private void OkClicked()
 	{
-		m_OKDelegate();
+		if (m_OKDelegate != null) m_OKDelegate();
 		m_OKDelegate = null;
 	}
 	

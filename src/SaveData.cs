@@ -44,15 +44,15 @@ class SaveData : MonoBehaviour
 			
 			string md5 = WebDB.Md5Sum("" + votes + dateString + "VOTE_HASH_SALT_PLACEHOLDER" );
 			
-			// On a mismatch the total reads as 0 and the event is logged, but the stored keys are
-			// left as they were.
+			// On a mismatch the event logs the stored total and the total reads as 0, but the
+			// stored keys are left as they were.
 			if (hashString != md5)
 			{
-				votes = 0;
-				
 				Dictionary<string, string> stats = new Dictionary<string,string>();
 				stats.Add("votes", "" + votes);
       			FlurryManager.LogEventWithParameters("Votes_Corrupt", stats);
+				
+				votes = 0;
 			}
 		}
 		

@@ -42,7 +42,7 @@ internal class StoreItem : MonoBehaviour
 		// hidden below.
 		if(!m_ShowAsNew)
 		{
-			SaveData.NewItemClicked(Store.StoreInstance.m_CurrentStoreState, m_ID);
+			SaveData.NewItemClicked(Store.StoreInstance.m_CurrentStoreState == Store.StoreState.OnSale ? Store.StoreState.Accessories : Store.StoreInstance.m_CurrentStoreState, m_ID);
 		}
 		
 		if(m_NewIcon != null)

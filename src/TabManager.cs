@@ -43,10 +43,11 @@ internal class TabManager : MonoBehaviour
 	public void ResetTabs()
 	{
 		// Expects a current tab to exist. Lowers it instantly to y 355 and 5 units right, undoing
-		// the selected offset, but keeps it as CurrentTab.
+		// the selected offset, and no tab is current until the next is clicked.
 		m_CurrentTab.m_ButtonComponent.SetToggleState(0);
 		m_CurrentTab.m_Connector.SetToggleState(0);
 		m_CurrentTab.transform.localPosition = new Vector3(m_CurrentTab.transform.localPosition.x + 5.0f, 355.0f, m_CurrentTab.transform.localPosition.z);
+		m_CurrentTab = null;
 	}
 	
 	public void StartWithTab(Tab tab)

@@ -267,7 +267,10 @@ public class StoreTests
 			Assert.False(D.m_FirstTimeBlockedScreen.active || Dim);
 		}
 		Tap("TabBuyVotes"); Tap("TabCharacters");
+		Host.RunSeconds(0.5f);
 		Assert.True(S.m_BannerText.Text == "CHARACTERS" && !D.m_FirstTimeBlockedScreen.active);
+		// Back lowered CHARACTERS, and it is raised again like any other tab.
+		Assert.Equal(new Vector3(-5, 345), Find("TabCharacters").transform.localPosition);
 		Select(2);
 		Tap("Buy");
 		Assert.Equal(2, SaveData.GetEquipItem(SaveData.EquipType.Character));
