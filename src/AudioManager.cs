@@ -288,8 +288,7 @@ public class AudioManager : MonoBehaviour
 					p = Instantiate( MainMenu.MenuInstance.m_ConfirmPopupPrefab ) as PopUp;
 					p.Initialize( "Return to Main Menu?" );
 					p.transform.parent = Camera.mainCamera.transform;
-					Vector3 newPos = new Vector3( 0, 0, -1.0f );
-					p.transform.localPosition = newPos;
+					p.transform.localPosition = new Vector3( 0, 0, -1.0f );
 		
 					p.m_YesDelegate = Yes;
 					p.m_NoDelegate = No;
@@ -303,8 +302,7 @@ public class AudioManager : MonoBehaviour
 				p = Instantiate( MainMenu.MenuInstance.m_ConfirmPopupPrefab ) as PopUp;
 				p.Initialize( "Exit Game?" );
 				p.transform.parent = Camera.mainCamera.transform;
-				Vector3 newPos = new Vector3( 0, 0, -1.0f );
-				p.transform.localPosition = newPos;
+				p.transform.localPosition = new Vector3( 0, 0, -1.0f );
 	
 				p.m_YesDelegate = MainMenuYes;
 				p.m_NoDelegate = No;
