@@ -78,7 +78,7 @@ public class BackgroundStitcher : MonoBehaviour
         }
     }
 
-    private void AddBackground(BackgroundLayer layer, int num)
+    private void AddBackground(BackgroundLayer layer, int layerIndex)
     {
         GameObject newBack = Instantiate(layer.Backgrounds[Random.Range(0, layer.Backgrounds.Length)]) as GameObject;
 

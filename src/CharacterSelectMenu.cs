@@ -63,7 +63,7 @@ public class CharacterSelectMenu : MonoBehaviour
 
     public void ShowMenu(bool show)
     {
-        int wID = 0; //int to store character ID
+        int charID = 0; //int to store character ID
 
         if(show)
         {
@@ -83,14 +83,14 @@ public class CharacterSelectMenu : MonoBehaviour
                string pName = lButton.transform.parent.name;
                // Unrecognised parent names fall through to ID 0, so a renamed prefab would be
                // treated as the first character.
-               wID = GetCharIDFromParentName(pName);
+               charID = GetCharIDFromParentName(pName);
                
-               if(lButton.name.Equals("Bust - Purchased")&&  SaveData.IsItemPurchased(Store.StoreState.Characters, wID))
+               if(lButton.name.Equals("Bust - Purchased")&&  SaveData.IsItemPurchased(Store.StoreState.Characters, charID))
                {
                   lButton.SetValueChangedDelegate(OnCharacterSelected);
                   lButton.gameObject.layer = 8;
                }
-               else if(lButton.name.Equals("Bust - Not Purchased") && !SaveData.IsItemPurchased(Store.StoreState.Characters, wID))
+               else if(lButton.name.Equals("Bust - Not Purchased") && !SaveData.IsItemPurchased(Store.StoreState.Characters, charID))
                {
                   lButton.SetValueChangedDelegate(OnCharacterSelected);
                   lButton.gameObject.layer = 8;

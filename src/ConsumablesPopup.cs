@@ -328,17 +328,17 @@ public class ConsumablesPopup : MonoBehaviour
 
     private void SelectConsumable(Consumable index, bool selectOn)
     {
-        int consumable = SaveData.GetNumConsumables(index);
+        int numConsumables = SaveData.GetNumConsumables(index);
         if (selectOn)
         {
             // The count shown drops by one while selected to preview spending it; the save is not
             // changed here, and nothing checks that the count is above zero.
-            ConsumableCountTexts[(int)index].Text = string.Empty + (consumable - 1);
+            ConsumableCountTexts[(int)index].Text = string.Empty + (numConsumables - 1);
             ConsumableSelectedChecks[(int)index].gameObject.SetActiveRecursively(true);
         }
         else
         {
-            ConsumableCountTexts[(int)index].Text = string.Empty + consumable;
+            ConsumableCountTexts[(int)index].Text = string.Empty + numConsumables;
             ConsumableSelectedChecks[(int)index].gameObject.SetActiveRecursively(false);
         }
         m_ConsumablesSelected[(int)index] = selectOn;

@@ -41,9 +41,9 @@ public class Credits : MonoBehaviour {
 	/// Drag offset, wrapped at both ends; wrapping to the top leaves 10 units of margin so it does
 	/// not wrap straight back.
 	/// </summary>
-	public static void UpdateBy(float num) {
+	public static void UpdateBy(float deltaY) {
 		Vector3 pos = credits.CreditsGroup.localPosition;
-		pos.y += num;
+		pos.y += deltaY;
 		if (pos.y >= credits.Height + credits.MaxY) {
 			pos.y = credits.MinY;
 		} else if (pos.y < credits.MinY) {

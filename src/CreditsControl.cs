@@ -22,10 +22,10 @@ public class CreditsControl : MonoBehaviour {
 	private void Awake() {
 		creditsControl = this;
 		activePresses = 0;
-		GetComponent<UIButton>().AddInputDelegate(MyDelegate);
+		GetComponent<UIButton>().AddInputDelegate(HandlePointer);
 	}
 	
-	private void MyDelegate (ref POINTER_INFO ptr) {
+	private void HandlePointer (ref POINTER_INFO ptr) {
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS)
 		{
 			activePresses++;

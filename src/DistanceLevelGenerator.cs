@@ -170,12 +170,12 @@ public class DistanceLevelGenerator : MonoBehaviour
             List<LevelChunk> validChunks = new List<LevelChunk>(previousChunk.ValidNextChunks);
 
             // Determine if this is a candidate for eliminating due to repeating too many times
-            LevelChunk noReRandom = null;
-            foreach (LevelChunk chunkId in validChunks)
+            LevelChunk repeatedChunk = null;
+            foreach (LevelChunk validChunk in validChunks)
             {
                 // Counts how many chunks in a row at the end share the previous Id; at
                 // MaxRepeatCount or more, that prefab is removed from the choices.
-                if (chunkId.Id == previousChunk.Id)
+                if (validChunk.Id == previousChunk.Id)
                 {
                     int matchingChunks = 1;
                     for (int i = _currentChunks.Count - 2; i >= 0; i--)
@@ -191,15 +191,15 @@ public class DistanceLevelGenerator : MonoBehaviour
                     }
                     if( matchingChunks >= previousChunk.MaxRepeatCount )
                     {
-                        noReRandom = chunkId;
+                        repeatedChunk = validChunk;
                     }
                     break;
                 }
             }
-            if (noReRandom != null)
+            if (repeatedChunk != null)
             {
                 // Remove takes one entry at a time, so it repeats until every copy is gone.
-                while (validChunks.Remove(noReRandom))
+                while (validChunks.Remove(repeatedChunk))
                 {
                 }
             }
