@@ -36,7 +36,7 @@ public class ConsumablesPopup : MonoBehaviour
         // One flag per consumable; 7 must match the number of Consumable values and the list
         // lengths.
         m_ConsumablesSelected = new bool[7];
-        for (int i = 0; i < 7; ++i)
+        for (int i = 0; i < m_ConsumablesSelected.Length; ++i)
         {
             m_ConsumablesSelected[i] = false;
         }
