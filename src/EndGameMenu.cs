@@ -250,8 +250,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage.Initialize("DO YOU WANT TO BRAG ON FACEBOOK?\nPOSTING EARNS " + socialBonus.ToString() + " VOTES (MAX 2x DAILY)");
 		popMessage.transform.parent = endGameMenu.transform;
 		
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		
 		popMessage.m_YesDelegate = FacebookYes;
 		popMessage.m_NoDelegate = FacebookNo;
@@ -313,8 +312,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_StatusPopup_NoButtons_Prefab);
 		popMessage.Initialize("PROCESSING SUBMISSION...");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 
 		SocialManager.FacebookLoginComplete(FacebookPostNow, FacebookLoginFailed);
 		SocialManager.FacebookPost(
@@ -367,8 +365,7 @@ public class EndGameMenu : MonoBehaviour {
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("FACEBOOK POST WAS SUCCESSFUL.\n" + socialBonus.ToString() + " VOTES EARNED!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 			// Refreshes the totals so the bonus shows straight away behind the popup.
 			UpdateVotes();
@@ -380,8 +377,7 @@ public class EndGameMenu : MonoBehaviour {
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("FACEBOOK POST WAS SUCCESSFUL.\nMAX VOTES AWARDED ALREADY!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 		}
 	}
@@ -401,8 +397,7 @@ public class EndGameMenu : MonoBehaviour {
         popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 		popMessage.Initialize("FACEBOOK POST FAILED.\nPLEASE TRY AGAIN LATER.");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		popMessage.m_OKDelegate = ResultDone;
 	}
 	
@@ -434,8 +429,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage.Initialize("DO YOU WANT TO BRAG ON TWITTER?\nPOSTING EARNS " + socialBonus.ToString() + " VOTES (MAX 2x DAILY)");
 		popMessage.transform.parent = endGameMenu.transform;
 		
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		
 		popMessage.m_YesDelegate = TwitterYes;
 		popMessage.m_NoDelegate = TwitterNo;
@@ -502,8 +496,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_StatusPopup_NoButtons_Prefab);
 		popMessage.Initialize("PROCESSING SUBMISSION...");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		// TwitterLoginComplete is passed the login callbacks again before posting, as the Facebook
 		// path does.
 		SocialManager.TwitterLoginComplete(TweetNow, TweetNowAndroid, TwitterLoginFailed);
@@ -545,8 +538,7 @@ public class EndGameMenu : MonoBehaviour {
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("TWITTER POST WAS SUCCESSFUL.\n" + socialBonus.ToString() + " VOTES EARNED!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 			UpdateVotes();
 		}
@@ -557,8 +549,7 @@ public class EndGameMenu : MonoBehaviour {
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("TWITTER POST WAS SUCCESSFUL.\nMAX VOTES AWARDED ALREADY!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 		}
 	}
@@ -578,8 +569,7 @@ public class EndGameMenu : MonoBehaviour {
         popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 		popMessage.Initialize("TWITTER POST FAILED.\nPLEASE TRY AGAIN LATER.");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		popMessage.m_OKDelegate = ResultDone;
 	}
 	
