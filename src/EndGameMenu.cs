@@ -343,13 +343,13 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage = null;
 		SocialManager.FacebookPostComplete(FacebookSuccess, FacebookSuccessAndroid, FacebookFailed);
 		
-		// Despite the names, lastDateFB is today and currentDateFB is the stored date. When they
+		// todayFB is today's date and storedDateFB is the stored date. When they
 		// differ, the count restarts. Example: stored "03_04_2024" with 2 posts, and today is
 		// "03_05_2024", so the count becomes 0 and the bonus is paid.
-		string lastDateFB = System.DateTime.Now.ToString("MM_dd_yyyy");
-		string currentDateFB = PlayerPrefs.GetString("LastFB", string.Empty);
+		string todayFB = System.DateTime.Now.ToString("MM_dd_yyyy");
+		string storedDateFB = PlayerPrefs.GetString("LastFB", string.Empty);
 		int fbTimes = PlayerPrefs.GetInt("FBTimes", 0);
-		if (lastDateFB != currentDateFB)
+		if (todayFB != storedDateFB)
 		{
 			fbTimes = 0;
 		}
@@ -359,7 +359,7 @@ public class EndGameMenu : MonoBehaviour {
 		{
 			FlurryManager.LogEvent("Facebook Success");
 			Debug.Log("fbTimes = " + fbTimes);
-			PlayerPrefs.SetString("LastFB", lastDateFB);
+			PlayerPrefs.SetString("LastFB", todayFB);
 			PlayerPrefs.SetInt("FBTimes", fbTimes + 1);
 			SaveData.IncreaseTotalVotes(socialBonus);
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
@@ -521,10 +521,10 @@ public class EndGameMenu : MonoBehaviour {
 		
 		// Same daily cap as Facebook, kept under separate keys, so each network can pay two
 		// bonuses per day.
-		string lastDateTweet = System.DateTime.Now.ToString("MM_dd_yyyy");
-		string currentDateTweet = PlayerPrefs.GetString("LastTweet", string.Empty);
+		string todayTweet = System.DateTime.Now.ToString("MM_dd_yyyy");
+		string storedDateTweet = PlayerPrefs.GetString("LastTweet", string.Empty);
 		int tweetTimes = PlayerPrefs.GetInt("TweetTimes", 0);
-		if (lastDateTweet != currentDateTweet)
+		if (todayTweet != storedDateTweet)
 		{
 			tweetTimes = 0;
 		}
@@ -532,7 +532,7 @@ public class EndGameMenu : MonoBehaviour {
 		{
 			FlurryManager.LogEvent("Twitter Success");
 			Debug.Log("tweetTimes = " + tweetTimes);
-			PlayerPrefs.SetString("LastTweet", lastDateTweet);
+			PlayerPrefs.SetString("LastTweet", todayTweet);
 			PlayerPrefs.SetInt("TweetTimes", tweetTimes + 1);
 			SaveData.IncreaseTotalVotes(socialBonus);
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
