@@ -663,16 +663,16 @@ public class FacebookHelper : MonoBehaviour
 	
 	IEnumerator DownloadIcon(SimpleSprite sprite, string FBID)
     {
-        WWW url = new WWW("https://graph.facebook.com/"+FBID+"/picture?type=square");
-        yield return url;
+        WWW www = new WWW("https://graph.facebook.com/"+FBID+"/picture?type=square");
+        yield return www;
         print("Facebook Texture Retrieved");
 		print("https://graph.facebook.com/"+FBID+"/picture?type=square");
 
-        if (url.error != null){
-            Debug.LogWarning("Texture load error: " + url.error);
+        if (www.error != null){
+            Debug.LogWarning("Texture load error: " + www.error);
 		}
-		else if (sprite != null && url.texture.width == 50) {
-			sprite.SetTexture(url.texture);
+		else if (sprite != null && www.texture.width == 50) {
+			sprite.SetTexture(www.texture);
 			sprite.SetPixelDimensions(50,50);
 			sprite.SetLowerLeftPixel(0, 50);
 		}
