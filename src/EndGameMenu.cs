@@ -250,8 +250,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage.Initialize("DO YOU WANT TO BRAG ON FACEBOOK?\nPOSTING EARNS " + socialBonus.ToString() + " VOTES (MAX 2x DAILY)");
 		popMessage.transform.parent = endGameMenu.transform;
 		
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		
 		popMessage.m_YesDelegate = FacebookYes;
 		popMessage.m_NoDelegate = FacebookNo;
@@ -313,8 +312,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_StatusPopup_NoButtons_Prefab);
 		popMessage.Initialize("PROCESSING SUBMISSION...");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 
 		SocialManager.FacebookLoginComplete(FacebookPostNow, FacebookLoginFailed);
 		SocialManager.FacebookPost(
@@ -345,13 +343,13 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage = null;
 		SocialManager.FacebookPostComplete(FacebookSuccess, FacebookSuccessAndroid, FacebookFailed);
 		
-		// Despite the names, lastDateFB is today and currentDateFB is the stored date. When they
+		// todayFB is today's date and storedDateFB is the stored date. When they
 		// differ, the count restarts. Example: stored "03_04_2024" with 2 posts, and today is
 		// "03_05_2024", so the count becomes 0 and the bonus is paid.
-		string lastDateFB = System.DateTime.Now.ToString("MM_dd_yyyy");
-		string currentDateFB = PlayerPrefs.GetString("LastFB", string.Empty);
+		string todayFB = System.DateTime.Now.ToString("MM_dd_yyyy");
+		string storedDateFB = PlayerPrefs.GetString("LastFB", string.Empty);
 		int fbTimes = PlayerPrefs.GetInt("FBTimes", 0);
-		if (lastDateFB != currentDateFB)
+		if (todayFB != storedDateFB)
 		{
 			fbTimes = 0;
 		}
@@ -361,14 +359,13 @@ public class EndGameMenu : MonoBehaviour {
 		{
 			FlurryManager.LogEvent("Facebook Success");
 			Debug.Log("fbTimes = " + fbTimes);
-			PlayerPrefs.SetString("LastFB", lastDateFB);
+			PlayerPrefs.SetString("LastFB", todayFB);
 			PlayerPrefs.SetInt("FBTimes", fbTimes + 1);
 			SaveData.IncreaseTotalVotes(socialBonus);
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("FACEBOOK POST WAS SUCCESSFUL.\n" + socialBonus.ToString() + " VOTES EARNED!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 			// Refreshes the totals so the bonus shows straight away behind the popup.
 			UpdateVotes();
@@ -380,8 +377,7 @@ public class EndGameMenu : MonoBehaviour {
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("FACEBOOK POST WAS SUCCESSFUL.\nMAX VOTES AWARDED ALREADY!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 		}
 	}
@@ -401,8 +397,7 @@ public class EndGameMenu : MonoBehaviour {
         popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 		popMessage.Initialize("FACEBOOK POST FAILED.\nPLEASE TRY AGAIN LATER.");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		popMessage.m_OKDelegate = ResultDone;
 	}
 	
@@ -434,8 +429,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage.Initialize("DO YOU WANT TO BRAG ON TWITTER?\nPOSTING EARNS " + socialBonus.ToString() + " VOTES (MAX 2x DAILY)");
 		popMessage.transform.parent = endGameMenu.transform;
 		
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		
 		popMessage.m_YesDelegate = TwitterYes;
 		popMessage.m_NoDelegate = TwitterNo;
@@ -502,8 +496,7 @@ public class EndGameMenu : MonoBehaviour {
 		popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_StatusPopup_NoButtons_Prefab);
 		popMessage.Initialize("PROCESSING SUBMISSION...");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		// TwitterLoginComplete is passed the login callbacks again before posting, as the Facebook
 		// path does.
 		SocialManager.TwitterLoginComplete(TweetNow, TweetNowAndroid, TwitterLoginFailed);
@@ -528,10 +521,10 @@ public class EndGameMenu : MonoBehaviour {
 		
 		// Same daily cap as Facebook, kept under separate keys, so each network can pay two
 		// bonuses per day.
-		string lastDateTweet = System.DateTime.Now.ToString("MM_dd_yyyy");
-		string currentDateTweet = PlayerPrefs.GetString("LastTweet", string.Empty);
+		string todayTweet = System.DateTime.Now.ToString("MM_dd_yyyy");
+		string storedDateTweet = PlayerPrefs.GetString("LastTweet", string.Empty);
 		int tweetTimes = PlayerPrefs.GetInt("TweetTimes", 0);
-		if (lastDateTweet != currentDateTweet)
+		if (todayTweet != storedDateTweet)
 		{
 			tweetTimes = 0;
 		}
@@ -539,14 +532,13 @@ public class EndGameMenu : MonoBehaviour {
 		{
 			FlurryManager.LogEvent("Twitter Success");
 			Debug.Log("tweetTimes = " + tweetTimes);
-			PlayerPrefs.SetString("LastTweet", lastDateTweet);
+			PlayerPrefs.SetString("LastTweet", todayTweet);
 			PlayerPrefs.SetInt("TweetTimes", tweetTimes + 1);
 			SaveData.IncreaseTotalVotes(socialBonus);
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("TWITTER POST WAS SUCCESSFUL.\n" + socialBonus.ToString() + " VOTES EARNED!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 			UpdateVotes();
 		}
@@ -557,8 +549,7 @@ public class EndGameMenu : MonoBehaviour {
 	        popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("TWITTER POST WAS SUCCESSFUL.\nMAX VOTES AWARDED ALREADY!");
 			popMessage.transform.parent = endGameMenu.transform;
-			Vector3 meh = new Vector3(0,0,-50);
-			popMessage.transform.position = meh;
+			popMessage.transform.position = new Vector3(0,0,-50);
 			popMessage.m_OKDelegate = ResultDone;
 		}
 	}
@@ -578,8 +569,7 @@ public class EndGameMenu : MonoBehaviour {
         popMessage = (PopUp)Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 		popMessage.Initialize("TWITTER POST FAILED.\nPLEASE TRY AGAIN LATER.");
 		popMessage.transform.parent = endGameMenu.transform;
-		Vector3 temp = new Vector3(0,0,-50);
-		popMessage.transform.position = temp;
+		popMessage.transform.position = new Vector3(0,0,-50);
 		popMessage.m_OKDelegate = ResultDone;
 	}
 	
