@@ -88,7 +88,7 @@ public class IntroSequence : MonoBehaviour
         }
 
         // start headstart
-        if (ConsumablesPopup.Instance.m_ConsumablesSelected[4])
+        if (ConsumablesPopup.Instance.m_ConsumablesSelected[(int)Consumable.HeadStart])
         {
             Player.OnConsumableUsed(Consumable.HeadStart);
 
@@ -99,7 +99,7 @@ public class IntroSequence : MonoBehaviour
 
             StartCoroutine(BoostSequence());
         }
-        else if (ConsumablesPopup.Instance.m_ConsumablesSelected[5])
+        else if (ConsumablesPopup.Instance.m_ConsumablesSelected[(int)Consumable.SuperHeadStart])
         {
             Player.OnConsumableUsed(Consumable.SuperHeadStart);
 
