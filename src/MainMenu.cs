@@ -620,8 +620,7 @@ public class MainMenu : MonoBehaviour
 			popMessage.Initialize("DO YOU WANT LOG OUT OF FACEBOOK?");
 			// Parented to the menu and placed at local z = -1800 so it sits in front of the menu.
 			popMessage.transform.parent = transform;
-			Vector3 p = new Vector3(0, 0, -1800);
-			popMessage.transform.localPosition = p;
+			popMessage.transform.localPosition = new Vector3(0, 0, -1800);
 			popMessage.m_YesDelegate = FacebookLogoutYes;
 			popMessage.m_NoDelegate = FacebookLogoutNo;
 		}
@@ -632,8 +631,7 @@ public class MainMenu : MonoBehaviour
 			popMessage = (PopUp)GameObject.Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("YOU ARE NOT LOGGED IN TO FACEBOOK\nTO CONNECT, GO TO \"CHALLENGE FRIENDS\"");
 			popMessage.transform.parent = transform;
-			Vector3 p = new Vector3(0, 0, -1800);
-			popMessage.transform.localPosition = p;
+			popMessage.transform.localPosition = new Vector3(0, 0, -1800);
 			popMessage.m_OKDelegate = ResultDone;
 		}
 	}
