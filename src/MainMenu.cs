@@ -53,7 +53,7 @@ public class MainMenu : MonoBehaviour
 	private bool optionsOut = false;
 	private bool popoutMenuOut = false;
 	
-	private PopUp p;
+	private PopUp confirmPopup;
 	private PopUp popMessage;
 	
 	public List<GameObject> MainMenuObjectsToHide = new List<GameObject>();
@@ -540,17 +540,17 @@ public class MainMenu : MonoBehaviour
 	
 	private void RetransferPurchaseClicked()
 	{
-		// Popup is kept in p so the yes and no handlers can destroy it.
-		p = UnityEngine.Object.Instantiate(m_ConfirmPopupPrefab, new Vector3(0, 0, -100), Quaternion.identity) as PopUp;
-		p.Initialize("Re-Download Transactions");
-		p.m_YesDelegate = RetransferYes;
-		p.m_NoDelegate = RetransferNo;
+		// Popup is kept in confirmPopup so the yes and no handlers can destroy it.
+		confirmPopup = UnityEngine.Object.Instantiate(m_ConfirmPopupPrefab, new Vector3(0, 0, -100), Quaternion.identity) as PopUp;
+		confirmPopup.Initialize("Re-Download Transactions");
+		confirmPopup.m_YesDelegate = RetransferYes;
+		confirmPopup.m_NoDelegate = RetransferNo;
 	}
 	
 	private void RetransferYes()
 	{
 		StoreKitBinding.restoreCompletedTransactions();
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 		// The overlay and requesting indicator stay up until StoreKit reports restore finished or
 		// failed.
 		ShowTransparent(true);
@@ -559,7 +559,7 @@ public class MainMenu : MonoBehaviour
 	
 	private void RetransferNo()
 	{
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 	}
 	
 	private void RestoreFailed(string s)
@@ -687,9 +687,9 @@ public class MainMenu : MonoBehaviour
 		}
 		else if(!SaveData.GetFacebookEnabled())
 		{
-			p = UnityEngine.Object.Instantiate(m_FacebookPopup, new Vector3(0, 0, -1500), Quaternion.identity) as PopUp;
-			p.m_YesDelegate = FacebookYes;
-			p.m_NoDelegate = FacebookNo;
+			confirmPopup = UnityEngine.Object.Instantiate(m_FacebookPopup, new Vector3(0, 0, -1500), Quaternion.identity) as PopUp;
+			confirmPopup.m_YesDelegate = FacebookYes;
+			confirmPopup.m_NoDelegate = FacebookNo;
 		}
 		else if (SocialManager.IsFacebookLoggedIn())
 		{
@@ -712,7 +712,7 @@ public class MainMenu : MonoBehaviour
 	
 	private void FacebookYes()
 	{
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 		SaveData.SaveFacebookEnabled(true);
 		FacebookHelper.InitFacebook();
 		GoToFacebook();
@@ -720,7 +720,7 @@ public class MainMenu : MonoBehaviour
 	
 	private void FacebookNo()
 	{
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 	}
 	#endregion
 
