@@ -71,11 +71,11 @@ public class MissionTracker : MonoBehaviour {
 	public void GetSetOfMissions () {
 		int currentMissionSetIndex = PlayerPrefs.GetInt("CurrentMissionSet", 0);
 		if (CurrentMissionSetComplete() == true) {
-			System.Collections.Generic.Dictionary<string,string> dictionary = new System.Collections.Generic.Dictionary<string,string>();
-			dictionary.Add("missionSet", "" + currentMissionSetIndex);
-			dictionary.Add("reward", "" + GetMissionReward());
-			dictionary.Add("gameNum", "" + SaveData.GetTotalGames());
-			FlurryManager.LogEventWithParameters("Mission Set Complete", dictionary);
+			System.Collections.Generic.Dictionary<string,string> eventParameters = new System.Collections.Generic.Dictionary<string,string>();
+			eventParameters.Add("missionSet", "" + currentMissionSetIndex);
+			eventParameters.Add("reward", "" + GetMissionReward());
+			eventParameters.Add("gameNum", "" + SaveData.GetTotalGames());
+			FlurryManager.LogEventWithParameters("Mission Set Complete", eventParameters);
 			Debug.Log("Mission Set Complete! Adding " + GetMissionReward() + " votes.");
 			// The reward is added before the index is incremented and saved. This keeps a second
 			// call on the same set from paying again only after the increment is stored below.
@@ -416,19 +416,19 @@ public class MissionTracker : MonoBehaviour {
 	/// Only one popup animates at a time. Requests that arrive meanwhile are flagged per slot, so
 	/// two requests for the same slot collapse into one.
 	/// </summary>
-	public static void SpawnMissionPopup (int currentMissionNumber) {
+	public static void SpawnMissionPopup (int missionIndex) {
 		if (!missionTracker.missionPopup) {
 			return;
 		}
 		if (missionTracker.spawningPopup) {
-			missionTracker.spawnPopup[currentMissionNumber] = true;
+			missionTracker.spawnPopup[missionIndex] = true;
 			return;
 		}
 		missionTracker.spawningPopup = true;
 		missionTracker.missionPopup.SetActiveRecursively(true);
-		missionTracker.popupIcon.missionIndex = currentMissionNumber;
+		missionTracker.popupIcon.missionIndex = missionIndex;
 		missionTracker.popupIcon.UpdateIcon();
-		missionTracker.missionPopup.GetComponent<GoalPopup>().label.Text = missionTracker.currentMissions[currentMissionNumber].GetDescription();
+		missionTracker.missionPopup.GetComponent<GoalPopup>().label.Text = missionTracker.currentMissions[missionIndex].GetDescription();
 		// The popup slides in to local y -115 over 0.5 s. After a 2 s delay it slides back to 77
 		// over 0.3 s, which ends at 2.3 s, just before the 2.4 s callback.
 		iTween.MoveTo(missionTracker.missionPopup, iTween.Hash("y", -115f, "time", 0.5f, "islocal", true, "easetype", iTween.EaseType.cubicOut));
