@@ -53,7 +53,7 @@ public class MainMenu : MonoBehaviour
 	private bool optionsOut = false;
 	private bool popoutMenuOut = false;
 	
-	private PopUp p;
+	private PopUp confirmPopup;
 	private PopUp popMessage;
 	
 	public List<GameObject> MainMenuObjectsToHide = new List<GameObject>();
@@ -540,17 +540,17 @@ public class MainMenu : MonoBehaviour
 	
 	private void RetransferPurchaseClicked()
 	{
-		// Popup is kept in p so the yes and no handlers can destroy it.
-		p = UnityEngine.Object.Instantiate(m_ConfirmPopupPrefab, new Vector3(0, 0, -100), Quaternion.identity) as PopUp;
-		p.Initialize("Re-Download Transactions");
-		p.m_YesDelegate = RetransferYes;
-		p.m_NoDelegate = RetransferNo;
+		// Popup is kept in confirmPopup so the yes and no handlers can destroy it.
+		confirmPopup = UnityEngine.Object.Instantiate(m_ConfirmPopupPrefab, new Vector3(0, 0, -100), Quaternion.identity) as PopUp;
+		confirmPopup.Initialize("Re-Download Transactions");
+		confirmPopup.m_YesDelegate = RetransferYes;
+		confirmPopup.m_NoDelegate = RetransferNo;
 	}
 	
 	private void RetransferYes()
 	{
 		StoreKitBinding.restoreCompletedTransactions();
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 		// The overlay and requesting indicator stay up until StoreKit reports restore finished or
 		// failed.
 		ShowTransparent(true);
@@ -559,7 +559,7 @@ public class MainMenu : MonoBehaviour
 	
 	private void RetransferNo()
 	{
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 	}
 	
 	private void RestoreFailed(string s)
@@ -620,8 +620,7 @@ public class MainMenu : MonoBehaviour
 			popMessage.Initialize("DO YOU WANT LOG OUT OF FACEBOOK?");
 			// Parented to the menu and placed at local z = -1800 so it sits in front of the menu.
 			popMessage.transform.parent = transform;
-			Vector3 p = new Vector3(0, 0, -1800);
-			popMessage.transform.localPosition = p;
+			popMessage.transform.localPosition = new Vector3(0, 0, -1800);
 			popMessage.m_YesDelegate = FacebookLogoutYes;
 			popMessage.m_NoDelegate = FacebookLogoutNo;
 		}
@@ -632,8 +631,7 @@ public class MainMenu : MonoBehaviour
 			popMessage = (PopUp)GameObject.Instantiate(MainMenu.MenuInstance.m_OkPopup_MoreText_Prefab);
 			popMessage.Initialize("YOU ARE NOT LOGGED IN TO FACEBOOK\nTO CONNECT, GO TO \"CHALLENGE FRIENDS\"");
 			popMessage.transform.parent = transform;
-			Vector3 p = new Vector3(0, 0, -1800);
-			popMessage.transform.localPosition = p;
+			popMessage.transform.localPosition = new Vector3(0, 0, -1800);
 			popMessage.m_OKDelegate = ResultDone;
 		}
 	}
@@ -689,9 +687,9 @@ public class MainMenu : MonoBehaviour
 		}
 		else if(!SaveData.GetFacebookEnabled())
 		{
-			p = UnityEngine.Object.Instantiate(m_FacebookPopup, new Vector3(0, 0, -1500), Quaternion.identity) as PopUp;
-			p.m_YesDelegate = FacebookYes;
-			p.m_NoDelegate = FacebookNo;
+			confirmPopup = UnityEngine.Object.Instantiate(m_FacebookPopup, new Vector3(0, 0, -1500), Quaternion.identity) as PopUp;
+			confirmPopup.m_YesDelegate = FacebookYes;
+			confirmPopup.m_NoDelegate = FacebookNo;
 		}
 		else if (SocialManager.IsFacebookLoggedIn())
 		{
@@ -714,7 +712,7 @@ public class MainMenu : MonoBehaviour
 	
 	private void FacebookYes()
 	{
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 		SaveData.SaveFacebookEnabled(true);
 		FacebookHelper.InitFacebook();
 		GoToFacebook();
@@ -722,7 +720,7 @@ public class MainMenu : MonoBehaviour
 	
 	private void FacebookNo()
 	{
-		Destroy(p.gameObject);
+		Destroy(confirmPopup.gameObject);
 	}
 	#endregion
 
