@@ -186,27 +186,27 @@ class SaveData : MonoBehaviour
 	public static bool LocalStatUpdate(int distance, int votes)
 	{
 		bool newRecord = false;
-		int bestDistance = PlayerPrefs.GetInt("LocalBestDistance", 0);
-		if (distance > bestDistance)
+		int storedValue = PlayerPrefs.GetInt("LocalBestDistance", 0);
+		if (distance > storedValue)
 		{
 			PlayerPrefs.SetInt("LocalBestDistance", distance);
 			newRecord = true;
 		}
 		
-		bestDistance = PlayerPrefs.GetInt("LocalBestVotes", 0);
-		if (votes > bestDistance)
+		storedValue = PlayerPrefs.GetInt("LocalBestVotes", 0);
+		if (votes > storedValue)
 		{
 			PlayerPrefs.SetInt("LocalBestVotes", votes);
 		}
 		
-		bestDistance = PlayerPrefs.GetInt("TotalDistanceRun", 0);
-		PlayerPrefs.SetInt("TotalDistanceRun", bestDistance + distance);
+		storedValue = PlayerPrefs.GetInt("TotalDistanceRun", 0);
+		PlayerPrefs.SetInt("TotalDistanceRun", storedValue + distance);
 		
-		bestDistance = PlayerPrefs.GetInt("TotalVotesCollected", 0);
-		PlayerPrefs.SetInt("TotalVotesCollected", bestDistance + votes);
+		storedValue = PlayerPrefs.GetInt("TotalVotesCollected", 0);
+		PlayerPrefs.SetInt("TotalVotesCollected", storedValue + votes);
 		
-		bestDistance = PlayerPrefs.GetInt("TotalGames", 0);
-		PlayerPrefs.SetInt("TotalGames", bestDistance + 1);
+		storedValue = PlayerPrefs.GetInt("TotalGames", 0);
+		PlayerPrefs.SetInt("TotalGames", storedValue + 1);
 		
 		return newRecord;
 	}

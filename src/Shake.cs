@@ -18,12 +18,12 @@ public class Shake : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		for (int i = 0; i < rageSpline.GetPointCount(); i++) {
-			Vector3 oldPos = basePositions[i];
-			Vector3 newPos = new Vector3(Random.Range(-0.5f*shakeSize.x, 0.5f*shakeSize.x),
+			Vector3 basePos = basePositions[i];
+			Vector3 offset = new Vector3(Random.Range(-0.5f*shakeSize.x, 0.5f*shakeSize.x),
 				Random.Range(-0.5f*shakeSize.y, 0.5f*shakeSize.y), 0);
 			// Each frame's offset is from the point's place in the shape, so the points jitter
 			// around it rather than drift.
-			rageSpline.SetPoint(i, oldPos+newPos);
+			rageSpline.SetPoint(i, basePos+offset);
 		}
     	rageSpline.RefreshMesh(true, true, false);
 	}
