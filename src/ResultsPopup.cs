@@ -244,9 +244,7 @@ public class ResultsPopup : MonoBehaviour
         // EndGameMenu.endGameMenu must exist whenever a post can fail.
         popMessage.transform.parent = EndGameMenu.endGameMenu.transform;
 
-        Vector3 position = new Vector3(0f, 0f, -500f);
-
-        popMessage.transform.localPosition = position;
+        popMessage.transform.localPosition = new Vector3(0f, 0f, -500f);
 
         popMessage.m_OKDelegate = ResultDone;
     }
