@@ -252,17 +252,17 @@ internal class Store : MonoBehaviour
         m_ScrollList.gameObject.SetLayerRecursively(Utilities.Layers.GUI, false);
         Debug.Log("Product List Failed: " + error);
 
-        p = Instantiate(MainMenu.MenuInstance.m_OkPopupPrefab, Vector3.zero, Quaternion.identity) as PopUp;
-        p.Initialize("UNABLE TO CONNECT");
-        p.m_OKDelegate += OkClicked;
-        p.transform.parent = MainMenu.MenuInstance.m_StoreParent.transform;
-        p.transform.localPosition = new Vector3(0, 0, -300);
+        m_OkPopup = Instantiate(MainMenu.MenuInstance.m_OkPopupPrefab, Vector3.zero, Quaternion.identity) as PopUp;
+        m_OkPopup.Initialize("UNABLE TO CONNECT");
+        m_OkPopup.m_OKDelegate += OkClicked;
+        m_OkPopup.transform.parent = MainMenu.MenuInstance.m_StoreParent.transform;
+        m_OkPopup.transform.localPosition = new Vector3(0, 0, -300);
         CancelInvoke("DoPurchase");
         mIsRequesting = false;
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        dictionary["Error"] = error;
-        dictionary["Product"] = mRequestingProduct;
-        FlurryManager.LogEventWithParameters("InApp Product List Failed", dictionary);
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["Error"] = error;
+        parameters["Product"] = mRequestingProduct;
+        FlurryManager.LogEventWithParameters("InApp Product List Failed", parameters);
     }
 
     private void PurchaseSuccessful(string productId, string receipt, int quantity)
@@ -282,7 +282,7 @@ internal class Store : MonoBehaviour
         }
 
         mIsRequesting = false;
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
 
         MonetaryItem prodItem = null;
         if (CurrentItem != null)
@@ -325,10 +325,10 @@ internal class Store : MonoBehaviour
                 break;
         }
 
-        dictionary["Error"] = "None";
-        dictionary["Product"] = productId;
-        dictionary["Genuine"] = Application.genuine.ToString();
-        FlurryManager.LogEventWithParameters("InApp Purchase Success", dictionary);
+        parameters["Error"] = "None";
+        parameters["Product"] = productId;
+        parameters["Genuine"] = Application.genuine.ToString();
+        FlurryManager.LogEventWithParameters("InApp Purchase Success", parameters);
         if (OnPurchase == null)
             return;
 
@@ -340,22 +340,22 @@ internal class Store : MonoBehaviour
         m_RightSideBackground.m_Requesting.SetActiveRecursively(false);
         MainMenu.MenuInstance.ShowTransparent(false);
         m_ScrollList.gameObject.SetLayerRecursively(Utilities.Layers.GUI, false);
-        p = Instantiate(MainMenu.MenuInstance.m_OkPopupPrefab, Vector3.zero, Quaternion.identity) as PopUp;
-        p.Initialize("TRANSACTION CANCELLED");
-        p.m_OKDelegate += OkClicked;
-        p.transform.parent = MainMenu.MenuInstance.m_StoreParent.transform;
-        p.transform.localPosition = new Vector3(0, 0, -300);
+        m_OkPopup = Instantiate(MainMenu.MenuInstance.m_OkPopupPrefab, Vector3.zero, Quaternion.identity) as PopUp;
+        m_OkPopup.Initialize("TRANSACTION CANCELLED");
+        m_OkPopup.m_OKDelegate += OkClicked;
+        m_OkPopup.transform.parent = MainMenu.MenuInstance.m_StoreParent.transform;
+        m_OkPopup.transform.localPosition = new Vector3(0, 0, -300);
         Debug.Log("Purchase Failed: " + error);
         mIsRequesting = false;
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        dictionary["Error"] = error;
-        dictionary["Product"] = mRequestingProduct;
-        FlurryManager.LogEventWithParameters("InApp Purchase Failed", dictionary);
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["Error"] = error;
+        parameters["Product"] = mRequestingProduct;
+        FlurryManager.LogEventWithParameters("InApp Purchase Failed", parameters);
     }
 
     private void OkClicked()
     {
-        Destroy(p.gameObject);
+        Destroy(m_OkPopup.gameObject);
     }
 
     private void PurchaseCanceled(string error)
@@ -365,10 +365,10 @@ internal class Store : MonoBehaviour
         m_ScrollList.gameObject.SetLayerRecursively(Utilities.Layers.GUI, false);
         Debug.Log("Purchase Canceled: " + error);
         mIsRequesting = false;
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        dictionary["Error"] = error;
-        dictionary["Product"] = mRequestingProduct;
-        FlurryManager.LogEventWithParameters("InApp Purchase Cancelled", dictionary);
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["Error"] = error;
+        parameters["Product"] = mRequestingProduct;
+        FlurryManager.LogEventWithParameters("InApp Purchase Cancelled", parameters);
     }
 
     void RestoreTransactionsClicked()
@@ -649,5 +649,5 @@ internal class Store : MonoBehaviour
     public OnPurchaseDelegate OnPurchase;
 
     private bool mIsRequesting;
-    private PopUp p;
+    private PopUp m_OkPopup;
 }

@@ -17,7 +17,7 @@ public class StoreNotification : MonoBehaviour
 		Right
 	}
 
-    private int num = 0;
+    private int m_NotificationIndex = 0;
 
 	void Reset()
 	{
@@ -64,19 +64,19 @@ public class StoreNotification : MonoBehaviour
                 // After using a consumable, the first five notices are skipped. The list needs
                 // more than 5 entries, since Random.Range(5, 5) returns 5 and would index past the
                 // end.
-                num = Random.Range(5, m_Notifications.Count);
+                m_NotificationIndex = Random.Range(5, m_Notifications.Count);
             }
             else
             {
-                num = Random.Range(0, m_Notifications.Count);
+                m_NotificationIndex = Random.Range(0, m_Notifications.Count);
             }
 			// Notices past index 8 hide the store button, so the list order matters.
-			if (num > 8)
+			if (m_NotificationIndex > 8)
 			{
 				m_StoreButton.SetActiveRecursively(false);
 			}
 			
-			m_SpriteText.Text = m_Notifications[num];
+			m_SpriteText.Text = m_Notifications[m_NotificationIndex];
 			iTween.MoveTo(
 				gameObject,
 					iTween.Hash(

@@ -18,7 +18,7 @@ internal class UpgradableStoreItem : StoreItem
 	/// </summary>
 	public UpgradeState m_CurrentUpgradeState = UpgradeState.Level2;
 
-	private string temp;
+	private string m_EffectName;
 	/// <summary>
 	/// Upgrade levels of the shoe
 	/// </summary>
@@ -56,7 +56,7 @@ internal class UpgradableStoreItem : StoreItem
 		// Keeps the original description, the effect name, because m_Description is rewritten per
 		// level. For example, with Duration 5 and then 7: "Increase Speed duration from 5 to 7
 		// seconds".
-		temp = m_Description;
+		m_EffectName = m_Description;
 	}
 	
 	private void Initialize()
@@ -106,7 +106,7 @@ internal class UpgradableStoreItem : StoreItem
 		if(m_CurrentUpgradeState != UpgradeState.Maxxed)
 		{
 			// Reads Duration at level+1, so m_ShoePrefab.Duration needs at least five entries.
-			m_Description = "Increase " + temp + " duration from " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState] + " to " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState + 1] + " seconds";
+			m_Description = "Increase " + m_EffectName + " duration from " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState] + " to " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState + 1] + " seconds";
 		}
 		else
 		{
@@ -159,7 +159,7 @@ internal class UpgradableStoreItem : StoreItem
 			m_Cost = m_UpgradeCosts[(int)m_CurrentUpgradeState];
 			m_CostString = m_Cost.ToString("###,###");
 			m_CostText.Text = m_CostString;
-			m_Description = "Increase " + temp + " duration from " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState] + " to " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState + 1] + " seconds";
+			m_Description = "Increase " + m_EffectName + " duration from " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState] + " to " + m_ShoePrefab.Duration[(int)m_CurrentUpgradeState + 1] + " seconds";
 			Store.StoreInstance.m_RightSideBackground.m_CostText.Text = "Cost   " + m_CostString;
 		}
 		
