@@ -36,7 +36,7 @@ public class SurviveObstacleMission : Mission {
 			return "Hit " + requiredHits + " obstacles with shoes on!";
 		} else {
 			// This can go below zero only if a stored count outlives a change to requiredHits.
-			return "Hit " + requiredHits + " obstacles with shoes on! " + (requiredHits - (int)PlayerPrefs.GetInt("SurviveObstacle" + missionNumber,0)) + " left!";
+			return "Hit " + requiredHits + " obstacles with shoes on! " + (requiredHits - PlayerPrefs.GetInt("SurviveObstacle" + missionNumber,0)) + " left!";
 		}
 	}
 }
