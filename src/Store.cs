@@ -259,10 +259,10 @@ internal class Store : MonoBehaviour
         m_OkPopup.transform.localPosition = new Vector3(0, 0, -300);
         CancelInvoke("DoPurchase");
         mIsRequesting = false;
-        Dictionary<string, string> parameters = new Dictionary<string, string>();
-        parameters["Error"] = error;
-        parameters["Product"] = mRequestingProduct;
-        FlurryManager.LogEventWithParameters("InApp Product List Failed", parameters);
+        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        dictionary["Error"] = error;
+        dictionary["Product"] = mRequestingProduct;
+        FlurryManager.LogEventWithParameters("InApp Product List Failed", dictionary);
     }
 
     private void PurchaseSuccessful(string productId, string receipt, int quantity)
@@ -282,7 +282,7 @@ internal class Store : MonoBehaviour
         }
 
         mIsRequesting = false;
-        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        Dictionary<string, string> dictionary = new Dictionary<string, string>();
 
         MonetaryItem prodItem = null;
         if (CurrentItem != null)
@@ -325,10 +325,10 @@ internal class Store : MonoBehaviour
                 break;
         }
 
-        parameters["Error"] = "None";
-        parameters["Product"] = productId;
-        parameters["Genuine"] = Application.genuine.ToString();
-        FlurryManager.LogEventWithParameters("InApp Purchase Success", parameters);
+        dictionary["Error"] = "None";
+        dictionary["Product"] = productId;
+        dictionary["Genuine"] = Application.genuine.ToString();
+        FlurryManager.LogEventWithParameters("InApp Purchase Success", dictionary);
         if (OnPurchase == null)
             return;
 
@@ -347,10 +347,10 @@ internal class Store : MonoBehaviour
         m_OkPopup.transform.localPosition = new Vector3(0, 0, -300);
         Debug.Log("Purchase Failed: " + error);
         mIsRequesting = false;
-        Dictionary<string, string> parameters = new Dictionary<string, string>();
-        parameters["Error"] = error;
-        parameters["Product"] = mRequestingProduct;
-        FlurryManager.LogEventWithParameters("InApp Purchase Failed", parameters);
+        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        dictionary["Error"] = error;
+        dictionary["Product"] = mRequestingProduct;
+        FlurryManager.LogEventWithParameters("InApp Purchase Failed", dictionary);
     }
 
     private void OkClicked()
@@ -365,10 +365,10 @@ internal class Store : MonoBehaviour
         m_ScrollList.gameObject.SetLayerRecursively(Utilities.Layers.GUI, false);
         Debug.Log("Purchase Canceled: " + error);
         mIsRequesting = false;
-        Dictionary<string, string> parameters = new Dictionary<string, string>();
-        parameters["Error"] = error;
-        parameters["Product"] = mRequestingProduct;
-        FlurryManager.LogEventWithParameters("InApp Purchase Cancelled", parameters);
+        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        dictionary["Error"] = error;
+        dictionary["Product"] = mRequestingProduct;
+        FlurryManager.LogEventWithParameters("InApp Purchase Cancelled", dictionary);
     }
 
     void RestoreTransactionsClicked()
